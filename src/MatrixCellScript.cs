@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using Articulate.Core;
+using UnityEngine;
+
+public class MatrixCellScript : MonoBehaviour
+{
+    private Card card;
+
+	private GameObject prefab;
+	private GameObject mainController;
+
+	public ElementMatrixCell eMatrixCell;
+
+	// DICCIONARIO CON LOS TRAZOS
+	private Dictionary<object, object> strokes;
+
+	private void Start()
+    {
+    }
+
+	public void onDown()
+	{
+	}
+
+    private void OnGUI()
+    {
+    }
+
+    public void onRelease()
+    {
+		
+    }
+
+    public void showMatrixCell()
+    {
+		
+    }
+    
+	/// <summary>
+	/// Elastic scale to scaleDown, then back to 1 after 0.2 s. The completion callback is sent by
+	/// name to Prefab's object, so the restore step runs only if that object carries this script.
+	/// </summary>
+	public void effectScaleDownUp(float scaleDown, float time)
+	{
+		iTween.ScaleTo(
+			this.gameObject,
+			iTween.Hash(
+				"x", scaleDown,
+				"y", scaleDown,
+				"time", time,
+				"easeType", iTween.EaseType.easeOutElastic,
+				"oncompletetarget", this.prefab,
+				"oncomplete", "onCompleteEffectScaleDownUp"));
+	}
+
+	private void onCompleteEffectScaleDownUp()
+	{
+		iTween.ScaleTo(
+			this.gameObject,
+			iTween.Hash(
+				"x", 1f,
+				"y", 1f,
+				"time", 0.2,
+				"delay", 0.2f));
+	}
+
+	public void effectScaleUpDown(float scaleUp, float time)
+	{
+		iTween.ScaleTo(
+			this.gameObject,
+			iTween.Hash(
+				"x", scaleUp,
+				"y", scaleUp,
+				"time", time,
+				"easeType", iTween.EaseType.easeOutElastic,
+				"oncompletetarget", this.prefab,
+				"oncomplete", "onCompleteEffectScaleUpDown"));
+	}
+
+	/// <summary>
+	/// The same pattern as above, with one more callback sent to Prefab once the scale has returned
+	/// to 1.
+	/// </summary>
+	private void onCompleteEffectScaleUpDown()
+	{
+		iTween.ScaleTo(
+			this.gameObject,
+			iTween.Hash(
+				"x", 1f,
+				"y", 1f,
+				"time", 0.2,
+				"delay", 0.2f,
+				"oncompletetarget", this.prefab,
+				"oncomplete", "onCompleteRestoreSortingOrder"));
+	}
+
+	/// <summary>
+	/// The sorting order drops by one only for "Memory" cards. Other card types keep their order.
+	/// </summary>
+	private void onCompleteRestoreSortingOrder()
+	{
+		if (mainController.GetComponent<ViewerController>().Card.Type.Equals("Memory"))
+		{
+			this.prefab.GetComponent <tk2dSprite>().SortingOrder -= 1;
+		}
+	}
+
+	public ElementMatrixCell MatrixCell
+	{
+		get { return eMatrixCell; }
+		set { eMatrixCell = value; }
+	}
+
+	public GameObject Prefab
+	{
+		get { return prefab; }
+		set { prefab = value; }
+	}
+
+	public GameObject MainController
+	{
+		get { return mainController; }
+		set { mainController = value; }
+	}
+
+    public Card Card
+    {
+        get { return card; }
+        set { card = value; }
+    }
+
+    private void Update()
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using tk2dRuntime.TileMap;
+
+/// <summary>
+/// Holds scene references for a prize slot; it has no behaviour of its own.
+/// </summary>
+public class PrizeItemScript : MonoBehaviour {
+
+	public GameObject goCandado;
+	public GameObject goPrize;
+	public AudioSource audioSourceShow;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class QuesitoControllerScript : MonoBehaviour
+{
+    
+}

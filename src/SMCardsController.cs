@@ -1,0 +1,8 @@
+using UnityEngine;
+using tk2dRuntime.TileMap;
+
+/// <summary>
+/// Adds nothing; it inherits all card setup from CardsController.
+/// </summary>
+public class SMCardsController : CardsController {
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace UEx
+{
+    public class BitConverter
+  {
+  }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the engine's GameObject: a named, activatable object with a Transform and components.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		bool active = true;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name)
+		{
+			this.name = name;
+			var t = new Transform();
+			t.gameObject = this;
+			transform = t;
+			components.Add(t);
+			Engine.Register(this);
+		}
+
+		public Transform transform { get; internal set; }
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public bool activeSelf
+		{
+			get { return active; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (active == value)
+				return;
+			var before = Engine.ActiveStates(this);
+			active = value;
+			Engine.ActivationChanged(before);
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (var c in components)
+				if (c is T found && c)
+					return found;
+			return default(T);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components)
+				if (type.IsInstanceOfType(c) && c)
+					return c;
+			return null;
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			var c = (Component)Activator.CreateInstance(componentType, true);
+			c.gameObject = this;
+			components.Add(c);
+			if (c is Behaviour b)
+				Engine.ActivationChanged(b, false);
+			return c;
+		}
+
+		/// <summary>The first active object with that name, or null.</summary>
+		public static GameObject Find(string name)
+		{
+			foreach (var go in Engine.Objects)
+				if (go.name == name && go.activeInHierarchy)
+					return go;
+			return null;
+		}
+	}
+}

@@ -1,0 +1,93 @@
+// Stand-in for the engine's WWW: real HTTP through HttpClient, and file:// read from disk. When
+// UNITY_HTTP_SERVER is set (for example http://127.0.0.1:8080), every http(s) request goes to that
+// server, keeping its path and query, instead of the host in the URL.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(5) })
+		{
+			Timeout = TimeSpan.FromSeconds(30)
+		};
+
+		readonly Task task;
+		string errorField;
+		byte[] bytesField;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			task = Fetch(url);
+		}
+
+		public string url { get; private set; }
+
+		public bool isDone
+		{
+			get { return task.IsCompleted; }
+		}
+
+		/// <summary>Null while running and on success.</summary>
+		public string error
+		{
+			get { return isDone ? errorField : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return isDone ? bytesField ?? new byte[0] : new byte[0]; }
+		}
+
+		public string text
+		{
+			get { return Encoding.UTF8.GetString(bytes); }
+		}
+
+		public void Dispose()
+		{
+		}
+
+		internal void WaitUntilDone()
+		{
+			task.Wait();
+		}
+
+		/// <summary>Where a request is sent: UNITY_HTTP_SERVER, when set, stands for the URL's scheme, host and port.</summary>
+		public static string Redirect(string url)
+		{
+			var server = Environment.GetEnvironmentVariable("UNITY_HTTP_SERVER");
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out var uri) || !uri.Scheme.StartsWith("http"))
+				return url;
+			return server.TrimEnd('/') + uri.PathAndQuery;
+		}
+
+		async Task Fetch(string address)
+		{
+			try
+			{
+				var uri = new Uri(Redirect(address));
+				if (uri.IsFile)
+				{
+					bytesField = await File.ReadAllBytesAsync(uri.LocalPath).ConfigureAwait(false);
+					return;
+				}
+				using (var response = await client.GetAsync(uri).ConfigureAwait(false))
+				{
+					bytesField = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					if (!response.IsSuccessStatusCode)
+						errorField = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				errorField = e.InnerException != null ? e.InnerException.Message : e.Message;
+			}
+		}
+	}
+}

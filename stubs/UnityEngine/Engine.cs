@@ -181,18 +181,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a script's method by name, public or not; an exception is logged, not thrown.</summary>
-		internal static object Invoke(MonoBehaviour target, string methodName, params object[] args)
+		internal static object Invoke(MonoBehaviour target, string methodName)
 		{
 			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				var method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-					null, args.Select(a => a == null ? typeof(object) : a.GetType()).ToArray(), null)
-					?? (args.Length == 0 ? null : t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null));
+					null, Type.EmptyTypes, null);
 				if (method == null)
 					continue;
 				try
 				{
-					return method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
+					return method.Invoke(target, null);
 				}
 				catch (TargetInvocationException e)
 				{
@@ -319,20 +318,12 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original)
 		{
-			if (original is GameObject go)
-				return CloneTree(go);
-			if (original is Component c)
-			{
-				var map = new Dictionary<Object, Object>();
-				CloneTree(c.gameObject, map);
-				return map[c];
-			}
-			return original.ShallowCopy();
-		}
-
-		static GameObject CloneTree(GameObject original)
-		{
-			return CloneTree(original, new Dictionary<Object, Object>());
+			var component = original as Component;
+			if (!(original is GameObject) && component == null)
+				return original.ShallowCopy();
+			var map = new Dictionary<Object, Object>();
+			CloneTree(component == null ? (GameObject)original : component.gameObject, map);
+			return map[original];
 		}
 
 		/// <summary>

@@ -48,8 +48,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		public byte[] bytes
 		{
-			get { return isDone ? bytesField ?? new byte[0] : new byte[0]; }
+			get { return (isDone ? bytesField : null) ?? new byte[0]; }
 		}
 
 		public string text

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using tk2dRuntime.TileMap;
 
 public class CardsController : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using System;
 using System.Xml.Serialization;
 using MiniJSON;
 using UnityEngine.UI;
-using Mono.Data.Sqlite;
 using ICSharpCode.SharpZipLib.Zip;
 
 public class DownBarScript : MonoBehaviour {

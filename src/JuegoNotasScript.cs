@@ -27,7 +27,7 @@ public class JuegoNotasScript : MonoBehaviour {
 
 	public Text siTxtLb;
 
-	public PanelFade fadeController;
+	public FadeScript fadeController;
 	public List<Image> pestanyas;
 	public List<Text> textos;
 	public List<GameObject> contenedores;

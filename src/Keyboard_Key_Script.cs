@@ -1,4 +1,3 @@
-using Articulate.Core;
 using UnityEngine;
 
 /// <summary>

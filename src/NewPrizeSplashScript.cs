@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System;
-using tk2dRuntime.TileMap;
 using System.Collections.Generic;
 
 /// <summary>

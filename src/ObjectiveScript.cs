@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;//Importamos para poder utilizar listas
 
 using UnityEngine;
-using UtilitiesMarks;
-using UtilitiesXML2;
 
 
 public class ObjectiveScript : ElementScript {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using tk2dRuntime.TileMap;
 
 /// <summary>
 /// Holds scene references for a prize slot; it has no behaviour of its own.

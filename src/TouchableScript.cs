@@ -29,6 +29,10 @@ public class TouchableScript : ElementScript {
 	bool wasPainted = false;
 	private Vector3 tappedPosition;
 	public int indexLetter = 0;
+	/// <summary>
+	/// False while the card's scroll preview runs; a difference tap waits for it.
+	/// </summary>
+	public bool scroll = true;
 
 	// Use this for initialization
 	void Start () {

@@ -5,11 +5,9 @@ using System;
 using System.Xml.Serialization;
 using MiniJSON;
 using UnityEngine.UI;
-using Mono.Data.Sqlite;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine.SceneManagement;
-using Metronome;
 
 public class UpperBarScript : MonoBehaviour {
 
@@ -36,7 +34,7 @@ public class UpperBarScript : MonoBehaviour {
 	public Image help;
 
 	private int activeunit;
-	public PanelFade fadeController;
+	public FadeScript fadeController;
 	public MainViewScript parent;
 	public bool isDemo;
 	private bool metronomeActive;

@@ -35,6 +35,16 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 
+		/// <summary>Reachable when UNITY_HTTP_SERVER points at a server on this machine, else not.</summary>
+		public static NetworkReachability internetReachability
+		{
+			get
+			{
+				return string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_HTTP_SERVER"))
+					? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+		}
+
 		public static void Quit()
 		{
 			Engine.QuitRequested = true;
@@ -49,6 +59,8 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout { get; set; }
+		public static int width { get; set; } = 1024;
+		public static int height { get; set; } = 768;
 	}
 
 	public static class SleepTimeout

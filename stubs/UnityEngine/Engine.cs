@@ -16,7 +16,9 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> destroyQueue = new List<Object>();
-		static string pendingScene;
+		static readonly List<(string name, bool additive, AsyncOperation operation)> pendingScenes = new List<(string, bool, AsyncOperation)>();
+		static bool makingPrefab;
+		internal static string buildingScene;
 		internal static System.Random random = new System.Random(0);
 
 		public static float Time { get; private set; }
@@ -52,7 +54,7 @@ namespace UnityEngine
 			objects.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();
-			pendingScene = null;
+			pendingScenes.Clear();
 			Time = 0f;
 			FrameCount = 0;
 			ScenesRequested.Clear();
@@ -62,6 +64,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Exceptions.Clear();
 			random = new System.Random(0);
+			UnityEngine.Resources.Prefabs.Clear();
 		}
 
 		/// <summary>One frame: Start where due, Update, coroutines, destruction, then a scene asked for.</summary>
@@ -93,8 +96,9 @@ namespace UnityEngine
 			foreach (var o in destroyQueue.ToArray())
 				DestroyNow(o);
 			destroyQueue.Clear();
-			if (pendingScene != null)
-				LoadNow();
+			foreach (var scene in pendingScenes.ToArray())
+				LoadNow(scene.name, scene.additive, scene.operation);
+			pendingScenes.Clear();
 		}
 
 		public static void Run(float seconds)
@@ -119,25 +123,61 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
+			if (makingPrefab)
+				return;
+			go.scene = buildingScene ?? LoadedScene;
 			objects.Add(go);
 		}
 
-		internal static void RequestScene(string name)
+		/// <summary>Runs a prefab's maker: what it makes belongs to no scene, and no script of it wakes.</summary>
+		internal static Object MakePrefab(Func<Object> make)
 		{
-			ScenesRequested.Add(name);
-			pendingScene = name;
+			makingPrefab = true;
+			try
+			{
+				return make();
+			}
+			finally
+			{
+				makingPrefab = false;
+			}
 		}
 
-		static void LoadNow()
+		internal static AsyncOperation RequestScene(string name, bool additive = false)
 		{
-			string name = pendingScene;
-			pendingScene = null;
-			foreach (var go in Objects)
-				if (go.transform.parent == null)
-					DestroyNow(go);
+			ScenesRequested.Add(name);
+			var operation = new AsyncOperation();
+			pendingScenes.Add((name, additive, operation));
+			return operation;
+		}
+
+		static void LoadNow(string name, bool additive, AsyncOperation operation)
+		{
+			if (!additive)
+				foreach (var go in Objects)
+					if (go.transform.parent == null && !go.keptOnLoad)
+						DestroyNow(go);
 			LoadedScene = name;
-			if (SceneBuilders.TryGetValue(name, out var build))
-				build();
+			buildingScene = name;
+			try
+			{
+				if (SceneBuilders.TryGetValue(name, out var build))
+					build();
+			}
+			finally
+			{
+				buildingScene = null;
+			}
+			operation.isDone = true;
+		}
+
+		/// <summary>Destroys the root objects that the named scene's load made; false when there are none.</summary>
+		internal static bool UnloadScene(string name)
+		{
+			var roots = Objects.Where(go => go.transform.parent == null && go.scene == name).ToArray();
+			foreach (var go in roots)
+				DestroyNow(go);
+			return roots.Length > 0;
 		}
 
 		// ---- activation: Awake, OnEnable, OnDisable ----
@@ -166,7 +206,7 @@ namespace UnityEngine
 		internal static void ActivationChanged(Behaviour b, bool wasActive)
 		{
 			var m = b as MonoBehaviour;
-			if (m == null || m.gameObject == null)
+			if (m == null || m.gameObject == null || makingPrefab)
 				return;
 			if (!m.awoken && m.gameObject.activeInHierarchy)
 			{
@@ -200,6 +240,28 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		/// <summary>SendMessage's call: the method that takes the value, else the one that takes nothing; says whether one was found.</summary>
+		internal static bool Invoke(MonoBehaviour target, string methodName, object value)
+		{
+			for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					var parameters = method.GetParameters();
+					if (method.Name != methodName || parameters.Length > 1 || (parameters.Length == 1 && value == null))
+						continue;
+					try
+					{
+						method.Invoke(target, parameters.Length == 1 ? new[] { value } : null);
+					}
+					catch (TargetInvocationException e)
+					{
+						LogException(e.InnerException);
+					}
+					return true;
+				}
+			return false;
 		}
 
 		internal static void LogException(Exception e)

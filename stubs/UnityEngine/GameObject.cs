@@ -1,12 +1,15 @@
 // Stand-in for the engine's GameObject: a named, activatable object with a Transform and components.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
+		internal string scene;
+		internal bool keptOnLoad;
 		bool active = true;
 
 		public GameObject() : this("New Game Object")
@@ -63,6 +66,37 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c) && c)
 					return c;
 			return null;
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			if (!activeInHierarchy)
+				return default(T);
+			var found = GetComponent<T>();
+			if (found != null)
+				return found;
+			foreach (var child in transform.children)
+			{
+				found = child.gameObject.GetComponentInChildren<T>();
+				if (found != null)
+					return found;
+			}
+			return default(T);
+		}
+
+		/// <summary>Calls the method on every script of the object; an error is logged when none has it.</summary>
+		public void SendMessage(string methodName)
+		{
+			SendMessage(methodName, null);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			bool received = false;
+			foreach (var m in components.OfType<MonoBehaviour>().ToArray())
+				received |= Engine.Invoke(m, methodName, value);
+			if (!received)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public T AddComponent<T>() where T : Component

@@ -11,6 +11,7 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 	}
 
 	public struct Vector2

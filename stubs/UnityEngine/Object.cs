@@ -58,6 +58,27 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
+		/// <summary>The live components of that type in every scene.</summary>
+		public static Object[] FindObjectsOfType(System.Type type)
+		{
+			var found = new System.Collections.Generic.List<Object>();
+			foreach (var go in Engine.Objects)
+				foreach (var c in go.components)
+					if (type.IsInstanceOfType(c) && c)
+						found.Add(c);
+			return found.ToArray();
+		}
+
+		/// <summary>The object's root outlives single scene loads.</summary>
+		public static void DontDestroyOnLoad(Object target)
+		{
+			var go = target as GameObject ?? (target as Component)?.gameObject;
+			while (go != null && go.transform.parent != null)
+				go = go.transform.parent.gameObject;
+			if (go != null)
+				go.keptOnLoad = true;
+		}
+
 		internal Object ShallowCopy()
 		{
 			return (Object)MemberwiseClone();

@@ -73,6 +73,11 @@ namespace UnityEngine
 			Engine.ActivationChanged(before);
 		}
 
+		public Transform FindChild(string n)
+		{
+			return Find(n);
+		}
+
 		/// <summary>A child by name, or by a path of names separated by '/'.</summary>
 		public Transform Find(string n)
 		{

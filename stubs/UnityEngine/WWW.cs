@@ -23,7 +23,14 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			task = Fetch(url);
+			task = Fetch(url, null);
+		}
+
+		/// <summary>A POST of the form's fields.</summary>
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			task = Fetch(url, form);
 		}
 
 		public string url { get; private set; }
@@ -49,6 +56,33 @@ namespace UnityEngine
 			get { return Encoding.UTF8.GetString(bytes); }
 		}
 
+		public float progress
+		{
+			get { return isDone ? 1f : 0f; }
+		}
+
+		/// <summary>A blank texture of the downloaded image's size.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				var t = new Texture2D(8, 8);
+				t.LoadImage(bytes);
+				return t;
+			}
+		}
+
+		/// <summary>A silent clip; its length is unknown here, so it is zero.</summary>
+		public AudioClip audioClip
+		{
+			get { return new AudioClip { name = url }; }
+		}
+
+		public AudioClip GetAudioClip(bool threeD)
+		{
+			return audioClip;
+		}
+
 		public void Dispose()
 		{
 		}
@@ -67,7 +101,7 @@ namespace UnityEngine
 			return server.TrimEnd('/') + uri.PathAndQuery;
 		}
 
-		async Task Fetch(string address)
+		async Task Fetch(string address, WWWForm form)
 		{
 			try
 			{
@@ -77,7 +111,8 @@ namespace UnityEngine
 					bytesField = await File.ReadAllBytesAsync(uri.LocalPath).ConfigureAwait(false);
 					return;
 				}
-				using (var response = await client.GetAsync(uri).ConfigureAwait(false))
+				using (var response = form == null ? await client.GetAsync(uri).ConfigureAwait(false)
+					: await client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false))
 				{
 					bytesField = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode)
@@ -88,6 +123,17 @@ namespace UnityEngine
 			{
 				errorField = e.InnerException != null ? e.InnerException.Message : e.Message;
 			}
+		}
+	}
+
+	public class WWWForm
+	{
+		internal readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> fields =
+			new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new System.Collections.Generic.KeyValuePair<string, string>(fieldName, value));
 		}
 	}
 }

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// One cell of the crossword: selected while its word is chosen, with a marker on the first cell.
+/// </summary>
+public class CeldaCrucigrama : MonoBehaviour {
+
+	public GameObject marcador;
+
+	public bool Selected { get; private set; }
+
+	public void selectCelda()
+	{
+		Selected = true;
+		gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 0.6f);
+	}
+
+	public void unselectCelda()
+	{
+		Selected = false;
+		gameObject.GetComponent<tk2dSprite>().color = Color.white;
+	}
+
+	public void showMarcador()
+	{
+		if (marcador != null) {
+			marcador.SetActive(true);
+		}
+	}
+
+	public void hideMarcador()
+	{
+		if (marcador != null) {
+			marcador.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// An element that is dragged onto containers. On release it tells the drag game whether it lies
+/// on a container that its data names, or goes back to where it started.
+/// </summary>
+public class DraggableScript : ElementScript {
+
+	private const int kZMax = 10;
+
+	private ElementDraggable draggable;
+	private GameObject placeHolderPrefab;
+	private bool isPlacedOnContainer;
+
+	public AudioSource audioSourceSound;
+	public bool selected;
+	public bool stiked;
+	public Vector2 stikedPosition;
+
+	public ElementDraggable Draggable {
+		get {
+			return draggable;
+		}
+		set {
+			draggable = value;
+		}
+	}
+
+	public GameObject PlaceHolderPrefab {
+		get {
+			return placeHolderPrefab;
+		}
+		set {
+			placeHolderPrefab = value;
+		}
+	}
+
+	public bool IsPlacedOnContainer {
+		get {
+			return isPlacedOnContainer;
+		}
+		set {
+			isPlacedOnContainer = value;
+		}
+	}
+
+	public void showDraggable()
+	{
+		showDraggableAtPosition(new Vector3(draggable.PosInitialX, draggable.PosInitialY, draggable.PosInitialZ));
+	}
+
+	/// <summary>
+	/// Shows it at the position, which becomes its start.
+	/// </summary>
+	public void showDraggableAtPosition(Vector3 position)
+	{
+		tk2dSprite sprite = Prefab.GetComponent<tk2dSprite>();
+		sprite.SetSprite(MainController.GetComponent<ViewerController>().getSpriteCollectionData(), UtilitiesViewers.stringWithoutExtension(draggable.ImageName));
+		sprite.SortingOrder = draggable.PosInitialZ * -1;
+		Prefab.transform.localPosition = new Vector3(position.x, position.y, 0);
+		draggable.PosInitialX = position.x;
+		draggable.PosInitialY = position.y;
+		draggable.PosInitialZ = (int)position.z;
+	}
+
+	public void showLabel()
+	{
+		if (draggable.Label != null && draggable.Label.Count > 0) {
+			showLabel(draggable);
+		}
+	}
+
+	/// <summary>
+	/// Plays its success sound for the active language, from the card's folder.
+	/// </summary>
+	public void playSound()
+	{
+		if (audioSourceSound == null || !draggable.SuccessSound.ContainsKey(GameState.Instance.ActiveUserLanguaje)) {
+			return;
+		}
+		WWW www = new WWW(("file://" + Card.FolderLocation + "/" + draggable.SuccessSound[GameState.Instance.ActiveUserLanguaje]).Replace(" ", "%20"));
+		audioSourceSound.clip = www.GetAudioClip(false);
+		audioSourceSound.Play();
+	}
+
+	public void effectMoveToInitialPosition(float time)
+	{
+		iTween.MoveTo(gameObject, iTween.Hash("x", draggable.PosInitialX, "y", draggable.PosInitialY, "z", (float)draggable.PosInitialZ, "islocal", true, "time", time, "easeType", iTween.EaseType.easeOutElastic));
+	}
+
+	public void onDown()
+	{
+		if (GameState.Instance.getGamePaused() || GameState.Instance.getGameOver()) {
+			return;
+		}
+		selected = true;
+		Prefab.GetComponent<tk2dSprite>().SortingOrder = kZMax + 1;
+	}
+
+	/// <summary>
+	/// The container under the draggable decides: one that its data names is right, another is
+	/// wrong; with none it goes back. The drag game gets the answer.
+	/// </summary>
+	public void onRelease()
+	{
+		if (!selected) {
+			return;
+		}
+		selected = false;
+		stiked = false;
+		Prefab.GetComponent<tk2dSprite>().SortingOrder = draggable.PosInitialZ * -1;
+		GameObject container = null;
+		foreach (GameObject item in MainController.GetComponent<ViewerController>().currentPage.ListContainersPrefabs) {
+			if (item.activeInHierarchy && item.GetComponent<BoxCollider>().bounds.Contains(transform.position)) {
+				container = item;
+			}
+		}
+		SeleccionArrastreScript game = MainController.GetComponent<SeleccionArrastreScript>();
+		if (container == null) {
+			effectMoveToInitialPosition(0.5f);
+			return;
+		}
+		bool correct = draggable.ListContainersIds.Contains(container.GetComponent<ContainerScript>().Container.Id);
+		if (correct) {
+			isPlacedOnContainer = true;
+			transform.position = new Vector3(container.transform.position.x, container.transform.position.y, transform.position.z);
+		} else {
+			effectMoveToInitialPosition(0.5f);
+		}
+		if (game != null) {
+			game.StartCoroutine(game.selectedIsCorrect(correct, gameObject, correct));
+		}
+	}
+}

@@ -1,0 +1,483 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+/// <summary>
+/// Base of every exercise viewer. initCard reads the card in GameState.CurrenCard from its card
+/// file: the card's values, its images as a sprite collection, and its pages, each element made
+/// from its prefab ("Prefabs/Viewer/{Kind}Prefab") under the object named kPagesContainerName.
+/// Update shows each page once, goes to the next page when the page's goals are met or its Forward
+/// button is tapped, and sets game over after the last page.
+/// </summary>
+public class ViewerController : MonoBehaviour {
+
+	protected const string kPagesContainerName = "PagesContainer";
+
+	/// <summary>
+	/// Seconds added to the counter for each success.
+	/// </summary>
+	private const int kCounterTimeToAddWhenSuccess = 5;
+
+	//--------------------------------------
+	// INSPECTOR MEMBERS
+	//--------------------------------------
+
+	public GameObject counterPrefab;
+	public GameObject infoBoxPrefab;
+	public AudioSource audioSourceSuccess;
+	public AudioSource audioSourceFail;
+	public AudioSource audioSourceBounce;
+	public AudioSource audioSourceMulti;
+
+	//--------------------------------------
+	// PROTECTED MEMBERS
+	//--------------------------------------
+
+	protected Card card;
+	protected List<Page> listPages = new List<Page>();
+	protected GameObject controller;
+	protected tk2dSpriteCollectionData spriteCollectionData;
+	protected int stars;
+	protected bool successSplashShowing;
+	protected bool infoShow;
+	protected GameObject exitoSplashPrefab;
+	protected GameObject pageGO;
+	protected int wordsToShowAhorcado;
+	protected GameObject buttonNextPage;
+
+	public Page currentPage;
+	public bool buttonNextPageTapped;
+
+	private List<GameObject> listTouchedTouchablesPrefabs = new List<GameObject>();
+
+	public Card Card {
+		get {
+			return card;
+		}
+		set {
+			card = value;
+		}
+	}
+
+	protected bool SuccessSplashShowing {
+		get {
+			return successSplashShowing;
+		}
+		set {
+			successSplashShowing = value;
+		}
+	}
+
+	protected bool HasScroll { get; set; }
+
+	protected bool HasObjetivoUnico { get; set; }
+
+	//--------------------------------------
+	// CARD AND PAGES
+	//--------------------------------------
+
+	/// <summary>
+	/// Reads the current card from its card file and builds its sprite collection and pages.
+	/// </summary>
+	protected void initCard()
+	{
+		card = GameState.Instance.CurrenCard;
+		controller = gameObject;
+		successSplashShowing = false;
+		infoShow = false;
+		GameState.Instance.setGameOver(false);
+		GameState.Instance.setGamePaused(false);
+
+		PList cardFile = new PList(Path.Combine(card.FolderLocation, UtilitiesViewers.kCardFileName));
+		UtilitiesViewers.fill(card, cardFile);
+		wordsToShowAhorcado = card.NumWords;
+
+		spriteCollectionData = loadSpriteCollection(card.FolderLocation);
+		int background = spriteCollectionData.GetSpriteIdByName(UtilitiesViewers.stringWithoutExtension(card.ImageBackGround));
+		HasScroll = background >= 0 && spriteCollectionData.spriteDefinitions[background].size.x > UtilitiesViewers.getDesignResolutionWidth();
+
+		pageGO = new GameObject(kPagesContainerName);
+		listPages = new List<Page>();
+		if (cardFile.ContainsKey("Pages")) {
+			foreach (object pageData in (List<object>)cardFile["Pages"]) {
+				listPages.Add(createPage((Dictionary<object, object>)pageData, listPages.Count + 1));
+			}
+		}
+		card.NumPages = listPages.Count;
+	}
+
+	/// <summary>
+	/// Every image of the folder as a sprite, named by its file name without extension.
+	/// </summary>
+	private tk2dSpriteCollectionData loadSpriteCollection(string folder)
+	{
+		tk2dSpriteCollectionData data = new GameObject("SpriteCollectionData").AddComponent<tk2dSpriteCollectionData>();
+		List<tk2dSpriteDefinition> definitions = new List<tk2dSpriteDefinition>();
+		foreach (string file in Directory.GetFiles(folder)) {
+			string extension = Path.GetExtension(file).ToLower();
+			if (extension != ".png" && extension != ".jpg" && extension != ".jpeg") {
+				continue;
+			}
+			Texture2D texture = new Texture2D(0, 0);
+			texture.LoadImage(File.ReadAllBytes(file));
+			texture.name = Path.GetFileNameWithoutExtension(file);
+			tk2dSpriteDefinition definition = new tk2dSpriteDefinition();
+			definition.name = texture.name;
+			definition.size = new Vector2(texture.width, texture.height);
+			definition.texture = texture;
+			definitions.Add(definition);
+		}
+		data.spriteDefinitions = definitions.ToArray();
+		return data;
+	}
+
+	private Page createPage(Dictionary<object, object> pageData, int numPage)
+	{
+		Page page = new Page();
+		page.NumPage = numPage;
+		page.PageContainer = new GameObject("Page" + numPage);
+		page.PageContainer.transform.SetParent(pageGO.transform, false);
+		page.PageContainer.SetActive(false);
+		if (pageData.ContainsKey("ElementCellDefault")) {
+			ElementCelda celda = new ElementCelda();
+			UtilitiesViewers.fill(celda, (IDictionary)pageData["ElementCellDefault"]);
+			page.ElementCellDefault = celda;
+		}
+
+		foreach (Dictionary<object, object> data in elements(pageData, "Statics")) {
+			StaticScript script = createElement<StaticScript>(page, "StaticPrefab");
+			script.Static = read<ElementStatic>(data);
+			page.ListStaticsPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Touchables")) {
+			TouchableScript script = createElement<TouchableScript>(page, "TouchablePrefab");
+			script.Touchable = read<ElementTouchable>(data);
+			page.ListTouchablesPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Draggables")) {
+			DraggableScript script = createElement<DraggableScript>(page, "DraggablePrefab");
+			script.Draggable = read<ElementDraggable>(data);
+			page.ListDraggablesPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Containers")) {
+			ContainerScript script = createElement<ContainerScript>(page, "ContainerPrefab");
+			script.Container = read<ElementContainer>(data);
+			page.ListContainersPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Buttons")) {
+			ButtonScript script = createElement<ButtonScript>(page, "ButtonPrefab");
+			script.Button = read<ElementButton>(data);
+			page.ListButtonsPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Positions")) {
+			PositionScript script = createElement<PositionScript>(page, "PositionPrefab");
+			script.Position = read<ElementPosition>(data);
+			page.ListPositionsPrefabs.Add(script.gameObject);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "Objectives")) {
+			ObjectiveScript script = createElement<ObjectiveScript>(page, "ObjectivePrefab");
+			script.Objective = read<ElementObjective>(data);
+			page.ListObjectivesPrefabs.Add(script.gameObject);
+		}
+
+		// The goals: the page's own number, else one for each objective and for each draggable that
+		// has a container to go to.
+		if (pageData.ContainsKey("SuccessGoals")) {
+			page.SuccessGoals = System.Convert.ToInt32(pageData["SuccessGoals"]);
+		} else {
+			page.SuccessGoals = page.ListObjectivesPrefabs.Count;
+			foreach (GameObject draggable in page.ListDraggablesPrefabs) {
+				if (draggable.GetComponent<DraggableScript>().Draggable.ListContainersIds.Count > 0) {
+					page.SuccessGoals++;
+				}
+			}
+		}
+		return page;
+	}
+
+	private static List<object> elements(Dictionary<object, object> pageData, string key)
+	{
+		return pageData.ContainsKey(key) ? (List<object>)pageData[key] : new List<object>();
+	}
+
+	private static T read<T>(Dictionary<object, object> data) where T : Element, new()
+	{
+		T element = new T();
+		UtilitiesViewers.fill(element, data);
+		return element;
+	}
+
+	/// <summary>
+	/// A copy of the element's prefab in the page, with the card, this controller and the sprite
+	/// collection handed to its script.
+	/// </summary>
+	private T createElement<T>(Page page, string prefabName) where T : MonoBehaviour
+	{
+		GameObject prefab = Instantiate(Resources.Load("Prefabs/Viewer/" + prefabName, typeof(GameObject))) as GameObject;
+		prefab.transform.SetParent(page.PageContainer.transform, false);
+		T script = prefab.GetComponent<T>();
+		ElementScript elementScript = script as ElementScript;
+		if (elementScript != null) {
+			elementScript.Prefab = prefab;
+			elementScript.Card = card;
+			elementScript.MainController = controller;
+		}
+		ContainerScript container = script as ContainerScript;
+		if (container != null) {
+			container.Prefab = prefab;
+			container.Card = card;
+			container.MainController = controller;
+		}
+		PositionScript position = script as PositionScript;
+		if (position != null) {
+			position.Prefab = prefab;
+			position.Card = card;
+			position.MainController = controller;
+		}
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
+		if (sprite != null) {
+			sprite.Collection = spriteCollectionData;
+		}
+		return script;
+	}
+
+	/// <summary>
+	/// Makes the first page the current one and hides the others.
+	/// </summary>
+	protected void initPages()
+	{
+		selectRandomPages(0);
+		currentPage = listPages[0];
+		currentPage.Showing = true;
+	}
+
+	/// <summary>
+	/// Keeps numPages pages drawn at random, in their order; 0, or as many as there are, keeps all.
+	/// </summary>
+	protected void selectRandomPages(int numPages)
+	{
+		List<Page> kept = new List<Page>(listPages);
+		while (numPages > 0 && kept.Count > numPages) {
+			Page dropped = kept[Random.Range(0, kept.Count)];
+			kept.Remove(dropped);
+			Destroy(dropped.PageContainer);
+		}
+		listPages = kept;
+	}
+
+	public Page getCurrentPage()
+	{
+		return currentPage;
+	}
+
+	public List<GameObject> getListTouchedTouchablesPrefabs()
+	{
+		return listTouchedTouchablesPrefabs;
+	}
+
+	public tk2dSpriteCollectionData getSpriteCollectionData()
+	{
+		return spriteCollectionData;
+	}
+
+	public int getCounterTimeToAddWhenSuccess()
+	{
+		return kCounterTimeToAddWhenSuccess;
+	}
+
+	//--------------------------------------
+	// PAGE FLOW
+	//--------------------------------------
+
+	public virtual void Update()
+	{
+		if (currentPage == null || successSplashShowing || GameState.Instance.getGameOver()) {
+			return;
+		}
+		if (!currentPage.Showed) {
+			currentPage.PageContainer.SetActive(true);
+			currentPage.Showed = true;
+			showElements();
+			return;
+		}
+		bool goalsMet = currentPage.SuccessGoals > 0 && currentPage.SuccessCounter >= currentPage.SuccessGoals;
+		if (buttonNextPageTapped) {
+			buttonNextPageTapped = false;
+			goToNextPage();
+		} else if (goalsMet) {
+			if (buttonNextPage != null && listPages.IndexOf(currentPage) < listPages.Count - 1) {
+				buttonNextPage.SetActive(true);
+			} else {
+				goToNextPage();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Hides the current page and shows the next; after the last page the game is over.
+	/// </summary>
+	private void goToNextPage()
+	{
+		int index = listPages.IndexOf(currentPage);
+		buttonNextPage = null;
+		if (index + 1 >= listPages.Count) {
+			GameState.Instance.setGameOver(true);
+			return;
+		}
+		currentPage.Showing = false;
+		currentPage.PageContainer.SetActive(false);
+		currentPage = listPages[index + 1];
+		currentPage.Showing = true;
+	}
+
+	protected virtual void showElements()
+	{
+	}
+
+	protected virtual void showExitoSplash()
+	{
+	}
+
+	//--------------------------------------
+	// INFO BOX
+	//--------------------------------------
+
+	/// <summary>
+	/// Shows the card's title, description and narration in the info box, which pauses the game.
+	/// </summary>
+	protected void showInfoBox()
+	{
+		InfoBoxScript infoBox = infoBoxPrefab.GetComponent<InfoBoxScript>();
+		string language = GameState.Instance.ActiveUserLanguaje.ToUpper();
+		infoBox.setTitle(localized(card.Title, language));
+		infoBox.setDescription(localized(card.Description, language));
+		string narration = localized(card.Narration, language);
+		infoBox.setTitleNarration(narration.Length > 0 ? "file://" + card.FolderLocation + "/" + narration : string.Empty);
+		infoBox.showInfoBox();
+		pauseCounter();
+	}
+
+	private static string localized(Dictionary<object, object> texts, string language)
+	{
+		return texts != null && texts.ContainsKey(language) ? texts[language].ToString() : string.Empty;
+	}
+
+	/// <summary>
+	/// Closes the info box. The first close starts the counter and, on a scroll card, the
+	/// viewer's scroll preview.
+	/// </summary>
+	protected void hideInfoBox()
+	{
+		StartCoroutine(infoBoxPrefab.GetComponent<InfoBoxScript>().hide());
+		if (!infoShow) {
+			infoShow = true;
+			startCounter();
+			if (HasScroll) {
+				StartCoroutine("doScroll");
+			}
+		} else {
+			resumeCounter();
+		}
+	}
+
+	//--------------------------------------
+	// COUNTER
+	//--------------------------------------
+
+	private CounterScript counter()
+	{
+		return counterPrefab == null ? null : counterPrefab.GetComponent<CounterScript>();
+	}
+
+	protected void initCounter(int seconds, bool timeCounter, bool startNow)
+	{
+		if (counter() != null) {
+			counter().initCounter(seconds, timeCounter, startNow);
+		}
+	}
+
+	protected void startCounter()
+	{
+		if (counter() != null) {
+			counter().startCounter();
+		}
+	}
+
+	protected void pauseCounter()
+	{
+		if (counter() != null) {
+			counter().pauseCounter();
+		}
+	}
+
+	protected void resumeCounter()
+	{
+		if (counter() != null) {
+			counter().resumeCounter();
+		}
+	}
+
+	//--------------------------------------
+	// RESULT AND SOUNDS
+	//--------------------------------------
+
+	/// <summary>
+	/// After the delay, shows the result splash with these stars; it stores the score.
+	/// </summary>
+	protected IEnumerator showExitoSplashWithStarsAndDelay(int stars, float delay)
+	{
+		successSplashShowing = true;
+		yield return new WaitForSeconds(delay);
+		exitoSplashPrefab = Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+		ExitoScript exito = exitoSplashPrefab.GetComponent<ExitoScript>();
+		exito.starts = stars;
+		StartCoroutine(exito.showExito());
+		StartCoroutine(stopAllStaticsAudios());
+	}
+
+	protected void showExitoSplashDelayed()
+	{
+		if (!successSplashShowing) {
+			successSplashShowing = true;
+			StartCoroutine(showExitoSplashAfter(1.5f));
+		}
+	}
+
+	private IEnumerator showExitoSplashAfter(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		showExitoSplash();
+	}
+
+	/// <summary>
+	/// Stops the sound of every static of every page.
+	/// </summary>
+	protected IEnumerator stopAllStaticsAudios()
+	{
+		foreach (Page page in listPages) {
+			foreach (GameObject prefab in page.ListStaticsPrefabs) {
+				if (prefab != null && prefab.GetComponent<StaticScript>().audioSourceStatic != null) {
+					prefab.GetComponent<StaticScript>().audioSourceStatic.Stop();
+				}
+			}
+		}
+		yield return 0;
+	}
+
+	/// <summary>
+	/// Plays the element's sound for the active language, from the card's folder.
+	/// </summary>
+	public IEnumerator loadSoundType(Element element, Dictionary<object, object> sounds)
+	{
+		string language = GameState.Instance.ActiveUserLanguaje;
+		object sound = sounds.ContainsKey(language) ? sounds[language] : sounds.ContainsKey(language.ToUpper()) ? sounds[language.ToUpper()] : null;
+		if (sound == null || audioSourceMulti == null) {
+			yield break;
+		}
+		WWW www = new WWW(("file://" + card.FolderLocation + "/" + sound).Replace(" ", "%20"));
+		yield return www;
+		audioSourceMulti.clip = www.GetAudioClip(false);
+		audioSourceMulti.Play();
+	}
+}

@@ -6,24 +6,22 @@ using System.Collections;
 /// </summary>
 public class CardItemController : MonoBehaviour {
 	/// <summary>
-	/// The public notebook field is the card actually used for the title and scene choice; the Card
-	/// property sets a separate field.
+	/// The card, used for the title and scene choice; the Card property sets it.
 	/// </summary>
 	public Card notebook;
-	private Card card;
 	public tk2dTextMesh name;
 	public Notebook parentNotebook;
 	public tk2dSprite cardSprite;
 
 	public Card Card {
-		get { return card; }
-		set { card = value; }
+		get { return notebook; }
+		set { notebook = value; }
 	}
 	
 	public string CardName {
 		// Throws if Card was never assigned.
-		get { return card.FolderName; }
-		set { card.FolderName = value; }
+		get { return notebook.FolderName; }
+		set { notebook.FolderName = value; }
 	}
 	
 	string getCardTitle(){

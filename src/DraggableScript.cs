@@ -86,7 +86,7 @@ public class DraggableScript : ElementScript {
 
 	public void effectMoveToInitialPosition(float time)
 	{
-		iTween.MoveTo(gameObject, iTween.Hash("x", draggable.PosInitialX, "y", draggable.PosInitialY, "z", (float)draggable.PosInitialZ, "islocal", true, "time", time, "easeType", iTween.EaseType.easeOutElastic));
+		iTween.MoveTo(gameObject, iTween.Hash("x", draggable.PosInitialX, "y", draggable.PosInitialY, "z", (float)draggable.PosInitialZ, "time", time, "easeType", iTween.EaseType.easeOutElastic));
 	}
 
 	public void onDown()

@@ -148,36 +148,43 @@ public class ViewerController : MonoBehaviour {
 		foreach (Dictionary<object, object> data in elements(pageData, "Statics")) {
 			StaticScript script = createElement<StaticScript>(page, "StaticPrefab");
 			script.Static = read<ElementStatic>(data);
+			setImage(script.gameObject, script.Static);
 			page.ListStaticsPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Touchables")) {
 			TouchableScript script = createElement<TouchableScript>(page, "TouchablePrefab");
 			script.Touchable = read<ElementTouchable>(data);
+			setImage(script.gameObject, script.Touchable);
 			page.ListTouchablesPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Draggables")) {
 			DraggableScript script = createElement<DraggableScript>(page, "DraggablePrefab");
 			script.Draggable = read<ElementDraggable>(data);
+			setImage(script.gameObject, script.Draggable);
 			page.ListDraggablesPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Containers")) {
 			ContainerScript script = createElement<ContainerScript>(page, "ContainerPrefab");
 			script.Container = read<ElementContainer>(data);
+			setImage(script.gameObject, script.Container);
 			page.ListContainersPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Buttons")) {
 			ButtonScript script = createElement<ButtonScript>(page, "ButtonPrefab");
 			script.Button = read<ElementButton>(data);
+			setImage(script.gameObject, script.Button);
 			page.ListButtonsPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Positions")) {
 			PositionScript script = createElement<PositionScript>(page, "PositionPrefab");
 			script.Position = read<ElementPosition>(data);
+			setImage(script.gameObject, script.Position);
 			page.ListPositionsPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Objectives")) {
 			ObjectiveScript script = createElement<ObjectiveScript>(page, "ObjectivePrefab");
 			script.Objective = read<ElementObjective>(data);
+			setImage(script.gameObject, script.Objective);
 			page.ListObjectivesPrefabs.Add(script.gameObject);
 		}
 
@@ -235,11 +242,22 @@ public class ViewerController : MonoBehaviour {
 			position.Card = card;
 			position.MainController = controller;
 		}
-		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
-		if (sprite != null) {
-			sprite.Collection = spriteCollectionData;
-		}
 		return script;
+	}
+
+	/// <summary>
+	/// Gives the element's sprite the card's collection and the element's image, where it has one.
+	/// </summary>
+	private void setImage(GameObject prefab, Element element)
+	{
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
+		if (sprite == null) {
+			return;
+		}
+		sprite.Collection = spriteCollectionData;
+		if (element.ImageName.Length > 0) {
+			sprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(element.ImageName));
+		}
 	}
 
 	/// <summary>

@@ -19,7 +19,7 @@ public abstract class Fresh : IDisposable
 		Engine.Reset();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Engine.Reset();
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);

@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// What a test of an exercise needs: a notebook folder with a card file and its images, the
+/// prefabs the viewer loads, the info box and the database.
+/// </summary>
+public abstract class Viewer : Fresh
+{
+	protected readonly string AssetsPath = Path.Combine(Path.GetTempPath(), "workbooks-assets-" + Guid.NewGuid().ToString("N"));
+
+	protected Viewer()
+	{
+		Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", AssetsPath);
+		var steps = new DBManager().CreateDatabase();
+		while (steps.MoveNext()) { }
+		GameState.Instance.ActiveUserLanguaje = "ES_ES";
+		GameState.Instance.SaveStars = true;
+		GameState.Instance.ShowStars = true;
+		foreach (var kind in new[] { "Static", "Touchable", "Draggable", "Container", "Button", "Position", "Objective" })
+			Resources.Prefabs["Prefabs/Viewer/" + kind + "Prefab"] = () => ElementPrefab(kind);
+		Resources.Prefabs["Prefabs/Viewer/ExitoSplashPrefab"] = ExitoPrefab;
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH", null);
+		try { Directory.Delete(AssetsPath, true); } catch (IOException) { }
+	}
+
+	/// <summary>Writes the card folder {notebook}/{sheet} with its card file and a blank image of each size given.</summary>
+	protected string MakeCard(string notebook, string sheet, Dictionary<string, object> card, params (string file, int width, int height)[] images)
+	{
+		string folder = Path.Combine(AssetsPath, "Resources", notebook, sheet);
+		Directory.CreateDirectory(folder);
+		var xml = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\">");
+		Plist(xml, card);
+		File.WriteAllText(Path.Combine(folder, "card.plist"), xml.Append("</plist>").ToString());
+		foreach (var image in images)
+			File.WriteAllBytes(Path.Combine(folder, image.file), Png(image.width, image.height));
+		return folder;
+	}
+
+	static void Plist(StringBuilder xml, object value)
+	{
+		switch (value)
+		{
+			case string s: xml.Append("<string>").Append(SecurityElement.Escape(s)).Append("</string>"); break;
+			case bool b: xml.Append(b ? "<true/>" : "<false/>"); break;
+			case int i: xml.Append("<integer>").Append(i).Append("</integer>"); break;
+			case float f: xml.Append("<real>").Append(f.ToString(System.Globalization.CultureInfo.InvariantCulture)).Append("</real>"); break;
+			case IDictionary d:
+				xml.Append("<dict>");
+				foreach (DictionaryEntry e in d)
+				{
+					xml.Append("<key>").Append(e.Key).Append("</key>");
+					Plist(xml, e.Value);
+				}
+				xml.Append("</dict>");
+				break;
+			case IEnumerable list:
+				xml.Append("<array>");
+				foreach (var item in list)
+					Plist(xml, item);
+				xml.Append("</array>");
+				break;
+		}
+	}
+
+	/// <summary>The signature and header of a PNG: all that the blank textures read.</summary>
+	static byte[] Png(int width, int height)
+	{
+		var bytes = new byte[33];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(bytes, 0);
+		BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(bytes, 16);
+		BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(bytes, 20);
+		return bytes;
+	}
+
+	/// <summary>An element prefab as the scripts read it: sprite, collider, UI item, the script and its label.</summary>
+	static GameObject ElementPrefab(string kind)
+	{
+		var go = new GameObject(kind + "Prefab");
+		go.AddComponent<tk2dSprite>();
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<tk2dUIItem>();
+		go.AddComponent<tk2dUIDragItem>();
+		var script = go.AddComponent(typeof(ViewerController).Assembly.GetType(kind + "Script"));
+		var label = new GameObject("txtLabel").AddComponent<tk2dTextMesh>();
+		label.transform.SetParent(go.transform, false);
+		if (script is ElementScript element)
+			element.txtLabel = label;
+		return go;
+	}
+
+	static UnityEngine.Object ExitoPrefab()
+	{
+		var go = new GameObject("ExitoSplashPrefab");
+		var exito = go.AddComponent<ExitoScript>();
+		exito.texto = new GameObject("texto").AddComponent<tk2dTextMesh>();
+		exito.exitoPrefab = new GameObject("exito");
+		exito.estrella1 = new GameObject("estrella1");
+		exito.estrella2 = new GameObject("estrella2");
+		exito.estrella3 = new GameObject("estrella3");
+		foreach (var part in new[] { exito.texto.gameObject, exito.exitoPrefab, exito.estrella1, exito.estrella2, exito.estrella3 })
+		{
+			part.transform.SetParent(go.transform, false);
+			part.AddComponent<tk2dSprite>();
+		}
+		exito.audioSourceExito = go.AddComponent<AudioSource>();
+		exito.audioSourceFallo = go.AddComponent<AudioSource>();
+		return go;
+	}
+
+	/// <summary>The info box object that the viewer's infoBoxPrefab names.</summary>
+	protected static InfoBoxScript InfoBox()
+	{
+		var info = new GameObject("InfoBox").AddComponent<InfoBoxScript>();
+		new GameObject("Box").transform.SetParent(info.transform, false);
+		info.txtTitle = new GameObject("txtTitle").AddComponent<tk2dTextMesh>();
+		info.txtDescription = new GameObject("txtDescription").AddComponent<tk2dTextMesh>();
+		info.sprLayerBackground = new GameObject("layer").AddComponent<tk2dTiledSprite>();
+		info.audioSourceInfoBox = info.gameObject.AddComponent<AudioSource>();
+		info.audioInstruccionesFicha = info.gameObject.AddComponent<AudioSource>();
+		return info;
+	}
+
+	protected static Dictionary<string, object> Dict(params object[] pairs)
+	{
+		var d = new Dictionary<string, object>();
+		for (int i = 0; i < pairs.Length; i += 2)
+			d[(string)pairs[i]] = pairs[i + 1];
+		return d;
+	}
+
+	/// <summary>The card as the program finds it: through its notebook's cards.</summary>
+	protected static Card CardOf(string notebook, string sheet)
+	{
+		return UtilitiesViewers.AgileGetCardsForWorkBook(NotebooksController.getNotebookByID(notebook)).Single(c => c.FolderName == sheet);
+	}
+}

@@ -74,4 +74,114 @@ public class ExerciseTests : Viewer
 		Engine.Run(4f);
 		Assert.Equal("PrinvipalViewerScene", Engine.ScenesRequested.Last());
 	}
+
+	[Fact]
+	public void ATipo10EntryAsksForItsCardsSceneWithTheNotebookSheetAndCardSet()
+	{
+		MakeLibreCard();
+		GameState.Instance.CurrenCard = null;
+		var entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		entry.update(new Dictionary<string, object> { ["tipo"] = "10", ["ficha"] = "12F3" });
+		entry.clickSong();
+		Engine.Run(0.5f);
+		Assert.Equal("Libre", Engine.ScenesRequested.Last());
+		Assert.Equal("12", GameState.Instance.CurrentNotebookCode);
+		Assert.Equal("12F3", GameState.Instance.CurrentSheetCode);
+		Assert.Equal("12F3", GameState.Instance.CurrenCard.FolderName);
+	}
+
+	[Fact]
+	public void ACardItemsClickAsksForTheSceneOfItsType()
+	{
+		MakeLibreCard();
+		var item = new GameObject("item").AddComponent<CardItemController>();
+		item.Card = CardOf("12", "12F3");
+		item.parentNotebook = NotebooksController.getNotebookByID("12");
+		item.clickCard();
+		Engine.Run(0.5f);
+		Assert.Equal("Libre", Engine.ScenesRequested.Last());
+		Assert.Same(item.Card, GameState.Instance.CurrenCard);
+	}
+
+	[Fact]
+	public void AWorseResultAfterABetterOneLeavesTheBetterStored()
+	{
+		MakeLibreCard();
+		foreach (int stars in new[] { 3, 1 })
+		{
+			var exito = (Object.Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject).GetComponent<ExitoScript>();
+			exito.starts = stars;
+			exito.StartCoroutine(exito.showExito());
+			Engine.Run(1f);
+		}
+		Assert.Equal(3, new DBManager().getScore("12", "12F3").Stars);
+	}
+
+	[Fact]
+	public void APageGoesOnWhenItsGoalsAreMetAndTheLastPageEndsTheGame()
+	{
+		MakeCard("12", "12F4", Dict("Type", "Libre", "Pages", new object[] { Dict("SuccessGoals", 2), Dict("SuccessGoals", 1) }));
+		GameState.Instance.CurrenCard = CardOf("12", "12F4");
+		var libre = StartLibre();
+		libre.clickInfoBox(null);
+		Engine.Run(1f);
+		var first = libre.getCurrentPage();
+		first.SuccessCounter = 1;
+		Engine.Frame();
+		Assert.Same(first, libre.getCurrentPage());
+		first.SuccessCounter = 2;
+		Engine.Frame();
+		Assert.Equal(2, libre.getCurrentPage().NumPage);
+		Assert.False(first.PageContainer.activeSelf);
+		libre.getCurrentPage().SuccessCounter = 1;
+		Engine.Run(0.1f);
+		Assert.True(GameState.Instance.getGameOver());
+	}
+
+	[Fact]
+	public void TheInfoBoxHoldsTheCounterUntilItsFirstClose()
+	{
+		MakeLibreCard();
+		var counter = new GameObject("counter").AddComponent<CounterScript>();
+		counter.txtCounter = new GameObject("txtCounter").AddComponent<tk2dTextMesh>();
+		counter.initCounter(30, true, false);
+		var libre = new GameObject("LibreController").AddComponent<LibreScript>();
+		libre.counterPrefab = counter.gameObject;
+		libre.sprBackground = new GameObject("sprBackground");
+		libre.sprBackground.AddComponent<tk2dSprite>();
+		libre.sprBackground.AddComponent<MeshRenderer>();
+		libre.infoBoxPrefab = InfoBox().gameObject;
+		Engine.Run(2f);
+		Assert.Equal(30f, counter.getCounter());
+		libre.clickInfoBox(null);
+		Engine.Run(2f);
+		Assert.InRange(counter.getCounter(), 27.5f, 28.5f);
+	}
+
+	[Fact]
+	public void EachElementKindOfTheCardFileReachesItsScript()
+	{
+		var element = Dict("ImageName", "pieza.png", "PosInitialX", 10, "PosInitialY", 20, "PosInitialZ", 3);
+		MakeCard("12", "12F5", Dict("Type", "Libre", "Pages", new object[]
+		{
+			Dict("Statics", new object[] { element }, "Touchables", new object[] { element }, "Draggables", new object[] { element },
+				"Containers", new object[] { element }, "Buttons", new object[] { element }, "Positions", new object[] { element },
+				"Objectives", new object[] { element }),
+		}), ("pieza.png", 40, 30));
+		GameState.Instance.CurrenCard = CardOf("12", "12F5");
+		var page = StartLibre().getCurrentPage();
+		var found = new List<Element>
+		{
+			page.ListStaticsPrefabs.Single().GetComponent<StaticScript>().Static,
+			page.ListTouchablesPrefabs.Single().GetComponent<TouchableScript>().Touchable,
+			page.ListDraggablesPrefabs.Single().GetComponent<DraggableScript>().Draggable,
+			page.ListContainersPrefabs.Single().GetComponent<ContainerScript>().Container,
+			page.ListButtonsPrefabs.Single().GetComponent<ButtonScript>().Button,
+			page.ListPositionsPrefabs.Single().GetComponent<PositionScript>().Position,
+			page.ListObjectivesPrefabs.Single().GetComponent<ObjectiveScript>().Objective,
+		};
+		Assert.All(found, e => Assert.Equal((10f, 20f, 3, "pieza.png"), (e.PosInitialX, e.PosInitialY, e.PosInitialZ, e.ImageName)));
+		Assert.All(page.AllElements(), go => Assert.Equal(new Vector3(40, 30, 0).ToString(), go.GetComponent<BoxCollider>().size.ToString()));
+		Assert.Equal(1, page.SuccessGoals);
+	}
 }

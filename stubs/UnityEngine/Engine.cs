@@ -408,6 +408,8 @@ namespace UnityEngine
 			var copy = new GameObject(original.name);
 			if (!original.activeSelf)
 				copy.SetActive(false);
+			if (original.transform is RectTransform rect)
+				((RectTransform)copy.AddComponent(typeof(RectTransform))).sizeDelta = rect.sizeDelta;
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			copy.transform.localPosition = original.transform.localPosition;

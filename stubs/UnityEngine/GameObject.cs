@@ -104,10 +104,25 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		/// <summary>A Transform of another kind (a RectTransform) takes the place of the object's Transform.</summary>
 		public Component AddComponent(Type componentType)
 		{
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObject = this;
+			if (c is Transform replacement)
+			{
+				replacement.localPosition = transform.localPosition;
+				replacement.localScale = transform.localScale;
+				foreach (var child in transform.children.ToArray())
+					child.SetParent(replacement, false);
+				var parent = transform.parent;
+				transform.SetParent(null, false);
+				components[components.IndexOf(transform)] = replacement;
+				transform = replacement;
+				if (parent != null)
+					replacement.SetParent(parent, false);
+				return replacement;
+			}
 			components.Add(c);
 			if (c is Behaviour b)
 				Engine.ActivationChanged(b, false);

@@ -58,13 +58,13 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
-		/// <summary>The live components of that type in every scene.</summary>
+		/// <summary>The components of that type on active objects, in every scene.</summary>
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
 			var found = new System.Collections.Generic.List<Object>();
 			foreach (var go in Engine.Objects)
 				foreach (var c in go.components)
-					if (type.IsInstanceOfType(c) && c)
+					if (type.IsInstanceOfType(c) && c && go.activeInHierarchy)
 						found.Add(c);
 			return found.ToArray();
 		}

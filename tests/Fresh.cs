@@ -27,6 +27,41 @@ public abstract class Fresh : IDisposable
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
 	}
 
+	/// <summary>
+	/// Gives each public field of a script that the scene would set a new object of its type, named
+	/// after the field and placed under the script's object; RawImages get a RectTransform and
+	/// strings are empty, as the engine gives them.
+	/// </summary>
+	protected static void Fill(UnityEngine.Component script)
+	{
+		foreach (var field in script.GetType().GetFields())
+		{
+			if (field.GetValue(script) != null && !(field.GetValue(script) is UnityEngine.Object o && !o))
+				continue;
+			object value = null;
+			if (field.FieldType == typeof(string))
+				value = "";
+			else if (field.FieldType == typeof(GameObject))
+				value = new GameObject(field.Name);
+			else if (field.FieldType == typeof(Sprite))
+				value = new Sprite { name = field.Name };
+			else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform) && !field.FieldType.IsAbstract)
+			{
+				var go = new GameObject(field.Name);
+				if (field.FieldType == typeof(UnityEngine.UI.RawImage))
+					go.AddComponent<RectTransform>();
+				value = go.AddComponent(field.FieldType);
+				if (value is UnityEngine.UI.Selectable selectable)
+					selectable.image = go.AddComponent<UnityEngine.UI.Image>();
+			}
+			if (value == null)
+				continue;
+			field.SetValue(script, value);
+			var valueObject = value as GameObject ?? (value as Component)?.gameObject;
+			valueObject?.transform.SetParent(script.transform, false);
+		}
+	}
+
 	protected SQLite.SQLiteConnection Database()
 	{
 		return new SQLite.SQLiteConnection(Path.Combine(DataPath, "tempDatabase.db"));

@@ -66,19 +66,6 @@ public abstract class Shop : Fresh
 		File.WriteAllText(file, version.ToString());
 	}
 
-	static void Fill(object script)
-	{
-		foreach (var field in script.GetType().GetFields())
-			if (field.FieldType == typeof(Text))
-				field.SetValue(script, new GameObject(field.Name).AddComponent<Text>());
-			else if (field.FieldType == typeof(GameObject))
-				field.SetValue(script, new GameObject(field.Name));
-			else if (field.FieldType == typeof(InputField))
-				field.SetValue(script, new GameObject(field.Name).AddComponent<InputField>());
-			else if (field.FieldType == typeof(RawImage))
-				field.SetValue(script, new GameObject(field.Name).AddComponent<RawImage>());
-	}
-
 	protected void OpenAgeSelector()
 	{
 		selector = new GameObject("AgeSelector").AddComponent<AgeSelectorScript>();
@@ -88,8 +75,6 @@ public abstract class Shop : Fresh
 		selector.downloadPanel.SetActive(false);
 		panel = selector.downloadPanel.AddComponent<panelDescargasScript>();
 		Fill(panel);
-		panel.demoBtnImg = new GameObject("demoBtnImg").AddComponent<Button>();
-		panel.demoBtnImg.image = panel.demoBtnImg.gameObject.AddComponent<Image>();
 		panel.forImages = selector;
 		Engine.Run(0.2f);
 	}

@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly List<(string name, bool additive, AsyncOperation operation)> pendingScenes = new List<(string, bool, AsyncOperation)>();
 		static bool makingPrefab;
 		internal static string buildingScene;
+		static string activeScene;
 		internal static System.Random random = new System.Random(0);
 
 		public static float Time { get; private set; }
@@ -59,6 +60,7 @@ namespace UnityEngine
 			FrameCount = 0;
 			ScenesRequested.Clear();
 			LoadedScene = null;
+			activeScene = null;
 			SceneBuilders.Clear();
 			OpenedUrls.Clear();
 			QuitRequested = false;
@@ -125,7 +127,7 @@ namespace UnityEngine
 		{
 			if (makingPrefab)
 				return;
-			go.scene = buildingScene ?? LoadedScene;
+			go.scene = buildingScene ?? activeScene;
 			objects.Add(go);
 		}
 
@@ -158,6 +160,8 @@ namespace UnityEngine
 					if (go.transform.parent == null && !go.keptOnLoad)
 						DestroyNow(go);
 			LoadedScene = name;
+			if (!additive)
+				activeScene = name;
 			buildingScene = name;
 			try
 			{

@@ -72,10 +72,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A silent clip; its length is unknown here, so it is zero.</summary>
+		/// <summary>A silent clip of the downloaded file.</summary>
 		public AudioClip audioClip
 		{
-			get { return new AudioClip { name = url }; }
+			get { return AudioClip.FromFile(url, bytes); }
 		}
 
 		public AudioClip GetAudioClip(bool threeD)
@@ -105,12 +105,14 @@ namespace UnityEngine
 		{
 			try
 			{
-				var uri = new Uri(Redirect(address));
-				if (uri.IsFile)
+				if (address.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
-					bytesField = await File.ReadAllBytesAsync(uri.LocalPath).ConfigureAwait(false);
+					// file:///abs and file:////abs (a path that starts with '/' after file:///) are the same file.
+					string local = "/" + Uri.UnescapeDataString(address.Substring("file://".Length)).TrimStart('/');
+					bytesField = await File.ReadAllBytesAsync(local).ConfigureAwait(false);
 					return;
 				}
+				var uri = new Uri(Redirect(address));
 				using (var response = form == null ? await client.GetAsync(uri).ConfigureAwait(false)
 					: await client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false))
 				{

@@ -333,7 +333,8 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides the current page and shows the next; after the last page the game is over.
+	/// Hides the current page and shows the next; after the last page the game is over and the
+	/// result splash is shown.
 	/// </summary>
 	private void goToNextPage()
 	{
@@ -341,6 +342,9 @@ public class ViewerController : MonoBehaviour {
 		buttonNextPage = null;
 		if (index + 1 >= listPages.Count) {
 			GameState.Instance.setGameOver(true);
+			if (!successSplashShowing) {
+				showExitoSplash();
+			}
 			return;
 		}
 		currentPage.Showing = false;

@@ -28,7 +28,8 @@ public abstract class Fresh : IDisposable
 	}
 
 	/// <summary>
-	/// Gives each public field of a script that the scene would set a new object of its type, named
+	/// Gives each public field of a script that the scene would set (of the engine's or a plug-in's
+	/// types) a new object of its type, named
 	/// after the field and placed under the script's object; RawImages get a RectTransform and
 	/// strings are empty, as the engine gives them.
 	/// </summary>
@@ -45,7 +46,7 @@ public abstract class Fresh : IDisposable
 				value = new GameObject(field.Name);
 			else if (field.FieldType == typeof(Sprite))
 				value = new Sprite { name = field.Name };
-			else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform) && !field.FieldType.IsAbstract)
+			else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType != typeof(Transform) && field.FieldType.Assembly == typeof(GameObject).Assembly)
 			{
 				var go = new GameObject(field.Name);
 				if (field.FieldType == typeof(UnityEngine.UI.RawImage))

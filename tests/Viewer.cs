@@ -93,11 +93,7 @@ public abstract class Viewer : Fresh
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<tk2dUIItem>();
 		go.AddComponent<tk2dUIDragItem>();
-		var script = go.AddComponent(typeof(ViewerController).Assembly.GetType(kind + "Script"));
-		var label = new GameObject("txtLabel").AddComponent<tk2dTextMesh>();
-		label.transform.SetParent(go.transform, false);
-		if (script is ElementScript element)
-			element.txtLabel = label;
+		Fill(go.AddComponent(typeof(ViewerController).Assembly.GetType(kind + "Script")));
 		return go;
 	}
 

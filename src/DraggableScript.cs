@@ -99,8 +99,9 @@ public class DraggableScript : ElementScript {
 	}
 
 	/// <summary>
-	/// The container under the draggable decides: one that its data names is right, another is
-	/// wrong; with none it goes back. The drag game gets the answer.
+	/// The container under the draggable decides: one that its data names is right, another (or
+	/// none) is wrong. The drag game gets the answer and whether it was dropped on a container;
+	/// elsewhere a wrong drop goes back to where it started.
 	/// </summary>
 	public void onRelease()
 	{
@@ -117,19 +118,15 @@ public class DraggableScript : ElementScript {
 			}
 		}
 		SeleccionArrastreScript game = MainController.GetComponent<SeleccionArrastreScript>();
-		if (container == null) {
-			effectMoveToInitialPosition(0.5f);
-			return;
-		}
-		bool correct = draggable.ListContainersIds.Contains(container.GetComponent<ContainerScript>().Container.Id);
+		bool correct = container != null && draggable.ListContainersIds.Contains(container.GetComponent<ContainerScript>().Container.Id);
 		if (correct) {
 			isPlacedOnContainer = true;
 			transform.position = new Vector3(container.transform.position.x, container.transform.position.y, transform.position.z);
-		} else {
-			effectMoveToInitialPosition(0.5f);
 		}
 		if (game != null) {
-			game.StartCoroutine(game.selectedIsCorrect(correct, gameObject, correct));
+			game.StartCoroutine(game.selectedIsCorrect(correct, gameObject, container != null));
+		} else if (!correct) {
+			effectMoveToInitialPosition(0.5f);
 		}
 	}
 }

@@ -91,7 +91,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
             bool isRight = false;
             bool isError = false;
 
-            List<GameObject> listContainersPrefabs = new List<GameObject>();
+            List<GameObject> listContainersPrefabs = viewerController.getCurrentPage().ListContainersPrefabs;
 
             // The first container the piece lies over decides the outcome. A wrong one breaks out,
             // so later containers are never checked.

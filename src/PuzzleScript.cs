@@ -67,7 +67,7 @@ public class PuzzleScript : ViewerController {
 	}    
 
 
-	private void showElements()
+	protected override void showElements()
 	{
 		Debug.Log("Entra en ShowElements ");
 		// Por cada item (pagina):
@@ -214,6 +214,7 @@ public class PuzzleScript : ViewerController {
 		successSplashShowing = true;
 
         exitoSplashPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject)));
+        exitoSplashPrefab.GetComponent<ExitoScript>().starts = calculateStars();
         StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 
 		StartCoroutine(stopAllStaticsAudios());

@@ -161,6 +161,12 @@ public class ViewerController : MonoBehaviour {
 			DraggableScript script = createElement<DraggableScript>(page, "DraggablePrefab");
 			script.Draggable = read<ElementDraggable>(data);
 			setImage(script.gameObject, script.Draggable);
+			PuzzleDraggableScript piece = script.GetComponent<PuzzleDraggableScript>();
+			if (piece != null) {
+				piece.Prefab = script.gameObject;
+				piece.Draggable = script.Draggable;
+				piece.MainController = controller;
+			}
 			page.ListDraggablesPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Containers")) {

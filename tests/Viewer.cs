@@ -89,7 +89,6 @@ public abstract class Viewer : Fresh
 	{
 		var go = new GameObject(kind + "Prefab");
 		go.AddComponent<tk2dSprite>();
-		go.AddComponent<MeshRenderer>();
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<tk2dUIItem>();
 		go.AddComponent<tk2dUIDragItem>();

@@ -107,6 +107,9 @@ namespace UnityEngine
 		/// <summary>A Transform of another kind (a RectTransform) takes the place of the object's Transform.</summary>
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.type) == null)
+					AddComponent(required.type);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObject = this;
 			if (c is Transform replacement)
@@ -137,5 +140,17 @@ namespace UnityEngine
 					return go;
 			return null;
 		}
+	}
+
+	/// <summary>A component that the marked one needs on its object; AddComponent adds it first.</summary>
+	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public RequireComponent(Type type)
+		{
+			this.type = type;
+		}
+
+		public readonly Type type;
 	}
 }

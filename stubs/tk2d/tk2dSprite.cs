@@ -41,6 +41,7 @@ public class tk2dSpriteCollectionSize
 	}
 }
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public tk2dSpriteCollectionData Collection { get; set; }
@@ -141,6 +142,7 @@ public class tk2dTiledSprite : tk2dBaseSprite
 }
 
 /// <summary>A text: its string, anchor, colour and order.</summary>
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dTextMesh : MonoBehaviour
 {
 	public string text { get; set; } = "";

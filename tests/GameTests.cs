@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The games of drag and drop, puzzle, ordering, targets and select-and-paint.</summary>
+public class GameTests : Viewer
+{
+	static object[] Items(params Dictionary<string, object>[] items)
+	{
+		return items;
+	}
+
+	static Dictionary<string, object> At(string image, int x, int y, params object[] more)
+	{
+		var d = Dict("ImageName", image, "PosInitialX", x, "PosInitialY", y);
+		for (int i = 0; i < more.Length; i += 2)
+			d[(string)more[i]] = more[i + 1];
+		return d;
+	}
+
+	/// <summary>The game's controller as its scene holds it, with the info box, counter and sounds; Start has run and the info box is closed.</summary>
+	T Play<T>(string name) where T : ViewerController
+	{
+		var game = new GameObject(name).AddComponent<T>();
+		Fill(game);
+		game.infoBoxPrefab = InfoBox().gameObject;
+		var counter = game.counterPrefab.AddComponent<CounterScript>();
+		counter.txtCounter = game.counterPrefab.AddComponent<tk2dTextMesh>();
+		foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.GetValue(game) != null))
+			((GameObject)field.GetValue(game)).AddComponent<tk2dSprite>();
+		Engine.Run(1f);
+		typeof(T).GetMethod("clickInfoBox").Invoke(game, new object[] { null });
+		Engine.Run(1f);
+		return game;
+	}
+
+	/// <summary>Drags the piece onto the target and lets it go.</summary>
+	static void Drag(GameObject piece, GameObject target)
+	{
+		piece.GetComponent<DraggableScript>().onDown();
+		piece.transform.position = target.transform.position;
+		piece.GetComponent<DraggableScript>().onRelease();
+	}
+
+	int StoredStars(string sheet)
+	{
+		return new DBManager().getScore("12", sheet).Stars;
+	}
+
+	void Card(string sheet, string type, params object[] pages)
+	{
+		MakeCard("12", sheet, Dict("Type", type, "Pages", pages), ("pieza.png", 40, 40), ("hueco.png", 60, 60));
+		GameState.Instance.CurrentNotebookCode = "12";
+		GameState.Instance.CurrenCard = CardOf("12", sheet);
+	}
+
+	[Fact]
+	public void DragAndDropCountsAWrongDropAndEndsWithTheStarsStored()
+	{
+		Card("12F1", "Arrastre", Dict(
+			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1"), At("hueco.png", 300, 100, "Id", "c2")),
+			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400, "ListContainersIds", new[] { "c2" }))));
+		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
+		var page = game.getCurrentPage();
+		var (c1, c2) = (page.ListContainersPrefabs[0], page.ListContainersPrefabs[1]);
+		var (d1, d2) = (page.ListDraggablesPrefabs[0], page.ListDraggablesPrefabs[1]);
+		Assert.Equal(2, page.SuccessGoals);
+
+		Drag(d1, c2);
+		Engine.Run(1f);
+		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		Drag(d1, c1);
+		Drag(d2, c2);
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(1, StoredStars("12F1"));
+	}
+
+	[Fact]
+	public void APuzzleCountsAMissAndItsStarsReachTheResultScreen()
+	{
+		Resources.Prefabs["Prefabs/Viewer/DraggablePrefab"] = () =>
+		{
+			var piece = (GameObject)Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"]();
+			Object.DestroyImmediate(piece.GetComponent<TouchableScript>());
+			Fill(piece.AddComponent<DraggableScript>());
+			Fill(piece.AddComponent<PuzzleDraggableScript>());
+			return piece;
+		};
+		Card("12F2", "Puzzle", Dict(
+			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1"), At("hueco.png", 300, 100, "Id", "c2")),
+			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400, "ListContainersIds", new[] { "c2" }))));
+		var game = Play<PuzzleScript>("SeleccionArrastreController");
+		var page = game.getCurrentPage();
+		var (c1, c2) = (page.ListContainersPrefabs[0], page.ListContainersPrefabs[1]);
+		var (p1, p2) = (page.ListDraggablesPrefabs[0].GetComponent<PuzzleDraggableScript>(), page.ListDraggablesPrefabs[1].GetComponent<PuzzleDraggableScript>());
+		Assert.Equal(new Vector3(100, 400, 0).ToString(), p1.transform.localPosition.ToString());
+
+		p1.transform.position = c2.transform.position;
+		p1.onRelease();
+		Assert.Equal((1, 0), (game.Fails, page.SuccessCounter));
+		p1.transform.position = c1.transform.position;
+		p1.onRelease();
+		p2.transform.position = c2.transform.position;
+		p2.onRelease();
+		Engine.Run(1f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(3, Object.FindObjectsOfType(typeof(ExitoScript)).Cast<ExitoScript>().Single().starts);
+		Assert.Equal(3, StoredStars("12F2"));
+	}
+}

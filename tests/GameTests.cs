@@ -109,4 +109,26 @@ public class GameTests : Viewer
 		Assert.Equal(3, Object.FindObjectsOfType(typeof(ExitoScript)).Cast<ExitoScript>().Single().starts);
 		Assert.Equal(3, StoredStars("12F2"));
 	}
+
+	[Fact]
+	public void OrderingTakesThePiecesInTheirOrderCountsAnOutOfTurnTapAndLeavesTheDistractor()
+	{
+		Card("12F6", "Translation", Dict(
+			"Statics", Items(At("hueco.png", 100, 300)),
+			"Positions", Items(At("hueco.png", 100, 200)),
+			"Touchables", Items(At("pieza.png", 100, 100, "OrderSolution", 1), At("pieza.png", 200, 100, "OrderSolution", 2), At("pieza.png", 300, 100, "OrderSolution", -1))));
+		GameState.Instance.CurrenCard.SonImagenes = true;
+		var game = Play<SeleccionOrdenadoScript>("SeleccionOrdenadoController");
+		var page = game.getCurrentPage();
+		var (first, second) = (page.ListTouchablesPrefabs[0], page.ListTouchablesPrefabs[1]);
+		Assert.Equal(2, page.SuccessGoals);
+
+		second.GetComponent<TouchableScript>().onRelease();
+		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		first.GetComponent<TouchableScript>().onRelease();
+		second.GetComponent<TouchableScript>().onRelease();
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(2, StoredStars("12F6"));
+	}
 }

@@ -131,4 +131,24 @@ public class GameTests : Viewer
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(2, StoredStars("12F6"));
 	}
+
+	[Fact]
+	public void FindingTheTargetCountsAWrongTapAndEndsWithTheStarsStored()
+	{
+		Resources.Prefabs["Prefabs/Viewer/CheckPrefab"] = () => { var check = new GameObject("CheckPrefab"); check.AddComponent<tk2dSprite>(); check.AddComponent<CheckScript>(); return check; };
+		Card("12F7", "Seleccion", Dict(
+			"Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" })),
+			"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna"), At("pieza.png", 300, 100, "Id", "nube"))));
+		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController");
+		var page = game.getCurrentPage();
+		Assert.Equal(1, page.SuccessGoals);
+
+		page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>().onRelease();
+		Assert.Equal(1, page.Fails);
+		page.ListTouchablesPrefabs[0].GetComponent<TouchableScript>().onRelease();
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Single(Object.FindObjectsOfType(typeof(CheckScript)));
+		Assert.Equal(2, StoredStars("12F7"));
+	}
 }

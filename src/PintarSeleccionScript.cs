@@ -460,6 +460,7 @@ public class PintarSeleccionScript :  ViewerController
 	{
 		yield return new WaitForSeconds(time);
       exitoSplashPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject)));
+      exitoSplashPrefab.GetComponent<ExitoScript>().starts = calculateStars();
       StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
       StartCoroutine(stopAllStaticsAudios());
 	}

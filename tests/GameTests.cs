@@ -151,4 +151,67 @@ public class GameTests : Viewer
 		Assert.Single(Object.FindObjectsOfType(typeof(CheckScript)));
 		Assert.Equal(2, StoredStars("12F7"));
 	}
+
+	/// <summary>A 40 by 40 RGBA PNG whose left half is transparent and right half opaque white.</summary>
+	static byte[] HalfTransparentPng()
+	{
+		var raw = new System.IO.MemoryStream();
+		for (int y = 0; y < 40; y++)
+		{
+			raw.WriteByte(0);
+			for (int x = 0; x < 40; x++)
+				raw.Write(x < 20 ? new byte[] { 0, 0, 0, 0 } : new byte[] { 255, 255, 255, 255 });
+		}
+		var idat = new System.IO.MemoryStream();
+		using (var z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionLevel.Fastest, true))
+			z.Write(raw.ToArray());
+		var png = new System.IO.MemoryStream();
+		png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+		void Chunk(string type, byte[] body)
+		{
+			png.Write(System.BitConverter.GetBytes(body.Length).Reverse().ToArray());
+			png.Write(System.Text.Encoding.ASCII.GetBytes(type));
+			png.Write(body);
+			png.Write(new byte[4]);
+		}
+		Chunk("IHDR", new byte[] { 0, 0, 0, 40, 0, 0, 0, 40, 8, 6, 0, 0, 0 });
+		Chunk("IDAT", idat.ToArray());
+		Chunk("IEND", new byte[0]);
+		return png.ToArray();
+	}
+
+	/// <summary>A click at that world point, as the engine reports it to the touchables' Update.</summary>
+	static void ClickAt(float x, float y)
+	{
+		Input.mousePosition = new Vector3(x, y, 0);
+		Input.down = true;
+		Engine.Frame();
+		Input.down = false;
+	}
+
+	[Fact]
+	public void SelectAndPaintPaintsTheAskedItemOnlyWhereItIsDrawnAndStoresTheStars()
+	{
+		Card("12F8", "SelectPaint", Dict(
+			"Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "flor" })),
+			"Touchables", Items(At("flor.png", 100, 100, "Id", "flor"), At("pieza.png", 300, 100, "Id", "hoja")),
+			"Buttons", Items(At("pieza.png", 600, 100, "Action", "Paint", "ActionValue", "ff0000"))));
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "flor.png"), HalfTransparentPng());
+		new GameObject("MainCamera").AddComponent<Camera>();
+		var game = Play<PintarSeleccionScript>("PintarSeleccionController");
+		var page = game.getCurrentPage();
+		var flor = page.ListTouchablesPrefabs[0];
+		page.ListButtonsPrefabs[0].GetComponent<ButtonScript>().onRelease();
+		Assert.Equal(new Color(1, 0, 0, 1), game.ColorSelected);
+
+		ClickAt(85, 100);
+		flor.GetComponent<TouchableScript>().onRelease();
+		Assert.Equal((1, Color.white), (page.Fails, flor.GetComponent<tk2dSprite>().color));
+		ClickAt(115, 100);
+		flor.GetComponent<TouchableScript>().onRelease();
+		Assert.Equal(new Color(1, 0, 0, 1), flor.GetComponent<tk2dSprite>().color);
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(2, StoredStars("12F8"));
+	}
 }

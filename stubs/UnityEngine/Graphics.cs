@@ -15,9 +15,14 @@ namespace UnityEngine
 		public int anisoLevel { get; set; }
 	}
 
-	/// <summary>A blank texture: its size is read from an image file's header; every pixel is opaque white.</summary>
+	/// <summary>
+	/// A texture read from an image file: its size from the header and, for an 8-bit RGB or RGBA PNG,
+	/// its pixels; any other image (or a size given) is blank, every pixel opaque white.
+	/// </summary>
 	public class Texture2D : Texture
 	{
+		Color[] pixels;
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
@@ -27,12 +32,14 @@ namespace UnityEngine
 		/// <summary>Reads the width and height of a PNG, GIF or JPEG; false for anything else.</summary>
 		public bool LoadImage(byte[] data)
 		{
+			pixels = null;
 			if (data == null || data.Length < 24)
 				return false;
 			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
 			{
 				width = BigEndian(data, 16);
 				height = BigEndian(data, 20);
+				pixels = PngPixels(data);
 				return true;
 			}
 			if (data[0] == 'G' && data[1] == 'I' && data[2] == 'F')
@@ -60,9 +67,70 @@ namespace UnityEngine
 			return d[at] << 24 | d[at + 1] << 16 | d[at + 2] << 8 | d[at + 3];
 		}
 
+		/// <summary>The pixels of a non-interlaced 8-bit RGB or RGBA PNG, bottom row first; null for other PNGs.</summary>
+		Color[] PngPixels(byte[] data)
+		{
+			int bitDepth = data[24], colorType = data[25], interlace = data[28];
+			if (bitDepth != 8 || (colorType != 2 && colorType != 6) || interlace != 0)
+				return null;
+			var idat = new MemoryStream();
+			for (int at = 8; at + 8 <= data.Length; )
+			{
+				int length = BigEndian(data, at);
+				string type = System.Text.Encoding.ASCII.GetString(data, at + 4, 4);
+				if (type == "IDAT")
+					idat.Write(data, at + 8, length);
+				at += 12 + length;
+			}
+			int channels = colorType == 6 ? 4 : 3, stride = width * channels;
+			var raw = new MemoryStream();
+			try
+			{
+				idat.Position = 0;
+				using (var z = new System.IO.Compression.ZLibStream(idat, System.IO.Compression.CompressionMode.Decompress))
+					z.CopyTo(raw);
+			}
+			catch (InvalidDataException)
+			{
+				return null;
+			}
+			var bytes = raw.ToArray();
+			if (bytes.Length < height * (stride + 1))
+				return null;
+			var rows = new byte[height * stride];
+			for (int y = 0; y < height; y++)
+			{
+				int filter = bytes[y * (stride + 1)];
+				for (int x = 0; x < stride; x++)
+				{
+					int value = bytes[y * (stride + 1) + 1 + x];
+					int a = x >= channels ? rows[y * stride + x - channels] : 0;
+					int b = y > 0 ? rows[(y - 1) * stride + x] : 0;
+					int c = x >= channels && y > 0 ? rows[(y - 1) * stride + x - channels] : 0;
+					int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
+					int predictor = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2
+						: filter == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
+					rows[y * stride + x] = (byte)(value + predictor);
+				}
+			}
+			var result = new Color[width * height];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					int at = (height - 1 - y) * stride + x * channels;
+					result[y * width + x] = new Color(rows[at] / 255f, rows[at + 1] / 255f, rows[at + 2] / 255f, channels == 4 ? rows[at + 3] / 255f : 1f);
+				}
+			return result;
+		}
+
+		/// <summary>The pixel at x from the left and y from the bottom, clamped to the edges.</summary>
 		public Color GetPixel(int x, int y)
 		{
-			return Color.white;
+			if (pixels == null)
+				return Color.white;
+			x = Math.Max(0, Math.Min(width - 1, x));
+			y = Math.Max(0, Math.Min(height - 1, y));
+			return pixels[y * width + x];
 		}
 	}
 

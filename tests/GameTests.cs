@@ -6,55 +6,6 @@ using Xunit;
 /// <summary>The games of drag and drop, puzzle, ordering, targets and select-and-paint.</summary>
 public class GameTests : Viewer
 {
-	static object[] Items(params Dictionary<string, object>[] items)
-	{
-		return items;
-	}
-
-	static Dictionary<string, object> At(string image, int x, int y, params object[] more)
-	{
-		var d = Dict("ImageName", image, "PosInitialX", x, "PosInitialY", y);
-		for (int i = 0; i < more.Length; i += 2)
-			d[(string)more[i]] = more[i + 1];
-		return d;
-	}
-
-	/// <summary>The game's controller as its scene holds it, with the info box, counter and sounds; Start has run and the info box is closed.</summary>
-	T Play<T>(string name) where T : ViewerController
-	{
-		var game = new GameObject(name).AddComponent<T>();
-		Fill(game);
-		game.infoBoxPrefab = InfoBox().gameObject;
-		var counter = game.counterPrefab.AddComponent<CounterScript>();
-		counter.txtCounter = game.counterPrefab.AddComponent<tk2dTextMesh>();
-		foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.GetValue(game) != null))
-			((GameObject)field.GetValue(game)).AddComponent<tk2dSprite>();
-		Engine.Run(1f);
-		typeof(T).GetMethod("clickInfoBox").Invoke(game, new object[] { null });
-		Engine.Run(1f);
-		return game;
-	}
-
-	/// <summary>Drags the piece onto the target and lets it go.</summary>
-	static void Drag(GameObject piece, GameObject target)
-	{
-		piece.GetComponent<DraggableScript>().onDown();
-		piece.transform.position = target.transform.position;
-		piece.GetComponent<DraggableScript>().onRelease();
-	}
-
-	int StoredStars(string sheet)
-	{
-		return new DBManager().getScore("12", sheet).Stars;
-	}
-
-	void Card(string sheet, string type, params object[] pages)
-	{
-		MakeCard("12", sheet, Dict("Type", type, "Pages", pages), ("pieza.png", 40, 40), ("hueco.png", 60, 60));
-		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", sheet);
-	}
-
 	[Fact]
 	public void DragAndDropCountsAWrongDropAndEndsWithTheStarsStored()
 	{

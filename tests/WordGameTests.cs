@@ -63,4 +63,43 @@ public class WordGameTests : Viewer
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(1, StoredStars("12F9"));
 	}
+
+	[Fact]
+	public void MemoryKeepsPairsTurnsBackAMissAddsTheBonusTimeAndStoresTheStars()
+	{
+		var back = Dict("ImageName", "dorso.png", "PosInitialX", 100, "PosInitialY", 500);
+		MakeCard("12", "12F10", Dict("Type", "Memory", "NumCouples", 2, "NumColumnas", 2, "Increment", 10, "Pages", new object[]
+		{
+			Dict("Touchables", Items(At("a.png", 0, 0, "Celda", back), At("b.png", 0, 0, "Celda", back))),
+		}), ("a.png", 64, 64), ("b.png", 64, 64), ("dorso.png", 64, 64));
+		GameState.Instance.CurrentNotebookCode = "12";
+		GameState.Instance.CurrenCard = CardOf("12", "12F10");
+		var game = Play<MemoryScript>("MemoryController");
+		Engine.Run(4f);
+		var page = game.getCurrentPage();
+		var cards = page.ListTouchablesPrefabs.Select(c => c.GetComponent<TouchableScript>()).ToList();
+		Assert.Equal(4, cards.Count);
+		Assert.All(cards, c => Assert.Equal("dorso", c.GetComponent<tk2dSprite>().CurrentSprite.name));
+		var a = cards.Where(c => c.Touchable.ImageName == "a.png").ToList();
+		var b = cards.Where(c => c.Touchable.ImageName == "b.png").ToList();
+
+		a[0].onRelease();
+		b[0].onRelease();
+		Assert.Equal("b", b[0].GetComponent<tk2dSprite>().CurrentSprite.name);
+		Engine.Run(1.5f);
+		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		Assert.Equal("dorso", b[0].GetComponent<tk2dSprite>().CurrentSprite.name);
+
+		a[0].onRelease();
+		a[1].onRelease();
+		Engine.Run(1f);
+		b[0].onRelease();
+		b[1].onRelease();
+		Engine.Run(1f);
+		Assert.Equal(2, page.SuccessCounter);
+		Assert.Equal(10f, game.counterPrefab.GetComponent<CounterScript>().getCounter());
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(2, StoredStars("12F10"));
+	}
 }

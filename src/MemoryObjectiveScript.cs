@@ -372,6 +372,7 @@ public class MemoryObjectiveScript : ViewerController {
 
         successSplashShowing = true;
         exitoSplashPrefab = Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+        exitoSplashPrefab.GetComponent<ExitoScript>().starts = calculateStars();
         StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
         
         StartCoroutine(stopAllStaticsAudios());

@@ -194,12 +194,15 @@ public class ViewerController : MonoBehaviour {
 			page.ListObjectivesPrefabs.Add(script.gameObject);
 		}
 
-		// The goals: the page's own number, else one for each objective and for each draggable that
-		// has a container to go to.
+		// The goals: the page's own number, else a single objective's touchables (at least one) or
+		// one for each of several objectives, and one for each draggable that has a container to go to.
 		if (pageData.ContainsKey("SuccessGoals")) {
 			page.SuccessGoals = System.Convert.ToInt32(pageData["SuccessGoals"]);
 		} else {
 			page.SuccessGoals = page.ListObjectivesPrefabs.Count;
+			if (page.ListObjectivesPrefabs.Count == 1) {
+				page.SuccessGoals = System.Math.Max(1, page.ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().Objective.ListTouchablesIds.Count);
+			}
 			foreach (GameObject draggable in page.ListDraggablesPrefabs) {
 				if (draggable.GetComponent<DraggableScript>().Draggable.ListContainersIds.Count > 0) {
 					page.SuccessGoals++;

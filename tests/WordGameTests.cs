@@ -102,4 +102,36 @@ public class WordGameTests : Viewer
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(2, StoredStars("12F10"));
 	}
+
+	[Fact]
+	public void MemoryWithAnObjectiveCountsTheObjectivesCardsAndStoresTheStars()
+	{
+		var back = Dict("ImageName", "dorso.png", "PosInitialX", 100, "PosInitialY", 500);
+		MakeCard("12", "12F11", Dict("Type", "MemoryObjective", "NumColumnas", 3, "Pages", new object[]
+		{
+			Dict("Objectives", Items(At("a.png", 500, 700, "ListTouchablesIds", new[] { "a1", "a2" })),
+				"Touchables", Items(At("a.png", 0, 0, "Id", "a1", "Celda", back), At("a.png", 0, 0, "Id", "a2", "Celda", back), At("b.png", 0, 0, "Id", "b1", "Celda", back))),
+		}), ("a.png", 64, 64), ("b.png", 64, 64), ("dorso.png", 64, 64));
+		GameState.Instance.CurrentNotebookCode = "12";
+		GameState.Instance.CurrenCard = CardOf("12", "12F11");
+		var game = Play<MemoryObjectiveScript>("MemoryObjectiveController");
+		Engine.Run(3f);
+		var page = game.getCurrentPage();
+		var cards = page.ListTouchablesPrefabs.ToDictionary(c => c.GetComponent<TouchableScript>().Touchable.Id, c => c.GetComponent<TouchableScript>());
+		Assert.Equal(2, page.SuccessGoals);
+		Assert.All(cards.Values, c => Assert.Equal("dorso", c.GetComponent<tk2dSprite>().CurrentSprite.name));
+		Assert.InRange(game.counterPrefab.GetComponent<CounterScript>().getCounter(), 55f, 59f);
+
+		cards["a1"].onRelease();
+		cards["b1"].onRelease();
+		Engine.Run(2f);
+		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		Assert.Equal("dorso", cards["a1"].GetComponent<tk2dSprite>().CurrentSprite.name);
+		Engine.Run(1f);
+		cards["a1"].onRelease();
+		cards["a2"].onRelease();
+		Engine.Run(1f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(3, StoredStars("12F11"));
+	}
 }

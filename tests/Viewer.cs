@@ -166,7 +166,7 @@ public abstract class Viewer : Fresh
 			((GameObject)field.GetValue(game)).AddComponent<tk2dSprite>();
 		scene?.Invoke(game);
 		Engine.Run(1f);
-		typeof(T).GetMethod("clickInfoBox").Invoke(game, new object[] { null });
+		typeof(T).GetMethod("clickInfoBox", new[] { typeof(tk2dUIItem) }).Invoke(game, new object[] { null });
 		Engine.Run(1f);
 		return game;
 	}

@@ -134,4 +134,60 @@ public class WordGameTests : Viewer
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(3, StoredStars("12F11"));
 	}
+
+	[Fact]
+	public void CountingChecksEachTasksDigitsCountsAWrongTaskAndStoresTheStars()
+	{
+		new GameObject("MainCamera").AddComponent<Camera>();
+		Resources.Prefabs["Prefabs/Viewer/resultado"] = () =>
+		{
+			var cell = new GameObject("resultado").AddComponent<ResultadoPrefabScript>();
+			Fill(cell);
+			cell.gameObject.AddComponent<tk2dSprite>();
+			cell.gameObject.AddComponent<BoxCollider>().size = new Vector3(50, 50, 0);
+			cell.numeroGmaeObject.AddComponent<tk2dSprite>();
+			cell.numeroGmaeObject.SetActive(false);
+			return cell.gameObject;
+		};
+		Resources.Prefabs["Prefabs/Viewer/PrefabNumeroArrastreContar"] = () => new GameObject("numero").AddComponent<PrefabNumeroArrastreContarScript>().gameObject.AddComponent<tk2dSprite>().gameObject;
+		Card("12F12", "Count", Dict("Statics", Items(
+			At("pieza.png", 100, 500, "Result", 12, "ResultPosition", "DERECHA"),
+			At("pieza.png", 100, 300, "Result", 3, "ResultPosition", "DERECHA"))));
+		var game = Play<ContarScript>("ContarController");
+		var digits = new[] { 1, 2, 3 }.ToDictionary(n => n, n =>
+		{
+			var source = new GameObject("numero" + n).AddComponent<ArrastreContarNumeroScript>();
+			Fill(source);
+			source.gameObject.AddComponent<tk2dUIItem>();
+			source.numero = n;
+			source.contarController = game;
+			return source.GetComponent<tk2dUIItem>();
+		});
+		Engine.Frame();
+		var cells = game.listContenedores.Select(c => c.GetComponent<ResultadoPrefabScript>()).ToList();
+		Assert.Equal(new[] { 1, 2, 3 }, cells.Select(c => c.number));
+		Assert.Equal(3, game.getCurrentPage().SuccessGoals);
+
+		void Drop(int digit, ResultadoPrefabScript cell)
+		{
+			digits[digit].Press();
+			Input.held = true;
+			Input.mousePosition = cell.transform.position;
+			Engine.Frame();
+			Input.held = false;
+			digits[digit].Release();
+			Engine.Frame();
+		}
+		var page = game.getCurrentPage();
+		Drop(3, cells[0]);
+		Drop(2, cells[1]);
+		Assert.Equal((1, 1), (page.Fails, page.SuccessCounter));
+		Assert.False(cells[0].ocupied);
+		Drop(1, cells[0]);
+		Drop(3, cells[2]);
+		Assert.True(cells.All(c => c.solved));
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(1, StoredStars("12F12"));
+	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -189,5 +190,78 @@ public class WordGameTests : Viewer
 		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(1, StoredStars("12F12"));
+	}
+
+	/// <summary>A hangman of one word drawn from three objectives that all spell SOL; its keys by letter.</summary>
+	Dictionary<char, tk2dUIItem> Hangman(string sheet, out AhorcadoScript game)
+	{
+		Resources.Prefabs["Prefabs/Viewer/CeldaAhorcadoPrefab"] = () =>
+		{
+			var cell = new GameObject("CeldaAhorcado").AddComponent<CeldaScript>();
+			cell.gameObject.AddComponent<BoxCollider>();
+			new GameObject("sprBackgroundUnSelected").AddComponent<tk2dSprite>().transform.SetParent(cell.transform, false);
+			new GameObject("txtLetter").AddComponent<tk2dTextMesh>().transform.SetParent(cell.transform, false);
+			return cell.gameObject;
+		};
+		var word = Dict("DictSolution", Dict("ES_ES", "Sol"));
+		MakeCard("12", sheet, Dict("Type", "Ahorcado", "NumWords", 1, "Pages", new object[]
+		{
+			Dict("ElementCellDefault", Dict("ImageName", "celda.png", "PosInitialX", 0, "PosInitialY", 200), "Objectives", Items(word, word, word)),
+		}), ("celda.png", 40, 40));
+		GameState.Instance.CurrentNotebookCode = "12";
+		GameState.Instance.CurrenCard = CardOf("12", sheet);
+		for (int i = 1; i <= 8; i++)
+			new GameObject("ahorcado" + i).transform.localScale = new Vector3(0, 0, 1);
+		var keys = new Dictionary<char, tk2dUIItem>();
+		game = Play<AhorcadoScript>("AhorcadoController", hangman =>
+		{
+			foreach (var letter in "SOLABCDEFG")
+			{
+				var key = new GameObject("tecla" + letter).AddComponent<tk2dUIItem>();
+				key.gameObject.AddComponent<tk2dSprite>();
+				var text = new GameObject("TextMesh").AddComponent<tk2dTextMesh>();
+				text.text = letter.ToString();
+				text.transform.SetParent(key.transform, false);
+				hangman.teclado.Add(key.gameObject);
+				keys[letter] = key;
+			}
+		});
+		Engine.Run(1.5f);
+		return keys;
+	}
+
+	static string Shown(IEnumerable<CeldaScript> cells)
+	{
+		return string.Concat(cells.Select(c => c.transform.Find("txtLetter").GetComponent<tk2dTextMesh>().text));
+	}
+
+	[Fact]
+	public void HangmanRevealsTheLettersDrawsAMissAndStoresTheStars()
+	{
+		var keys = Hangman("12F13", out var game);
+		var cells = Object.FindObjectsOfType(typeof(CeldaScript)).Cast<CeldaScript>().ToList();
+		Assert.Equal("Sol", string.Concat(cells.Select(c => c.letra)));
+		game.letterPressed(keys['A']);
+		Assert.Equal(1f, GameObject.Find("ahorcado1").transform.localScale.x);
+		Assert.False(keys['A'].enabled);
+		game.letterPressed(keys['S']);
+		game.letterPressed(keys['O']);
+		Assert.Equal("So", Shown(cells));
+		game.letterPressed(keys['L']);
+		Engine.Run(2f);
+		Assert.Equal(3, StoredStars("12F13"));
+	}
+
+	[Fact]
+	public void SevenMissesEndTheHangmanWithNoStars()
+	{
+		var keys = Hangman("12F14", out var game);
+		foreach (var letter in "ABCDEFG")
+			game.letterPressed(keys[letter]);
+		Assert.Equal(1f, GameObject.Find("ahorcado7").transform.localScale.x);
+		Assert.Equal(0f, GameObject.Find("ahorcado8").transform.localScale.x);
+		Engine.Run(2f);
+		Assert.Single(Object.FindObjectsOfType(typeof(ExitoScript)));
+		Assert.Equal(0, StoredStars("12F14"));
 	}
 }

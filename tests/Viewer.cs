@@ -40,12 +40,19 @@ public abstract class Viewer : Fresh
 	{
 		string folder = Path.Combine(AssetsPath, "Resources", notebook, sheet);
 		Directory.CreateDirectory(folder);
-		var xml = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\">");
-		Plist(xml, card);
-		File.WriteAllText(Path.Combine(folder, "card.plist"), xml.Append("</plist>").ToString());
+		WritePlist(Path.Combine(folder, "card.plist"), card);
 		foreach (var image in images)
 			File.WriteAllBytes(Path.Combine(folder, image.file), Png(image.width, image.height));
 		return folder;
+	}
+
+	/// <summary>Writes the dictionary as an XML property list.</summary>
+	protected static void WritePlist(string path, Dictionary<string, object> root)
+	{
+		var xml = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\">");
+		Plist(xml, root);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, xml.Append("</plist>").ToString());
 	}
 
 	static void Plist(StringBuilder xml, object value)

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Spot the differences: each difference touched counts once; when all of the page's are found
-/// the page is done. Fewer fails, more stars.
+/// Spot the differences: every touchable of the page is a difference. Each one found is circled
+/// and counted once; when all are found the page is done. Finding them all gives three stars.
 /// </summary>
 public class DifferencesScript : ViewerController {
 
@@ -17,25 +17,9 @@ public class DifferencesScript : ViewerController {
 		showInfoBox();
 	}
 
-	public IEnumerator selectedIsCorrect(string id)
-	{
-		if (!found.Contains(id)) {
-			found.Add(id);
-			currentPage.SuccessCounter++;
-			if (audioSourceSuccess != null) {
-				audioSourceSuccess.Play();
-			}
-		}
-		yield return 0;
-	}
-
 	public override void Update()
 	{
 		if (SuccessSplashShowing) {
-			return;
-		}
-		if (GameState.Instance.getGameOver()) {
-			showExitoSplash();
 			return;
 		}
 		base.Update();
@@ -43,13 +27,29 @@ public class DifferencesScript : ViewerController {
 
 	protected override void showElements()
 	{
-		if (currentPage.SuccessGoals == 0) {
-			currentPage.SuccessGoals = currentPage.ListTouchablesPrefabs.Count;
-		}
 		foreach (GameObject item in currentPage.ListTouchablesPrefabs) {
 			item.GetComponent<TouchableScript>().MainController = controller;
+			item.GetComponent<TouchableScript>().CorrectOne = true;
 			item.GetComponent<TouchableScript>().showTouchable();
 		}
+		currentPage.SuccessGoals = currentPage.ListTouchablesPrefabs.Count;
+	}
+
+	public IEnumerator selectedIsCorrect(string id)
+	{
+		if (!found.Contains(id)) {
+			found.Add(id);
+			foreach (GameObject item in currentPage.ListTouchablesPrefabs) {
+				if (item.GetComponent<TouchableScript>().Touchable.Id.Equals(id)) {
+					item.GetComponent<TouchableScript>().showCircleAnimation();
+				}
+			}
+			if (audioSourceSuccess != null) {
+				audioSourceSuccess.Play();
+			}
+			currentPage.SuccessCounter++;
+		}
+		yield return 0;
 	}
 
 	public void clickInfoBox(tk2dUIItem item)
@@ -57,18 +57,9 @@ public class DifferencesScript : ViewerController {
 		hideInfoBox();
 	}
 
-	private int calculateStars()
-	{
-		int fails = 0;
-		foreach (Page page in listPages) {
-			fails += page.Fails;
-		}
-		stars = fails == 0 ? 3 : fails <= 2 ? 2 : 1;
-		return stars;
-	}
-
 	protected override void showExitoSplash()
 	{
-		StartCoroutine(showExitoSplashWithStarsAndDelay(calculateStars(), 0.5f));
+		stars = 3;
+		StartCoroutine(showExitoSplashWithStarsAndDelay(stars, 0.5f));
 	}
 }

@@ -138,7 +138,6 @@ public class ViewerController : MonoBehaviour {
 		page.NumPage = numPage;
 		page.PageContainer = new GameObject("Page" + numPage);
 		page.PageContainer.transform.SetParent(pageGO.transform, false);
-		page.PageContainer.SetActive(false);
 		if (pageData.ContainsKey("ElementCellDefault")) {
 			ElementCelda celda = new ElementCelda();
 			UtilitiesViewers.fill(celda, (IDictionary)pageData["ElementCellDefault"]);
@@ -149,6 +148,11 @@ public class ViewerController : MonoBehaviour {
 			StaticScript script = createElement<StaticScript>(page, "StaticPrefab");
 			script.Static = read<ElementStatic>(data);
 			setImage(script.gameObject, script.Static);
+			FreeStaticPrefabScript free = script.GetComponent<FreeStaticPrefabScript>();
+			if (free != null) {
+				free.Static = script.Static;
+				free.Card = card;
+			}
 			page.ListStaticsPrefabs.Add(script.gameObject);
 		}
 		foreach (Dictionary<object, object> data in elements(pageData, "Touchables")) {
@@ -192,6 +196,27 @@ public class ViewerController : MonoBehaviour {
 			script.Objective = read<ElementObjective>(data);
 			setImage(script.gameObject, script.Objective);
 			page.ListObjectivesPrefabs.Add(script.gameObject);
+		}
+
+		foreach (Dictionary<object, object> data in elements(pageData, "Cells")) {
+			GameObject cell = Instantiate(Resources.Load("Prefabs/Viewer/CeldaPrefab", typeof(GameObject))) as GameObject;
+			cell.transform.SetParent(page.PageContainer.transform, false);
+			ElementCelda celda = read<ElementCelda>(data);
+			setImage(cell, celda);
+			cell.transform.localPosition = new Vector3(celda.PosInitialX, celda.PosInitialY, 0);
+			page.ListCellsPrefabs.Add(cell);
+		}
+		foreach (Dictionary<object, object> data in elements(pageData, "MatrixCells")) {
+			MatrixCellScript script = createElement<MatrixCellScript>(page, "MatrixCellPrefab");
+			script.Prefab = script.gameObject;
+			script.Card = card;
+			script.MainController = controller;
+			script.MatrixCell = new ElementMatrixCell(data);
+			setImage(script.gameObject, script.MatrixCell);
+			page.ListMatrixCellPrefabs.Add(script.gameObject);
+		}
+		if (pageData.ContainsKey("Matrix")) {
+			page.Matrix = new MatrixScript((Dictionary<object, object>)pageData["Matrix"]);
 		}
 
 		// The goals: the page's own number, else a single objective's touchables (at least one) or
@@ -277,6 +302,9 @@ public class ViewerController : MonoBehaviour {
 		selectRandomPages(0);
 		currentPage = listPages[0];
 		currentPage.Showing = true;
+		foreach (Page page in listPages) {
+			page.PageContainer.SetActive(page == currentPage);
+		}
 	}
 
 	/// <summary>

@@ -97,9 +97,10 @@ public class GameTests : Viewer
 		page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>().onRelease();
 		Assert.Equal(1, page.Fails);
 		page.ListTouchablesPrefabs[0].GetComponent<TouchableScript>().onRelease();
+		Assert.Single(Object.FindObjectsOfType(typeof(CheckScript)));
 		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
-		Assert.Single(Object.FindObjectsOfType(typeof(CheckScript)));
+		Assert.Empty(Object.FindObjectsOfType(typeof(CheckScript)));
 		Assert.Equal(2, StoredStars("12F7"));
 	}
 

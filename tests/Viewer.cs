@@ -173,7 +173,11 @@ public abstract class Viewer : Fresh
 			((GameObject)field.GetValue(game)).AddComponent<tk2dSprite>();
 		scene?.Invoke(game);
 		Engine.Run(1f);
-		typeof(T).GetMethod("clickInfoBox", new[] { typeof(tk2dUIItem) }).Invoke(game, new object[] { null });
+		var close = typeof(T).GetMethod("clickInfoBox", new[] { typeof(tk2dUIItem) });
+		if (close != null)
+			close.Invoke(game, new object[] { null });
+		else
+			game.infoBoxPrefab.GetComponent<InfoBoxScript>().click(null);
 		Engine.Run(1f);
 		return game;
 	}

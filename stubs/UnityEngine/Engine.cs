@@ -388,7 +388,8 @@ namespace UnityEngine
 			if (!(original is GameObject) && component == null)
 				return original.ShallowCopy();
 			var map = new Dictionary<Object, Object>();
-			CloneTree(component == null ? (GameObject)original : component.gameObject, map);
+			var copy = CloneTree(component == null ? (GameObject)original : component.gameObject, map);
+			copy.name += "(Clone)";
 			return map[original];
 		}
 

@@ -7,7 +7,20 @@ namespace UnityEngine
 	{
 		internal bool destroyed;
 
-		public string name { get; set; }
+		string nameField;
+
+		/// <summary>A component's name is its object's.</summary>
+		public string name
+		{
+			get { return this is Component c && c.gameObject != null ? c.gameObject.name : nameField; }
+			set
+			{
+				if (this is Component c && c.gameObject != null)
+					c.gameObject.name = value;
+				else
+					nameField = value;
+			}
+		}
 
 		public static implicit operator bool(Object exists)
 		{
@@ -58,15 +71,24 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
-		/// <summary>The components of that type on active objects, in every scene.</summary>
+		/// <summary>The active objects, or the components on active objects, of that type in every scene.</summary>
 		public static Object[] FindObjectsOfType(System.Type type)
 		{
 			var found = new System.Collections.Generic.List<Object>();
 			foreach (var go in Engine.Objects)
+			{
+				if (!go.activeInHierarchy)
+					continue;
+				if (type.IsInstanceOfType(go))
+					found.Add(go);
 				foreach (var c in go.components)
-					if (type.IsInstanceOfType(c) && c && go.activeInHierarchy)
+					if (type.IsInstanceOfType(c) && c)
 						found.Add(c);
-			return found.ToArray();
+			}
+			var result = (Object[])System.Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++)
+				result[i] = found[i];
+			return result;
 		}
 
 		/// <summary>The object's root outlives single scene loads.</summary>
@@ -86,7 +108,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return name;
+			return name + " (" + GetType().FullName + ")";
 		}
 	}
 }

@@ -169,6 +169,7 @@ namespace tk2dRuntime
 		{
 			var data = new GameObject("SpriteCollection").AddComponent<tk2dSpriteCollectionData>();
 			data.spriteDefinitions = new[] { new tk2dSpriteDefinition { name = texture.name, size = new Vector2(region.width, region.height), texture = texture } };
+			data.materials = new Material[1];
 			return data;
 		}
 	}

@@ -146,12 +146,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { name = texture.name };
 		}
 	}
 
@@ -296,7 +293,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Collider collider { get; set; }
 	}
 
 	public static class Physics
@@ -309,7 +305,7 @@ namespace UnityEngine
 				var c = go.GetComponent<Collider>();
 				if (c != null && c.enabled && go.activeInHierarchy && c.bounds.Contains(new Vector3(ray.origin.x, ray.origin.y, c.transform.position.z)))
 				{
-					hitInfo = new RaycastHit { point = new Vector3(ray.origin.x, ray.origin.y, c.transform.position.z), collider = c };
+					hitInfo = new RaycastHit { point = new Vector3(ray.origin.x, ray.origin.y, c.transform.position.z) };
 					return true;
 				}
 			}

@@ -26,13 +26,11 @@ public class tk2dUIItem : MonoBehaviour
 	}
 }
 
+/// <summary>Dragging follows the touch in the toolkit; here the host moves the object.</summary>
 public class tk2dUIDragItem : tk2dUIBaseItemControl
 {
-	public bool IsDragging { get; private set; }
-
 	public void ButtonDown()
 	{
-		IsDragging = true;
 	}
 }
 

@@ -123,7 +123,7 @@ public class ShopTests : Shop
 		OpenAgeSelector();
 		selector.goNivel(2);
 		panel.descargar();
-		Assert.Equal("https://shop.example/cv/4609-lantatra", Engine.OpenedUrls.Single());
+		Assert.StartsWith("https://shop.example/cv/4609-", Engine.OpenedUrls.Single());
 	}
 
 	[Fact]

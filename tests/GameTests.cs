@@ -86,7 +86,6 @@ public class GameTests : Viewer
 	[Fact]
 	public void FindingTheTargetCountsAWrongTapAndEndsWithTheStarsStored()
 	{
-		Resources.Prefabs["Prefabs/Viewer/CheckPrefab"] = () => { var check = new GameObject("CheckPrefab"); check.AddComponent<tk2dSprite>(); check.AddComponent<CheckScript>(); return check; };
 		Card("12F7", "Seleccion", Dict(
 			"Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" })),
 			"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna"), At("pieza.png", 300, 100, "Id", "nube"))));
@@ -165,5 +164,58 @@ public class GameTests : Viewer
 		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(2, StoredStars("12F8"));
+	}
+
+	[Fact]
+	public void TargetsAreAskedOneAfterAnotherAndForwardGoesToTheNextPage()
+	{
+		Card("12F21", "Seleccion",
+			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" }), At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "luna" })),
+				"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna")),
+				"Buttons", Items(At("pieza.png", 900, 700, "Action", "Forward"))),
+			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "nube" })),
+				"Touchables", Items(At("pieza.png", 100, 100, "Id", "nube"))));
+		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController", g => g.objetivosCounter.SetActive(false));
+		Engine.Run(1f);
+		var page = game.getCurrentPage();
+		var forward = page.ListButtonsPrefabs.Single();
+		Assert.False(forward.activeSelf);
+		for (int i = 0; i < 2; i++)
+		{
+			var asked = game.getObjetivoPrefab().GetComponent<ObjectiveScript>().Objective.ListTouchablesIds.Single();
+			page.ListTouchablesPrefabs.Single(t => t.GetComponent<TouchableScript>().Touchable.Id == asked).GetComponent<TouchableScript>().onRelease();
+			Engine.Run(1.5f);
+		}
+		Assert.Equal(2, page.SuccessCounter);
+		Assert.True(forward.activeSelf);
+		Assert.False(GameState.Instance.getGameOver());
+
+		forward.GetComponent<ButtonScript>().onRelease();
+		Engine.Run(0.5f);
+		Assert.Equal(2, game.getCurrentPage().NumPage);
+		game.getCurrentPage().ListTouchablesPrefabs.Single().GetComponent<TouchableScript>().onRelease();
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(3, StoredStars("12F21"));
+	}
+
+	[Fact]
+	public void TheCarouselShowsOneDraggableAtATimeAndWrapsAround()
+	{
+		Card("12F22", "Arrastre", Dict(
+			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1")),
+			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400), At("pieza.png", 500, 400))));
+		GameState.Instance.CurrenCard.DraggablesCarousel = true;
+		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
+		var pieces = game.getCurrentPage().ListDraggablesPrefabs;
+		int Shown() => pieces.FindIndex(p => p.activeSelf);
+		Assert.Single(pieces, p => p.activeSelf);
+		int first = Shown();
+		game.nextDraggable();
+		Assert.Equal((first + 1) % 3, Shown());
+		game.previousDraggable();
+		game.previousDraggable();
+		Assert.Equal((first + 2) % 3, Shown());
+		Assert.Single(pieces, p => p.activeSelf);
 	}
 }

@@ -26,6 +26,7 @@ public abstract class Viewer : Fresh
 		foreach (var kind in new[] { "Static", "Touchable", "Draggable", "Container", "Button", "Position", "Objective" })
 			Resources.Prefabs["Prefabs/Viewer/" + kind + "Prefab"] = () => ElementPrefab(kind);
 		Resources.Prefabs["Prefabs/Viewer/ExitoSplashPrefab"] = ExitoPrefab;
+		Resources.Prefabs["Prefabs/Viewer/CheckPrefab"] = () => { var check = new GameObject("CheckPrefab"); check.AddComponent<tk2dSprite>(); check.AddComponent<CheckScript>(); return check; };
 	}
 
 	public override void Dispose()

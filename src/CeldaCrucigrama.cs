@@ -1,23 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// One cell of the crossword: selected while its word is chosen, with a marker on the first cell.
+/// One cell of the crossword: tinted while its word is chosen, with a marker on the first cell.
 /// </summary>
 public class CeldaCrucigrama : MonoBehaviour {
 
 	public GameObject marcador;
 
-	public bool Selected { get; private set; }
-
 	public void selectCelda()
 	{
-		Selected = true;
 		gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 0.6f);
 	}
 
 	public void unselectCelda()
 	{
-		Selected = false;
 		gameObject.GetComponent<tk2dSprite>().color = Color.white;
 	}
 

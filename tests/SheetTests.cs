@@ -100,12 +100,13 @@ public class SheetTests : Viewer
 
 		across.onRelease();
 		Engine.Run(0.5f);
-		Assert.All(across.listCeldasCrucigrama, c => Assert.True(c.GetComponent<CeldaCrucigrama>().Selected));
+		var tint = new Color(1f, 1f, 0.6f);
+		Assert.All(across.listCeldasCrucigrama, c => Assert.Equal(tint, c.GetComponent<tk2dSprite>().color));
 		Assert.True(across.listCeldasCrucigrama[0].GetComponent<CeldaCrucigrama>().marcador.activeSelf);
 		down.onRelease();
 		Engine.Run(0.5f);
-		Assert.False(across.listCeldasCrucigrama[1].GetComponent<CeldaCrucigrama>().Selected);
-		Assert.True(down.listCeldasCrucigrama[1].GetComponent<CeldaCrucigrama>().Selected);
+		Assert.Equal(Color.white, across.listCeldasCrucigrama[1].GetComponent<tk2dSprite>().color);
+		Assert.Equal(tint, down.listCeldasCrucigrama[1].GetComponent<tk2dSprite>().color);
 	}
 
 	[Fact]

@@ -218,4 +218,29 @@ public class GameTests : Viewer
 		Assert.Equal((first + 2) % 3, Shown());
 		Assert.Single(pieces, p => p.activeSelf);
 	}
+
+	[Fact]
+	public void ASwipeScrollsAWideBackgroundWithinItsEdges()
+	{
+		var viewer = new GameObject("SeleccionObjetivosController");
+		viewer.SetActive(false);
+		var game = viewer.AddComponent<SeleccionObjetivosScript>();
+		var background = new GameObject("sprBackground").AddComponent<ScrollController>();
+		background.gameObject.AddComponent<BoxCollider>().size = new Vector3(2048, 768, 0);
+		background.transform.position = new Vector3(512, 384, 0);
+		background.mainController = viewer;
+		void Touch(float x, TouchPhase phase)
+		{
+			Input.touches = new[] { new Touch { position = new Vector2(x, 100), phase = phase } };
+			Engine.Frame();
+		}
+		Touch(600, TouchPhase.Began);
+		Touch(500, TouchPhase.Moved);
+		Assert.Equal(412f, background.transform.position.x);
+		Assert.True(game.isBackgroundScrolling());
+		Touch(497, TouchPhase.Moved);
+		Assert.Equal(412f, background.transform.position.x);
+		Touch(1200, TouchPhase.Moved);
+		Assert.Equal(412f, background.transform.position.x);
+	}
 }

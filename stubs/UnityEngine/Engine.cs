@@ -67,6 +67,7 @@ namespace UnityEngine
 			Exceptions.Clear();
 			random = new System.Random(0);
 			UnityEngine.Resources.Prefabs.Clear();
+			Input.Reset();
 		}
 
 		/// <summary>One frame: Start where due, Update, coroutines, destruction, then a scene asked for.</summary>

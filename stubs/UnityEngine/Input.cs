@@ -24,6 +24,13 @@ namespace UnityEngine
 		/// <summary>The buttons held, pressed this frame and released this frame, as the host sets them.</summary>
 		public static bool held, down, up;
 
+		internal static void Reset()
+		{
+			mousePosition = new Vector3(0f, 0f, 0f);
+			touches = new Touch[0];
+			held = down = up = false;
+		}
+
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }

@@ -22,9 +22,7 @@ public class ButtonScript : ElementScript {
 
 	public void showButton()
 	{
-		tk2dSprite sprite = Prefab.GetComponent<tk2dSprite>();
-		sprite.SetSprite(MainController.GetComponent<ViewerController>().getSpriteCollectionData(), UtilitiesViewers.stringWithoutExtension(button.ImageName));
-		sprite.SortingOrder = button.PosInitialZ * -1;
+		Prefab.GetComponent<tk2dSprite>().SortingOrder = button.PosInitialZ * -1;
 		Prefab.transform.localPosition = new Vector3(button.PosInitialX, button.PosInitialY, 0);
 		Prefab.SetActive(true);
 	}

@@ -55,9 +55,7 @@ public class DraggableScript : ElementScript {
 	/// </summary>
 	public void showDraggableAtPosition(Vector3 position)
 	{
-		tk2dSprite sprite = Prefab.GetComponent<tk2dSprite>();
-		sprite.SetSprite(MainController.GetComponent<ViewerController>().getSpriteCollectionData(), UtilitiesViewers.stringWithoutExtension(draggable.ImageName));
-		sprite.SortingOrder = draggable.PosInitialZ * -1;
+		Prefab.GetComponent<tk2dSprite>().SortingOrder = draggable.PosInitialZ * -1;
 		Prefab.transform.localPosition = new Vector3(position.x, position.y, 0);
 		draggable.PosInitialX = position.x;
 		draggable.PosInitialY = position.y;

@@ -139,64 +139,31 @@ public class ViewerController : MonoBehaviour {
 		page.PageContainer = new GameObject("Page" + numPage);
 		page.PageContainer.transform.SetParent(pageGO.transform, false);
 		if (pageData.ContainsKey("ElementCellDefault")) {
-			ElementCelda celda = new ElementCelda();
-			UtilitiesViewers.fill(celda, (IDictionary)pageData["ElementCellDefault"]);
-			page.ElementCellDefault = celda;
+			page.ElementCellDefault = read<ElementCelda>((Dictionary<object, object>)pageData["ElementCellDefault"]);
 		}
 
-		foreach (Dictionary<object, object> data in elements(pageData, "Statics")) {
-			StaticScript script = createElement<StaticScript>(page, "StaticPrefab");
-			script.Static = read<ElementStatic>(data);
-			setImage(script.gameObject, script.Static);
+		createElements<StaticScript, ElementStatic>(page, pageData, "Statics", "StaticPrefab", page.ListStaticsPrefabs, (script, element) => {
+			script.Static = element;
 			FreeStaticPrefabScript free = script.GetComponent<FreeStaticPrefabScript>();
 			if (free != null) {
-				free.Static = script.Static;
+				free.Static = element;
 				free.Card = card;
 			}
-			page.ListStaticsPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Touchables")) {
-			TouchableScript script = createElement<TouchableScript>(page, "TouchablePrefab");
-			script.Touchable = read<ElementTouchable>(data);
-			setImage(script.gameObject, script.Touchable);
-			page.ListTouchablesPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Draggables")) {
-			DraggableScript script = createElement<DraggableScript>(page, "DraggablePrefab");
-			script.Draggable = read<ElementDraggable>(data);
-			setImage(script.gameObject, script.Draggable);
+		});
+		createElements<TouchableScript, ElementTouchable>(page, pageData, "Touchables", "TouchablePrefab", page.ListTouchablesPrefabs, (script, element) => script.Touchable = element);
+		createElements<DraggableScript, ElementDraggable>(page, pageData, "Draggables", "DraggablePrefab", page.ListDraggablesPrefabs, (script, element) => {
+			script.Draggable = element;
 			PuzzleDraggableScript piece = script.GetComponent<PuzzleDraggableScript>();
 			if (piece != null) {
 				piece.Prefab = script.gameObject;
-				piece.Draggable = script.Draggable;
+				piece.Draggable = element;
 				piece.MainController = controller;
 			}
-			page.ListDraggablesPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Containers")) {
-			ContainerScript script = createElement<ContainerScript>(page, "ContainerPrefab");
-			script.Container = read<ElementContainer>(data);
-			setImage(script.gameObject, script.Container);
-			page.ListContainersPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Buttons")) {
-			ButtonScript script = createElement<ButtonScript>(page, "ButtonPrefab");
-			script.Button = read<ElementButton>(data);
-			setImage(script.gameObject, script.Button);
-			page.ListButtonsPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Positions")) {
-			PositionScript script = createElement<PositionScript>(page, "PositionPrefab");
-			script.Position = read<ElementPosition>(data);
-			setImage(script.gameObject, script.Position);
-			page.ListPositionsPrefabs.Add(script.gameObject);
-		}
-		foreach (Dictionary<object, object> data in elements(pageData, "Objectives")) {
-			ObjectiveScript script = createElement<ObjectiveScript>(page, "ObjectivePrefab");
-			script.Objective = read<ElementObjective>(data);
-			setImage(script.gameObject, script.Objective);
-			page.ListObjectivesPrefabs.Add(script.gameObject);
-		}
+		});
+		createElements<ContainerScript, ElementContainer>(page, pageData, "Containers", "ContainerPrefab", page.ListContainersPrefabs, (script, element) => script.Container = element);
+		createElements<ButtonScript, ElementButton>(page, pageData, "Buttons", "ButtonPrefab", page.ListButtonsPrefabs, (script, element) => script.Button = element);
+		createElements<PositionScript, ElementPosition>(page, pageData, "Positions", "PositionPrefab", page.ListPositionsPrefabs, (script, element) => script.Position = element);
+		createElements<ObjectiveScript, ElementObjective>(page, pageData, "Objectives", "ObjectivePrefab", page.ListObjectivesPrefabs, (script, element) => script.Objective = element);
 
 		foreach (Dictionary<object, object> data in elements(pageData, "Cells")) {
 			GameObject cell = Instantiate(Resources.Load("Prefabs/Viewer/CeldaPrefab", typeof(GameObject))) as GameObject;
@@ -240,6 +207,22 @@ public class ViewerController : MonoBehaviour {
 	private static List<object> elements(Dictionary<object, object> pageData, string key)
 	{
 		return pageData.ContainsKey(key) ? (List<object>)pageData[key] : new List<object>();
+	}
+
+	/// <summary>
+	/// The page's elements under the key: each read from its dictionary, handed to the script of a
+	/// copy of its prefab, given its image and listed.
+	/// </summary>
+	private void createElements<T, TElement>(Page page, Dictionary<object, object> pageData, string key, string prefabName, List<GameObject> list, System.Action<T, TElement> hand)
+		where T : MonoBehaviour where TElement : Element, new()
+	{
+		foreach (Dictionary<object, object> data in elements(pageData, key)) {
+			T script = createElement<T>(page, prefabName);
+			TElement element = read<TElement>(data);
+			hand(script, element);
+			setImage(script.gameObject, element);
+			list.Add(script.gameObject);
+		}
 	}
 
 	private static T read<T>(Dictionary<object, object> data) where T : Element, new()
@@ -451,29 +434,33 @@ public class ViewerController : MonoBehaviour {
 
 	protected void initCounter(int seconds, bool timeCounter, bool startNow)
 	{
-		if (counter() != null) {
-			counter().initCounter(seconds, timeCounter, startNow);
+		CounterScript counterScript = counter();
+		if (counterScript != null) {
+			counterScript.initCounter(seconds, timeCounter, startNow);
 		}
 	}
 
 	protected void startCounter()
 	{
-		if (counter() != null) {
-			counter().startCounter();
+		CounterScript counterScript = counter();
+		if (counterScript != null) {
+			counterScript.startCounter();
 		}
 	}
 
 	protected void pauseCounter()
 	{
-		if (counter() != null) {
-			counter().pauseCounter();
+		CounterScript counterScript = counter();
+		if (counterScript != null) {
+			counterScript.pauseCounter();
 		}
 	}
 
 	protected void resumeCounter()
 	{
-		if (counter() != null) {
-			counter().resumeCounter();
+		CounterScript counterScript = counter();
+		if (counterScript != null) {
+			counterScript.resumeCounter();
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -61,6 +62,26 @@ public abstract class Fresh : IDisposable
 			var valueObject = value as GameObject ?? (value as Component)?.gameObject;
 			valueObject?.transform.SetParent(script.transform, false);
 		}
+	}
+
+	/// <summary>The signature and header of a PNG: all that the blank textures read.</summary>
+	protected static byte[] Png(int width, int height)
+	{
+		var bytes = new byte[33];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(bytes, 0);
+		BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(bytes, 16);
+		BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(bytes, 20);
+		return bytes;
+	}
+
+	/// <summary>A port on this machine that nothing listens on.</summary>
+	protected static int FreePort()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 
 	protected SQLite.SQLiteConnection Database()

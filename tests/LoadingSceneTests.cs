@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,15 +12,6 @@ public class LoadingSceneTests : Fresh
 		loading.loadingTxt = new GameObject("LoadingText").AddComponent<Text>();
 		loading.spinner = new GameObject("Spinner");
 		return loading;
-	}
-
-	static int FreePort()
-	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
 	}
 
 	[Fact]

@@ -17,13 +17,9 @@ public class MediaTests : Fresh
 		Directory.CreateDirectory(Folder);
 	}
 
-	void Png(string file, int width, int height)
+	void WritePng(string file, int width, int height)
 	{
-		var bytes = new byte[33];
-		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(bytes, 0);
-		bytes[16] = (byte)(width >> 24); bytes[17] = (byte)(width >> 16); bytes[18] = (byte)(width >> 8); bytes[19] = (byte)width;
-		bytes[20] = (byte)(height >> 24); bytes[21] = (byte)(height >> 16); bytes[22] = (byte)(height >> 8); bytes[23] = (byte)height;
-		File.WriteAllBytes(Path.Combine(Folder, file), bytes);
+		File.WriteAllBytes(Path.Combine(Folder, file), Png(width, height));
 	}
 
 	/// <summary>A silent 8 kHz, 8-bit mono WAV of that many seconds.</summary>
@@ -66,8 +62,8 @@ public class MediaTests : Fresh
 	[Fact]
 	public void AKaraokeVideoMakesItsTabsPlaysSeeksAndClosesItsScene()
 	{
-		Png("fondo.png", 1972, 419);
-		Png("voz.png", 1920, 1080);
+		WritePng("fondo.png", 1972, 419);
+		WritePng("voz.png", 1920, 1080);
 		Engine.SceneBuilders["VideoKaraokeScene"] = () => Scene<VideoKaraokeScript, PestanyaVideoKaraokeScript>("VideoKaraoke");
 		Click(new Dictionary<string, object>
 		{
@@ -134,13 +130,13 @@ public class MediaTests : Fresh
 	[Fact]
 	public void TheOrchestraPlaysItsTracksTogetherAndTheBackgroundFollowsTheTime()
 	{
-		Png("fondo.png", 1920, 880);
-		Png("f0.png", 100, 50);
-		Png("f2.png", 200, 50);
+		WritePng("fondo.png", 1920, 880);
+		WritePng("f0.png", 100, 50);
+		WritePng("f2.png", 200, 50);
 		foreach (var track in new[] { "violin", "viola", "cello" })
 		{
 			Wav(track + ".wav", 6);
-			Png(track + ".png", 64, 64);
+			WritePng(track + ".png", 64, 64);
 		}
 		Resources.Prefabs["Prefabs/Orquesta"] = () => Scene<OrquestaScript, PestanyaOrquestaScript>("Orquesta", true).gameObject;
 		Click(new Dictionary<string, object>
@@ -181,9 +177,9 @@ public class MediaTests : Fresh
 	[Fact]
 	public void TheStaffImageAndTheGalleryShowTheEntrysImages()
 	{
-		Png("pentagrama.png", 800, 300);
-		Png("a.png", 10, 10);
-		Png("b.png", 20, 20);
+		WritePng("pentagrama.png", 800, 300);
+		WritePng("a.png", 10, 10);
+		WritePng("b.png", 20, 20);
 		Resources.Prefabs["Prefabs/ImagenPentagrama"] = () => { var s = new GameObject("ImagenPentagrama").AddComponent<ImagenPentagramaScript>(); Fill(s); return s.gameObject; };
 		Resources.Prefabs["Prefabs/Imagenes"] = () => { var s = new GameObject("Imagenes").AddComponent<ImagenesActivityScript>(); Fill(s); return s.gameObject; };
 		Click(new Dictionary<string, object> { ["tipo"] = "4", ["titulo"] = "Pentagrama", ["fondo"] = "pentagrama.png" });

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,12 +20,8 @@ public abstract class Shop : Fresh
 
 	protected Shop()
 	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
 		Directory.CreateDirectory(ServedPath);
-		servers = new ServersStandIn(port, ServedPath, new Dictionary<string, string> { [Email] = Password });
+		servers = new ServersStandIn(FreePort(), ServedPath, new Dictionary<string, string> { [Email] = Password });
 		Environment.SetEnvironmentVariable("UNITY_HTTP_SERVER", servers.Url);
 		var steps = new DBManager().CreateDatabase();
 		while (steps.MoveNext()) { }

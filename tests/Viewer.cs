@@ -82,16 +82,6 @@ public abstract class Viewer : Fresh
 		}
 	}
 
-	/// <summary>The signature and header of a PNG: all that the blank textures read.</summary>
-	static byte[] Png(int width, int height)
-	{
-		var bytes = new byte[33];
-		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(bytes, 0);
-		BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(bytes, 16);
-		BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(bytes, 20);
-		return bytes;
-	}
-
 	/// <summary>An element prefab as the scripts read it: sprite, collider, UI item, the script and its label.</summary>
 	static GameObject ElementPrefab(string kind)
 	{

@@ -52,9 +52,7 @@ public class IndexViewScript : MonoBehaviour
 			yield return new WaitForSeconds (0.15f);
 		
 			m_ThumbnailList.Add(item);
-			// With the loop's i++, i advances by 3 per item: pages 0, 3, 6…, while each item shows
-			// two pages.
-			i++;
+			// With the loop's i++, i advances by 2 per item, as each item shows two pages.
 			i++;
 
 		}

@@ -48,7 +48,7 @@ public class MentonomoScript : MonoBehaviour {
 		active = false;
 		BPM = 60;
 
-		sliderOp.value = BPM;
+		sliderOp.value = indice;
 		dial.text = BPM.ToString();
 		// CurrentBPM of -1 means the metronome was off. Any other value restarts it at the list
 		// entry for indice, not at the saved tempo.

@@ -58,6 +58,8 @@ public class PintarSeleccionScript :  ViewerController
       showTouchables();
       showButtons();
       showStatics();
+      // The first page waits for the info box; later pages show their first objective on their own.
+      if (currentPage.NumPage > 1) StartCoroutine(showFirstObjetivo(0.5f));
     }
     
     private void calculateGoals()
@@ -267,14 +269,14 @@ public class PintarSeleccionScript :  ViewerController
                     }
                 }
                 #endregion
+                if (nextObjective && objetivosCounter.activeInHierarchy)
+                {
+                    objetivosCounter.GetComponent<ObjetivosCounterScript>().addObjetivoConseguido();
+                }
                 // If it's not the last objective show another one
                 if (currentPage.SuccessGoals > currentPage.SuccessCounter) 
 				{
                     if(nextObjective){
-                        if (objetivosCounter.activeInHierarchy)
-                        {
-                            objetivosCounter.GetComponent<ObjetivosCounterScript>().addObjetivoConseguido();
-                        }
     					objetivoPrefab.GetComponent<ObjectiveScript>().Found = true;
     					StartCoroutine(getNewRandomObjetivo());
                     }
@@ -388,6 +390,7 @@ public class PintarSeleccionScript :  ViewerController
 	private IEnumerator showFirstObjetivo(float delay)
 	{
 		yield return new WaitForSeconds(delay);
+		StartCoroutine(resetObjetivosCounter(0f));
 		StartCoroutine(getNewRandomObjetivo());
       activateContainers();
 	}

@@ -359,14 +359,14 @@ public class SeleccionObjetivosScript : ViewerController
 										currentPage.SuccessCounter++;
 								}
 
+								if (nextObjective && objetivosCounter.activeInHierarchy) {
+										objetivosCounter.GetComponent<ObjetivosCounterScript> ().addObjetivoConseguido ();
+								}
+
 				// A new target is requested only while this page still has goals left and the
 				// current one is complete.
 				if (currentPage.SuccessGoals > currentPage.SuccessCounter && nextObjective) {
 										countCorrect = 0;
-					
-										if (objetivosCounter.activeInHierarchy) {
-												objetivosCounter.GetComponent<ObjetivosCounterScript> ().addObjetivoConseguido ();
-										}
 
 
 										objetivoPrefab.GetComponent<ObjectiveScript> ().Found = true;
@@ -516,6 +516,7 @@ public class SeleccionObjetivosScript : ViewerController
 				if (HasObjetivoUnico) {
 			
 				} else {
+						StartCoroutine (resetObjetivosCounter (0f));
 						StartCoroutine (getNewRandomObjetivo ());
 						activateContainers (); 
 				}

@@ -47,9 +47,9 @@ public class BookTests : Book
 		Engine.Run(2f);
 		Assert.False(view.paginas.activeSelf);
 		var thumbnails = Object.FindObjectsOfType(typeof(IndexPlaceholderScript)).Cast<IndexPlaceholderScript>().ToList();
-		Assert.Equal("3-4", thumbnails[1].texto.text);
+		Assert.Equal(("2-3", 11), (thumbnails[1].texto.text, thumbnails.Count));
 		thumbnails[1].goToPage();
-		Assert.Equal(("3", "4"), (view.p1.text, view.p2.text));
+		Assert.Equal(("2", "3"), (view.p1.text, view.p2.text));
 
 		bar.touched(bar.minis[2].gameObject);
 		Assert.Equal(2, GameState.Instance.ActiveUserUnit);

@@ -146,10 +146,13 @@ public class GameTests : Viewer
 		Card("12F8", "SelectPaint", Dict(
 			"Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "flor" })),
 			"Touchables", Items(At("flor.png", 100, 100, "Id", "flor"), At("pieza.png", 300, 100, "Id", "hoja")),
-			"Buttons", Items(At("pieza.png", 600, 100, "Action", "Paint", "ActionValue", "ff0000"))));
+			"Buttons", Items(At("pieza.png", 600, 100, "Action", "Paint", "ActionValue", "ff0000"))),
+			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "flor2" })),
+				"Touchables", Items(At("flor.png", 100, 100, "Id", "flor2"))));
 		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "flor.png"), HalfTransparentPng());
 		new GameObject("MainCamera").AddComponent<Camera>();
 		var game = Play<PintarSeleccionScript>("PintarSeleccionController");
+		Engine.Run(1f);
 		var page = game.getCurrentPage();
 		var flor = page.ListTouchablesPrefabs[0];
 		page.ListButtonsPrefabs[0].GetComponent<ButtonScript>().onRelease();
@@ -161,6 +164,12 @@ public class GameTests : Viewer
 		ClickAt(115, 100);
 		flor.GetComponent<TouchableScript>().onRelease();
 		Assert.Equal(new Color(1, 0, 0, 1), flor.GetComponent<tk2dSprite>().color);
+		Engine.Run(3f);
+		Assert.Equal(2, game.getCurrentPage().NumPage);
+		Assert.True(game.getObjetivoPrefab().activeSelf);
+		Assert.Equal(new Vector3(500, 600, -2).ToString(), game.getObjetivoPrefab().transform.position.ToString());
+		ClickAt(115, 100);
+		game.getCurrentPage().ListTouchablesPrefabs[0].GetComponent<TouchableScript>().onRelease();
 		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(2, StoredStars("12F8"));
@@ -175,18 +184,20 @@ public class GameTests : Viewer
 				"Buttons", Items(At("pieza.png", 900, 700, "Action", "Forward"))),
 			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "nube" })),
 				"Touchables", Items(At("pieza.png", 100, 100, "Id", "nube"))));
-		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController", g => g.objetivosCounter.SetActive(false));
+		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController");
+		var counter = game.objetivosCounter.GetComponent<ObjetivosCounterScript>();
 		Engine.Run(1f);
 		var page = game.getCurrentPage();
 		var forward = page.ListButtonsPrefabs.Single();
 		Assert.False(forward.activeSelf);
 		for (int i = 0; i < 2; i++)
 		{
+			Assert.Equal(i + " / 2", counter.txtCounter.text);
 			var asked = game.getObjetivoPrefab().GetComponent<ObjectiveScript>().Objective.ListTouchablesIds.Single();
 			page.ListTouchablesPrefabs.Single(t => t.GetComponent<TouchableScript>().Touchable.Id == asked).GetComponent<TouchableScript>().onRelease();
 			Engine.Run(1.5f);
 		}
-		Assert.Equal(2, page.SuccessCounter);
+		Assert.Equal((2, "2 / 2"), (page.SuccessCounter, counter.txtCounter.text));
 		Assert.True(forward.activeSelf);
 		Assert.False(GameState.Instance.getGameOver());
 

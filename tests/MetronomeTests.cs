@@ -31,6 +31,8 @@ public class MetronomeTests : Fresh
 	public void TheTempoFollowsTheSliderAndTheDialAndTheTicksFollowTheTime()
 	{
 		metronome.toogleOn();
+		metronome.onDown();
+		metronome.onUp();
 		Assert.Equal((60, "60", "Andante"), (GameState.Instance.CurrentBPM, metronome.dial.text, metronome.name.text));
 		Assert.True(Lit());
 		Engine.Run(0.5f);

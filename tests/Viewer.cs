@@ -162,6 +162,9 @@ public abstract class Viewer : Fresh
 		counter.txtCounter = game.counterPrefab.AddComponent<tk2dTextMesh>();
 		foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.GetValue(game) != null))
 			((GameObject)field.GetValue(game)).AddComponent<tk2dSprite>();
+		var targets = typeof(T).GetField("objetivosCounter")?.GetValue(game) as GameObject;
+		if (targets != null)
+			targets.AddComponent<ObjetivosCounterScript>().txtCounter = targets.AddComponent<tk2dTextMesh>();
 		scene?.Invoke(game);
 		Engine.Run(1f);
 		var close = typeof(T).GetMethod("clickInfoBox", new[] { typeof(tk2dUIItem) });

@@ -212,6 +212,9 @@ public class CancipnPaginasPlaceholderScript : MonoBehaviour {
 			
 			StartCoroutine(loadCardFromFadeScene("Memory"));
 			
+		} else if (notebook.Type.Equals("MemoryObjective")) {
+			StartCoroutine(loadCardFromFadeScene("MemoryObjective"));
+
 		} else if ((notebook.Type.Equals("Difference"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Differences"));

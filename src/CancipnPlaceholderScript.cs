@@ -241,6 +241,9 @@ public class CancipnPlaceholderScript : MonoBehaviour {
 			
 			StartCoroutine(loadCardFromFadeScene("Memory"));
 			
+		} else if (notebook.Type.Equals("MemoryObjective")) {
+			StartCoroutine(loadCardFromFadeScene("MemoryObjective"));
+
 		} else if ((notebook.Type.Equals("Difference"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Differences"));

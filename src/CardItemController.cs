@@ -84,6 +84,9 @@ public class CardItemController : MonoBehaviour {
 
 			StartCoroutine(loadCardFromFadeScene("Memory"));
 
+		} else if (notebook.Type.Equals("MemoryObjective")) {
+			StartCoroutine(loadCardFromFadeScene("MemoryObjective"));
+
 		} else if ((notebook.Type.Equals("Difference"))) {
 
 			StartCoroutine(loadCardFromFadeScene("Differences"));

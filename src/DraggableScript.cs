@@ -110,8 +110,12 @@ public class DraggableScript : ElementScript {
 		stiked = false;
 		Prefab.GetComponent<tk2dSprite>().SortingOrder = draggable.PosInitialZ * -1;
 		GameObject container = null;
+		// Puzzle and Count containers have their colliders off, so the container's sprite box
+		// around its position is used instead.
 		foreach (GameObject item in MainController.GetComponent<ViewerController>().currentPage.ListContainersPrefabs) {
-			if (item.activeInHierarchy && item.GetComponent<BoxCollider>().bounds.Contains(transform.position)) {
+			Vector3 size = item.GetComponent<tk2dSprite>().GetUntrimmedBounds().size;
+			if (item.activeInHierarchy && Mathf.Abs(transform.position.x - item.transform.position.x) <= size.x / 2f
+				&& Mathf.Abs(transform.position.y - item.transform.position.y) <= size.y / 2f) {
 				container = item;
 			}
 		}

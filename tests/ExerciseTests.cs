@@ -88,6 +88,13 @@ public class ExerciseTests : Viewer
 		Assert.Equal("12", GameState.Instance.CurrentNotebookCode);
 		Assert.Equal("12F3", GameState.Instance.CurrentSheetCode);
 		Assert.Equal("12F3", GameState.Instance.CurrenCard.FolderName);
+
+		MakeCard("12", "12F30", Dict("Type", "MemoryObjective", "Pages", new object[0]));
+		entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		entry.update(new Dictionary<string, object> { ["tipo"] = "10", ["ficha"] = "12F30" });
+		entry.clickSong();
+		Engine.Run(0.5f);
+		Assert.Equal("MemoryObjective", Engine.ScenesRequested.Last());
 	}
 
 	[Fact]

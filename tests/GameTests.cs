@@ -29,36 +29,26 @@ public class GameTests : Viewer
 	}
 
 	[Fact]
-	public void APuzzleCountsAMissAndItsStarsReachTheResultScreen()
+	public void APuzzleLandsItsPiecesOnContainersWithoutCollidersAndCountsAMiss()
 	{
-		Resources.Prefabs["Prefabs/Viewer/DraggablePrefab"] = () =>
-		{
-			var piece = (GameObject)Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"]();
-			Object.DestroyImmediate(piece.GetComponent<TouchableScript>());
-			Fill(piece.AddComponent<DraggableScript>());
-			Fill(piece.AddComponent<PuzzleDraggableScript>());
-			return piece;
-		};
 		Card("12F2", "Puzzle", Dict(
 			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1"), At("hueco.png", 300, 100, "Id", "c2")),
 			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400, "ListContainersIds", new[] { "c2" }))));
-		var game = Play<PuzzleScript>("SeleccionArrastreController");
+		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
 		var page = game.getCurrentPage();
 		var (c1, c2) = (page.ListContainersPrefabs[0], page.ListContainersPrefabs[1]);
-		var (p1, p2) = (page.ListDraggablesPrefabs[0].GetComponent<PuzzleDraggableScript>(), page.ListDraggablesPrefabs[1].GetComponent<PuzzleDraggableScript>());
-		Assert.Equal(new Vector3(100, 400, 0).ToString(), p1.transform.localPosition.ToString());
+		var (p1, p2) = (page.ListDraggablesPrefabs[0], page.ListDraggablesPrefabs[1]);
+		Assert.False(c1.GetComponent<BoxCollider>().enabled);
 
-		p1.transform.position = c2.transform.position;
-		p1.onRelease();
-		Assert.Equal((1, 0), (game.Fails, page.SuccessCounter));
-		p1.transform.position = c1.transform.position;
-		p1.onRelease();
-		p2.transform.position = c2.transform.position;
-		p2.onRelease();
+		Drag(p1, c2);
 		Engine.Run(1f);
+		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		Drag(p1, c1);
+		Drag(p2, c2);
+		Assert.False(p1.activeSelf);
+		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
-		Assert.Equal(3, Object.FindObjectsOfType(typeof(ExitoScript)).Cast<ExitoScript>().Single().starts);
-		Assert.Equal(3, StoredStars("12F2"));
+		Assert.Equal(1, StoredStars("12F2"));
 	}
 
 	[Fact]

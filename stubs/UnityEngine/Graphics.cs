@@ -255,10 +255,13 @@ namespace UnityEngine
 			set { size = value * 2f; }
 		}
 
+		/// <summary>Empty while the collider is off or its object inactive, as the engine's.</summary>
 		public override Bounds bounds
 		{
 			get
 			{
+				if (!enabled || !gameObject.activeInHierarchy)
+					return new Bounds(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 0f));
 				var s = transform.lossyScale;
 				var z = size;
 				return new Bounds(transform.position, new Vector3(Math.Abs(z.x * s.x), Math.Abs(z.y * s.y), Math.Abs(z.z * s.z)));

@@ -17,22 +17,29 @@ public class CardsController : MonoBehaviour {
 
 	// Funciones
 	void Start () {
-	
+		createCards();
+		createAtlas();
+		createCardsPrefabs();
 	}
 
 	/// <summary>
-	/// Only removes an existing object named "SpriteCollection" so a stale one does not linger;
-	/// nothing is built here.
+	/// Removes an existing object named "SpriteCollection" so a stale one does not linger, then
+	/// builds the collection of the cards' images.
 	/// </summary>
 	public void createAtlas() {
 		if (GameObject.Find("SpriteCollection")!=null) {
 			Destroy(GameObject.Find("SpriteCollection"));
 		}
+		List<string> images = new List<string>();
+		foreach (Card card in listCards) {
+			images.Add(System.IO.Path.Combine(card.FolderLocation, card.Image));
+		}
+		spriteCollectionData = ViewerController.loadSpriteCollection(images);
 	}
 
 	/// <summary>
-	/// Fills listCards from the notebook whose code is in GameState; createCardsPrefabs reads
-	/// GameState.Instance.ListCards instead, not this list.
+	/// Fills listCards, which createCardsPrefabs reads, from the notebook whose code is in
+	/// GameState.
 	/// </summary>
 	public void createCards() {
 		currentNotebook = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
@@ -42,7 +49,7 @@ public class CardsController : MonoBehaviour {
 	}
 
 	public void createCardsPrefabs() {
-		foreach (Card card in GameState.Instance.ListCards) {
+		foreach (Card card in listCards) {
 
 			GameObject cardPrefab;
 
@@ -52,11 +59,16 @@ public class CardsController : MonoBehaviour {
 			background.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(card.Image));
 			// Collider is resized to the sprite bounds so taps match the visible card.
 			background.gameObject.GetComponent<BoxCollider>().size = new UnityEngine.Vector3(background.GetBounds().size.x, background.GetBounds().size.y, background.GetBounds().size.z);
-			// Cards start at zero scale so they stay invisible until something scales them up.
+			// Cards start at zero scale and grow in, side by side in card order.
+			cardPrefab.transform.SetParent(transform, false);
+			cardPrefab.transform.localPosition = new Vector3(listCardsPrefabs.Count * background.GetBounds().size.x, 0f, 0f);
 			cardPrefab.transform.localScale = new Vector2(0f,0f);
+			iTween.ScaleTo(cardPrefab, iTween.Hash("x", 1f, "y", 1f, "time", 0.3f, "easeType", iTween.EaseType.easeInSine));
 			listCardsPrefabs.Add(cardPrefab);
 			CardItemController cardController = cardPrefab.GetComponent<CardItemController>();
 			cardController.Card = card;
+			cardController.parentNotebook = currentNotebook;
+			StartCoroutine(cardController.itemUpdate());
 
 		}
 	}

@@ -93,7 +93,7 @@ public class ViewerController : MonoBehaviour {
 		UtilitiesViewers.fill(card, cardFile);
 		wordsToShowAhorcado = card.NumWords;
 
-		spriteCollectionData = loadSpriteCollection(card.FolderLocation);
+		spriteCollectionData = loadSpriteCollection(Directory.GetFiles(card.FolderLocation));
 		int background = spriteCollectionData.GetSpriteIdByName(UtilitiesViewers.stringWithoutExtension(card.ImageBackGround));
 		HasScroll = background >= 0 && spriteCollectionData.spriteDefinitions[background].size.x > UtilitiesViewers.getDesignResolutionWidth();
 
@@ -108,13 +108,13 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every image of the folder as a sprite, named by its file name without extension.
+	/// Every image of the files as a sprite, named by its file name without extension.
 	/// </summary>
-	private tk2dSpriteCollectionData loadSpriteCollection(string folder)
+	public static tk2dSpriteCollectionData loadSpriteCollection(IEnumerable<string> files)
 	{
 		tk2dSpriteCollectionData data = new GameObject("SpriteCollectionData").AddComponent<tk2dSpriteCollectionData>();
 		List<tk2dSpriteDefinition> definitions = new List<tk2dSpriteDefinition>();
-		foreach (string file in Directory.GetFiles(folder)) {
+		foreach (string file in files) {
 			string extension = Path.GetExtension(file).ToLower();
 			if (extension != ".png" && extension != ".jpg" && extension != ".jpeg") {
 				continue;

@@ -98,16 +98,32 @@ public class ExerciseTests : Viewer
 	}
 
 	[Fact]
-	public void ACardItemsClickAsksForTheSceneOfItsType()
+	public void TheCardListShowsTheNotebooksCardsSideBySideWithTitlesAndATapOpensOne()
 	{
-		MakeLibreCard();
-		var item = new GameObject("item").AddComponent<CardItemController>();
-		item.Card = CardOf("12", "12F3");
-		item.parentNotebook = NotebooksController.getNotebookByID("12");
-		item.clickCard();
+		MakeCard("12", "12F1", Dict("Type", "Memory", "Title", Dict("ES_ES", "Parejas"), "Image", "icono.png"), ("icono.png", 200, 150));
+		MakeCard("12", "12F2", Dict("Type", "Difference", "Title", Dict("ES_ES", "Diferencias"), "Image", "icono.png"), ("icono.png", 200, 150));
+		Resources.Prefabs["Prefabs/Cards/CardPrefab"] = () =>
+		{
+			var prefab = new GameObject("CardPrefab");
+			var background = new GameObject("sprBackground");
+			background.transform.SetParent(prefab.transform, false);
+			background.AddComponent<tk2dSprite>();
+			background.AddComponent<BoxCollider>();
+			prefab.AddComponent<CardItemController>().name = prefab.AddComponent<tk2dTextMesh>();
+			return prefab;
+		};
+		GameState.Instance.CurrentNotebookCode = "12";
+		new GameObject("CardsController").AddComponent<CardsController>();
+		Engine.Run(1f);
+
+		var items = Object.FindObjectsOfType(typeof(CardItemController)).Cast<CardItemController>().OrderBy(i => i.transform.position.x).ToList();
+		Assert.Equal(new[] { "PAREJAS", "DIFERENCIAS" }, items.Select(i => i.name.text));
+		Assert.Equal(new[] { 0f, 200f }, items.Select(i => i.transform.position.x));
+		Assert.All(items, i => Assert.Equal(1f, i.transform.localScale.x));
+		items[1].clickCard();
 		Engine.Run(0.5f);
-		Assert.Equal("Libre", Engine.ScenesRequested.Last());
-		Assert.Same(item.Card, GameState.Instance.CurrenCard);
+		Assert.Equal("Differences", Engine.ScenesRequested.Last());
+		Assert.Equal("12F2", GameState.Instance.CurrenCard.FolderName);
 	}
 
 	[Fact]

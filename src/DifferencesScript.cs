@@ -3,8 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Spot the differences: every touchable of the page is a difference. Each one found is circled
-/// and counted once; when all are found the page is done. Finding them all gives three stars.
+/// Spot the differences: a difference is a touchable Id of the page, usually marked on both
+/// pictures. Each one found is circled on both and counted once a page; when all are found the
+/// page is done. Finding them all gives three stars.
 /// </summary>
 public class DifferencesScript : ViewerController {
 
@@ -27,12 +28,17 @@ public class DifferencesScript : ViewerController {
 
 	protected override void showElements()
 	{
+		found.Clear();
+		List<string> ids = new List<string>();
 		foreach (GameObject item in currentPage.ListTouchablesPrefabs) {
 			item.GetComponent<TouchableScript>().MainController = controller;
 			item.GetComponent<TouchableScript>().CorrectOne = true;
 			item.GetComponent<TouchableScript>().showTouchable();
+			if (!ids.Contains(item.GetComponent<TouchableScript>().Touchable.Id)) {
+				ids.Add(item.GetComponent<TouchableScript>().Touchable.Id);
+			}
 		}
-		currentPage.SuccessGoals = currentPage.ListTouchablesPrefabs.Count;
+		currentPage.SuccessGoals = ids.Count;
 	}
 
 	public IEnumerator selectedIsCorrect(string id)

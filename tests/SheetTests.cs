@@ -8,19 +8,24 @@ using Xunit;
 public class SheetTests : Viewer
 {
 	[Fact]
-	public void EveryDifferenceFoundIsCircledOnceAndAllOfThemEndTheCard()
+	public void ADifferenceOnBothPicturesIsCircledOnBothAndCountedOnceAPage()
 	{
 		Resources.Prefabs["Prefabs/Viewer/AnimAciertoDiferenciasPrefab"] = () => new GameObject("AnimAcierto");
-		Card("12F15", "Difference", Dict("Touchables", Items(At("pieza.png", 100, 100, "Id", "d1"), At("pieza.png", 300, 100, "Id", "d2"))));
+		var bothPictures = Items(At("pieza.png", 100, 100, "Id", "d1"), At("pieza.png", 600, 100, "Id", "d1"), At("pieza.png", 300, 100, "Id", "d2"), At("pieza.png", 800, 100, "Id", "d2"));
+		Card("12F15", "Difference", Dict("Touchables", bothPictures), Dict("Touchables", bothPictures));
 		var game = Play<DifferencesScript>("DifferencesController");
 		var page = game.getCurrentPage();
-		var (d1, d2) = (page.ListTouchablesPrefabs[0].GetComponent<TouchableScript>(), page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>());
-		d1.onRelease();
-		d1.onRelease();
+		var (left, right) = (page.ListTouchablesPrefabs[0].GetComponent<TouchableScript>(), page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>());
+		left.onRelease();
+		right.onRelease();
 		Engine.Frame();
 		Assert.Equal((1, 2), (page.SuccessCounter, page.SuccessGoals));
-		Assert.Single(Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>(), go => go.name == "AnimAcierto(Clone)");
-		d2.onRelease();
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Count(go => go.name == "AnimAcierto(Clone)"));
+		page.ListTouchablesPrefabs[3].GetComponent<TouchableScript>().onRelease();
+		Engine.Run(0.5f);
+		Assert.Equal(2, game.getCurrentPage().NumPage);
+		foreach (int i in new[] { 1, 2 })
+			game.getCurrentPage().ListTouchablesPrefabs[i].GetComponent<TouchableScript>().onRelease();
 		Engine.Run(1.5f);
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(3, StoredStars("12F15"));

@@ -1,11 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// One cell of the crossword: tinted while its word is chosen, with a marker on the first cell.
+/// One cell of the crossword: tinted while its word is chosen, with a marker where the next letter
+/// goes, and the letter typed, shown in its "txtLetter" text.
 /// </summary>
 public class CeldaCrucigrama : MonoBehaviour {
 
 	public GameObject marcador;
+	public string letra = string.Empty;
+
+	public void setLetra(string letter)
+	{
+		letra = letter;
+		transform.Find("txtLetter").GetComponent<tk2dTextMesh>().text = letter;
+	}
 
 	public void selectCelda()
 	{

@@ -5,11 +5,19 @@ using System.Collections.Generic;
 /// <summary>
 /// The crossword. Each clue of the page (a static or touchable with a solution) gets a row of
 /// cells, one a letter, from its final position rightwards ("DERECHA" as its ResultPosition) or
-/// downwards. Touching a clue selects its cells and releases the previous clue's.
+/// downwards; where two words cross they share the cell. Touching a clue selects its cells and
+/// releases the previous clue's; the keyboard's letters fill its cells from the marker on. A word
+/// spelled right counts once as a success, a word completed wrongly as a fail.
 /// </summary>
 public class CrucigramaScript : ViewerController {
 
+	public KeyboardScript keyboardController;
+
 	private GameObject selectedTouchable;
+	private int indexLetter;
+	private int clues;
+	private List<GameObject> pageCells = new List<GameObject>();
+	private List<GameObject> solved = new List<GameObject>();
 
 	private void Start()
 	{
@@ -18,8 +26,19 @@ public class CrucigramaScript : ViewerController {
 		showInfoBox();
 	}
 
+	void OnEnable()
+	{
+		KeyboardScript.onKeyPressed += onKeyPressed;
+	}
+
+	void OnDisable()
+	{
+		KeyboardScript.onKeyPressed -= onKeyPressed;
+	}
+
 	protected override void showElements()
 	{
+		pageCells.Clear();
 		foreach (GameObject item in currentPage.ListStaticsPrefabs) {
 			StaticScript staticScript = item.GetComponent<StaticScript>();
 			staticScript.MainController = controller;
@@ -31,6 +50,34 @@ public class CrucigramaScript : ViewerController {
 			touchable.MainController = controller;
 			touchable.showTouchable();
 			touchable.listCeldasCrucigrama = createCells(touchable.Touchable, touchable.Touchable.getLocalizedSolution(), touchable.Touchable.ResultPosition);
+		}
+		currentPage.SuccessGoals = new List<GameObject>(pageClues()).Count;
+		clues += currentPage.SuccessGoals;
+	}
+
+	private List<GameObject> cellsOf(GameObject clue)
+	{
+		return clue.GetComponent<StaticScript>() != null ? clue.GetComponent<StaticScript>().listCeldasCrucigrama : clue.GetComponent<TouchableScript>().listCeldasCrucigrama;
+	}
+
+	private bool spells(GameObject clue)
+	{
+		string word = string.Empty;
+		foreach (GameObject cell in cellsOf(clue)) {
+			word += cell.GetComponent<CeldaCrucigrama>().letra;
+		}
+		string solution = clue.GetComponent<StaticScript>() != null ? clue.GetComponent<StaticScript>().Static.getLocalizedSolution() : clue.GetComponent<TouchableScript>().Touchable.getLocalizedSolution();
+		return word.ToUpper().Equals(solution.ToUpper());
+	}
+
+	/// <summary>The statics and touchables of the page that have cells.</summary>
+	private IEnumerable<GameObject> pageClues()
+	{
+		foreach (GameObject clue in currentPage.ListStaticsPrefabs) {
+			if (cellsOf(clue).Count > 0) yield return clue;
+		}
+		foreach (GameObject clue in currentPage.ListTouchablesPrefabs) {
+			if (cellsOf(clue).Count > 0) yield return clue;
 		}
 	}
 
@@ -51,7 +98,15 @@ public class CrucigramaScript : ViewerController {
 			}
 			Vector3 size = sprite.GetBounds().size;
 			bool across = direction != null && direction.ToUpper().Equals("DERECHA");
-			cell.transform.localPosition = new Vector3(clue.PosFinalX + (across ? size.x * i : 0), clue.PosFinalY - (across ? 0 : size.y * i), 0);
+			Vector3 position = new Vector3(clue.PosFinalX + (across ? size.x * i : 0), clue.PosFinalY - (across ? 0 : size.y * i), 0);
+			GameObject crossing = pageCells.Find(c => c.transform.localPosition.x == position.x && c.transform.localPosition.y == position.y);
+			if (crossing != null) {
+				Destroy(cell);
+				cell = crossing;
+			} else {
+				cell.transform.localPosition = position;
+				pageCells.Add(cell);
+			}
 			cells.Add(cell);
 		}
 		return cells;
@@ -70,8 +125,75 @@ public class CrucigramaScript : ViewerController {
 				: selectedTouchable.GetComponent<TouchableScript>().unselectCeldasCrucigrama());
 		}
 		selectedTouchable = touchable;
+		indexLetter = 0;
+		if (!keyboardController.showing) {
+			keyboardController.show();
+		}
 		StartCoroutine(touchable.GetComponent<StaticScript>() != null
 			? touchable.GetComponent<StaticScript>().selectCeldasCrucigrama()
 			: touchable.GetComponent<TouchableScript>().selectCeldasCrucigrama());
+	}
+
+	/// <summary>
+	/// A letter goes into the chosen word's cell at the marker, and the marker moves on; "" moves
+	/// it back and clears that cell; "ENTER" closes the keyboard.
+	/// </summary>
+	public void onKeyPressed(string letter)
+	{
+		List<GameObject> cells = cellsOf(selectedTouchable);
+		if (letter.Length == 0) {
+			if (indexLetter > 0) {
+				if (indexLetter < cells.Count) {
+					cells[indexLetter].GetComponent<CeldaCrucigrama>().hideMarcador();
+				}
+				indexLetter--;
+				cells[indexLetter].GetComponent<CeldaCrucigrama>().setLetra(string.Empty);
+				cells[indexLetter].GetComponent<CeldaCrucigrama>().showMarcador();
+			}
+		} else if (letter.ToUpper().Equals("ENTER")) {
+			keyboardController.hide();
+		} else if (indexLetter < cells.Count) {
+			cells[indexLetter].GetComponent<CeldaCrucigrama>().setLetra(letter);
+			cells[indexLetter].GetComponent<CeldaCrucigrama>().hideMarcador();
+			indexLetter++;
+			if (indexLetter < cells.Count) {
+				cells[indexLetter].GetComponent<CeldaCrucigrama>().showMarcador();
+			} else if (!spells(selectedTouchable)) {
+				currentPage.Fails++;
+			}
+			foreach (GameObject clue in pageClues()) {
+				if (!solved.Contains(clue) && spells(clue)) {
+					solved.Add(clue);
+					currentPage.SuccessCounter++;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Fails against the clues of all pages: none gives 3 stars, under half 2, as many or more 0,
+	/// otherwise 1.
+	/// </summary>
+	private int calculateStars()
+	{
+		int fails = 0;
+		foreach (Page page in listPages) {
+			fails += page.Fails;
+		}
+		if (fails <= 0) {
+			stars = 3;
+		} else if (fails < clues * 0.5f) {
+			stars = 2;
+		} else if (fails >= clues) {
+			stars = 0;
+		} else {
+			stars = 1;
+		}
+		return stars;
+	}
+
+	protected override void showExitoSplash()
+	{
+		StartCoroutine(showExitoSplashWithStarsAndDelay(calculateStars(), 1.5f));
 	}
 }

@@ -84,7 +84,7 @@ public class SheetTests : Viewer
 	}
 
 	[Fact]
-	public void TouchingACrosswordClueSelectsItsCellsAndReleasesThePreviousOnes()
+	public void ACrosswordsCrossingWordsShareACellAndTypedRightEndOnTheResultScreen()
 	{
 		Resources.Prefabs["Prefabs/Viewer/CeldaCrucigramaPrefab"] = () =>
 		{
@@ -93,25 +93,40 @@ public class SheetTests : Viewer
 			cell.marcador = new GameObject("marcador");
 			cell.marcador.transform.SetParent(cell.transform, false);
 			cell.marcador.SetActive(false);
+			new GameObject("txtLetter").AddComponent<tk2dTextMesh>().transform.SetParent(cell.transform, false);
 			return cell.gameObject;
 		};
 		Card("12F17", "Crucigrama", Dict("ElementCellDefault", Dict("ImageName", "hueco.png"), "Touchables", Items(
 			At("pieza.png", 100, 600, "DictSolution", Dict("ES_ES", "sol"), "ResultPosition", "DERECHA", "PosFinalX", 300, "PosFinalY", 500),
-			At("pieza.png", 100, 500, "DictSolution", Dict("ES_ES", "mar"), "ResultPosition", "ABAJO", "PosFinalX", 300, "PosFinalY", 500))));
-		var game = Play<CrucigramaScript>("CrucigramaController");
+			At("pieza.png", 100, 500, "DictSolution", Dict("ES_ES", "sal"), "ResultPosition", "ABAJO", "PosFinalX", 300, "PosFinalY", 500))));
+		var keyboard = Keyboard("s", "o", "l", "a", "x", "");
+		var game = Play<CrucigramaScript>("CrucigramaController", g => g.keyboardController = keyboard);
 		var (across, down) = (game.getCurrentPage().ListTouchablesPrefabs[0].GetComponent<TouchableScript>(), game.getCurrentPage().ListTouchablesPrefabs[1].GetComponent<TouchableScript>());
 		Assert.Equal(new[] { "(300.0, 500.0, 0.0)", "(360.0, 500.0, 0.0)", "(420.0, 500.0, 0.0)" }, across.listCeldasCrucigrama.Select(c => c.transform.localPosition.ToString()));
 		Assert.Equal("(300.0, 380.0, 0.0)", down.listCeldasCrucigrama[2].transform.localPosition.ToString());
+		Assert.Same(across.listCeldasCrucigrama[0], down.listCeldasCrucigrama[0]);
+
+		down.onRelease();
+		Engine.Run(0.5f);
+		var tint = new Color(1f, 1f, 0.6f);
+		Assert.All(down.listCeldasCrucigrama, c => Assert.Equal(tint, c.GetComponent<tk2dSprite>().color));
+		foreach (var letter in new[] { "s", "a", "x" })
+			Press(keyboard, letter);
+		Assert.Equal((1, 0), (game.getCurrentPage().Fails, game.getCurrentPage().SuccessCounter));
+		Press(keyboard, "");
+		Assert.True(down.listCeldasCrucigrama[2].GetComponent<CeldaCrucigrama>().marcador.activeSelf);
+		Press(keyboard, "l");
+		Assert.Equal(1, game.getCurrentPage().SuccessCounter);
 
 		across.onRelease();
 		Engine.Run(0.5f);
-		var tint = new Color(1f, 1f, 0.6f);
-		Assert.All(across.listCeldasCrucigrama, c => Assert.Equal(tint, c.GetComponent<tk2dSprite>().color));
-		Assert.True(across.listCeldasCrucigrama[0].GetComponent<CeldaCrucigrama>().marcador.activeSelf);
-		down.onRelease();
-		Engine.Run(0.5f);
-		Assert.Equal(Color.white, across.listCeldasCrucigrama[1].GetComponent<tk2dSprite>().color);
-		Assert.Equal(tint, down.listCeldasCrucigrama[1].GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.white, down.listCeldasCrucigrama[1].GetComponent<tk2dSprite>().color);
+		Assert.Equal("S", across.listCeldasCrucigrama[0].GetComponentInChildren<tk2dTextMesh>().text);
+		foreach (var letter in new[] { "s", "o", "l" })
+			Press(keyboard, letter);
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(1, StoredStars("12F17"));
 	}
 
 	[Fact]

@@ -176,6 +176,34 @@ public abstract class Viewer : Fresh
 		return game;
 	}
 
+	/// <summary>An on-screen keyboard with a key for each of the letters ("" deletes).</summary>
+	protected static KeyboardScript Keyboard(params string[] letters)
+	{
+		var keyboard = new GameObject("Keyboard").AddComponent<KeyboardScript>();
+		Fill(keyboard);
+		foreach (var button in new[] { keyboard.shiftBtn, keyboard.acentoBtn, keyboard.dieresisBtn })
+			button.AddComponent<tk2dSprite>();
+		foreach (var letter in letters)
+		{
+			var key = new GameObject("key_" + letter).AddComponent<Keyboard_Key_Script>();
+			Fill(key);
+			key.gameObject.AddComponent<tk2dSprite>();
+			key.gameObject.AddComponent<BoxCollider>();
+			key.gameObject.AddComponent<tk2dUIItem>();
+			key.letter = letter;
+			key.keyboardController = keyboard;
+			keyboard.listKeys.Add(key.gameObject);
+		}
+		return keyboard;
+	}
+
+	/// <summary>Presses the key of that letter and waits for its click to end.</summary>
+	protected static void Press(KeyboardScript keyboard, string letter)
+	{
+		keyboard.keyPressed(keyboard.listKeys.Find(key => key.name == "key_" + letter).GetComponent<tk2dUIItem>());
+		Engine.Run(0.2f);
+	}
+
 	/// <summary>Drags the piece onto the target and lets it go.</summary>
 	protected static void Drag(GameObject piece, GameObject target)
 	{

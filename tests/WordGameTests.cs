@@ -6,37 +6,14 @@ using Xunit;
 /// <summary>The games of typed words, memory, counting and hangman.</summary>
 public class WordGameTests : Viewer
 {
-	static Keyboard_Key_Script Key(KeyboardScript keyboard, string letter)
-	{
-		var key = new GameObject("key_" + letter).AddComponent<Keyboard_Key_Script>();
-		Fill(key);
-		key.gameObject.AddComponent<tk2dSprite>();
-		key.gameObject.AddComponent<BoxCollider>();
-		key.gameObject.AddComponent<tk2dUIItem>();
-		key.letter = letter;
-		key.keyboardController = keyboard;
-		keyboard.listKeys.Add(key.gameObject);
-		return key;
-	}
-
 	[Fact]
 	public void TypedWordsAreCorrectedRightAndWrongAndTheStarsStored()
 	{
 		Card("12F9", "Texto", Dict("Touchables", Items(
 			At("pieza.png", 100, 500, "Label", Dict("ES_ES", "sol")),
 			At("pieza.png", 100, 400, "Label", Dict("ES_ES", "mar")))));
-		KeyboardScript keyboard = null;
-		var keys = new System.Collections.Generic.Dictionary<string, Keyboard_Key_Script>();
-		var game = Play<TextoScript>("TextoController", texto =>
-		{
-			keyboard = new GameObject("Keyboard").AddComponent<KeyboardScript>();
-			Fill(keyboard);
-			foreach (var button in new[] { keyboard.shiftBtn, keyboard.acentoBtn, keyboard.dieresisBtn })
-				button.AddComponent<tk2dSprite>();
-			foreach (var letter in "solmar".Distinct())
-				keys[letter.ToString()] = Key(keyboard, letter.ToString());
-			texto.keyboardController = keyboard;
-		});
+		var keyboard = Keyboard("s", "o", "l", "m", "a", "r");
+		var game = Play<TextoScript>("TextoController", texto => texto.keyboardController = keyboard);
 		var page = game.getCurrentPage();
 		var (sol, mar) = (page.ListTouchablesPrefabs[0].GetComponent<TouchableScript>(), page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>());
 		Assert.Equal(("___", 2), (sol.txtLabel.text, page.SuccessGoals));
@@ -46,11 +23,7 @@ public class WordGameTests : Viewer
 			field.onRelease();
 			Engine.Run(0.5f);
 			foreach (var letter in word)
-			{
-				var key = keys[letter.ToString()];
-				keyboard.keyPressed(key.GetComponent<tk2dUIItem>());
-				Engine.Run(0.2f);
-			}
+				Press(keyboard, letter.ToString());
 		}
 		Type(sol, "sol");
 		Assert.True(keyboard.showing);

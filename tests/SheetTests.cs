@@ -130,29 +130,38 @@ public class SheetTests : Viewer
 	}
 
 	[Fact]
-	public void AWordSearchWordShowsItsHighlightAndDescription()
+	public void AWordSearchShowsAWordsHighlightAndDescriptionAndItsForwardButtonsEndOnTheResultScreen()
 	{
-		Card("12F18", "Wordsearch", Dict("Touchables", Items(At("pieza.png", 100, 100, "Label", Dict("ES_ES", "SOL")))));
-		var viewer = new GameObject("SopaLetrasController").AddComponent<ViewerController>();
-		viewer.Card = GameState.Instance.CurrenCard;
-		var word = ((GameObject)Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"]()).GetComponent<TouchableScript>();
-		word = Object.Instantiate(word.gameObject).GetComponent<TouchableScript>();
-		var description = new GameObject("txtDescription");
-		description.AddComponent<tk2dSprite>();
-		description.transform.SetParent(word.transform, false);
-		word.Prefab = word.gameObject;
-		word.Card = viewer.Card;
-		word.MainController = viewer.gameObject;
-		word.Touchable = new ElementTouchable();
-		word.txtLabel.text = "SOL";
+		var touchable = Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"];
+		Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"] = () =>
+		{
+			var word = (GameObject)touchable();
+			var description = new GameObject("txtDescription");
+			description.AddComponent<tk2dSprite>();
+			description.transform.SetParent(word.transform, false);
+			return word;
+		};
+		var forward = Items(At("pieza.png", 900, 700, "Action", "Forward"));
+		Card("12F18", "Wordsearch", Dict("Touchables", Items(At("pieza.png", 100, 100, "Label", Dict("ES_ES", "SOL"))), "Buttons", forward), Dict("Buttons", forward));
+		var game = Play<SopaLetrasScript>("SopaLetrasController");
+		var word = game.getCurrentPage().ListTouchablesPrefabs.Single().GetComponent<TouchableScript>();
+		var description = word.transform.Find("txtDescription");
 		word.onRelease();
 		Assert.True(word.resalteSopa.gameObject.activeSelf);
 		Assert.Equal(58f, word.resalteSopa.dimensions.x);
 		Engine.Run(0.6f);
 		Assert.True(description.GetComponent<Renderer>().enabled);
-		Assert.Equal(1f, description.transform.localScale.x);
+		Assert.Equal(1f, description.localScale.x);
 		Engine.Run(2f);
-		Assert.Equal(0f, description.transform.localScale.x);
+		Assert.Equal(0f, description.localScale.x);
+
+		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
+		Engine.Frame();
+		Assert.Equal(2, game.getCurrentPage().NumPage);
+		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
+		Engine.Run(1f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(3, StoredStars("12F18"));
 	}
 
 	[Fact]

@@ -5,6 +5,9 @@ using System.Collections.Generic;
 /// </summary>
 public class ElementMatrixCell : Element {
 
+	/// <summary>The cell's name in the page's strokes.</summary>
+	public string Id { get; set; } = string.Empty;
+
 	public ElementMatrixCell(Dictionary<object, object> dic)
 	{
 		UtilitiesViewers.fill(this, dic);

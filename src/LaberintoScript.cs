@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Maze activity. It shows a single matrix cell and plays a countdown sound near the end of the
-/// counter.
+/// Maze activity. It shows the page's matrix cells and plays a countdown sound near the end of the
+/// counter. Each stroke of the page's matrix is traced from a start cell, over its touch cells (the
+/// forced ones in their order), to an end cell; then the next stroke, then the next group follows.
 /// </summary>
 public class LaberintoScript : ViewerController
 {
@@ -22,6 +23,9 @@ public class LaberintoScript : ViewerController
 
     private List<GameObject> randomList = new List<GameObject>();
 
+    private bool tracing;
+    private List<string> touchedIds = new List<string>();
+
     // NUMERO DE PAGINAS
     private const int kPagesToShow = 0;
 
@@ -31,6 +35,7 @@ public class LaberintoScript : ViewerController
         // INICIALIZA LA CARTA Y PAGINAS
         initCard();
         initPages();
+        initCounter(60, true, false);
 
         // MOSTRAMOS ELEMENTOS
         createCells();
@@ -114,7 +119,7 @@ public class LaberintoScript : ViewerController
         GameState.Instance.setGamePaused(false);
     }
 
-    private void showElements()
+    protected override void showElements()
     {
         if (!currentPage.Showing)
         {
@@ -130,6 +135,99 @@ public class LaberintoScript : ViewerController
 
         RectTransform rt = laberintoCell.GetComponent(typeof(RectTransform)) as RectTransform;
         rt.sizeDelta = new Vector2(100f, 100f);
+
+        foreach (GameObject cell in currentPage.ListMatrixCellPrefabs)
+        {
+            cell.GetComponent<MatrixCellScript>().MainController = controller;
+            cell.GetComponent<MatrixCellScript>().showMatrixCell();
+        }
+        currentPage.Matrix.setCurrentGroupWithIndex(1);
+        currentPage.Matrix.CurrentGroup.setCurrentStrokeWithIndex(1);
+        currentPage.SuccessGoals = 1;
+    }
+
+    private static bool contains(List<ElementMatrixCell> cells, ElementMatrixCell cell)
+    {
+        return cells.Exists(e => e.Id.Equals(cell.Id));
+    }
+
+    /// <summary>A press on a start cell of the current stroke begins it afresh.</summary>
+    public void pressCell(ElementMatrixCell cell)
+    {
+        MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
+        if (contains(stroke.StartElements, cell))
+        {
+            tracing = true;
+            touchedIds.Clear();
+            stroke.ForcedOrder = 0;
+        }
+    }
+
+    /// <summary>
+    /// While a stroke is traced, its touch cells are marked and its forced cells passed in their
+    /// order; a clear cell is a fail, and the stroke starts again.
+    /// </summary>
+    public void overCell(ElementMatrixCell cell)
+    {
+        if (!tracing)
+            return;
+        MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
+        if (contains(stroke.ClearElements, cell))
+        {
+            tracing = false;
+            currentPage.Fails++;
+            return;
+        }
+        if (contains(stroke.TouchElements, cell) && !touchedIds.Contains(cell.Id))
+            touchedIds.Add(cell.Id);
+        if (stroke.ForcedOrder < stroke.ForcedElements.Count && contains(stroke.CurrentForcedElements, cell))
+            stroke.increaseForcerOrder();
+    }
+
+    /// <summary>
+    /// Letting go on an end cell with every touch and forced cell passed ends the stroke, and the
+    /// last one of the last group meets the page's goal; letting go anywhere else is a fail.
+    /// </summary>
+    public void releaseAt(Vector3 point)
+    {
+        if (!tracing)
+            return;
+        tracing = false;
+        MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
+        GameObject cell = currentPage.ListMatrixCellPrefabs.Find(c => c.activeInHierarchy && c.GetComponent<MatrixCellScript>().isUnder(point));
+        if (cell == null || !contains(stroke.EndElements, cell.GetComponent<MatrixCellScript>().MatrixCell)
+            || !stroke.TouchElements.TrueForAll(e => touchedIds.Contains(e.Id)) || stroke.ForcedOrder < stroke.ForcedElements.Count)
+        {
+            currentPage.Fails++;
+            return;
+        }
+        if (!currentPage.Matrix.CurrentGroup.hasNextStroke() && !currentPage.Matrix.hasNextGroup())
+            currentPage.SuccessCounter++;
+    }
+
+    /// <summary>
+    /// Fails against the strokes of all pages: none gives 3 stars, under half 2, as many or more 0,
+    /// otherwise 1.
+    /// </summary>
+    private int calculateStars()
+    {
+        int fails = 0;
+        int strokes = 0;
+        foreach (Page page in listPages)
+        {
+            fails += page.Fails;
+            foreach (MatrixGroupScript group in page.Matrix.Groups.Values)
+                strokes += group.Strokes.Count;
+        }
+        if (fails <= 0)
+            stars = 3;
+        else if (fails < strokes * 0.5f)
+            stars = 2;
+        else if (fails >= strokes)
+            stars = 0;
+        else
+            stars = 1;
+        return stars;
     }
 
     private void calculateMaxSuccess()
@@ -148,6 +246,7 @@ public class LaberintoScript : ViewerController
 
     protected override void showExitoSplash()
     {
+        StartCoroutine(showExitoSplashWithStarsAndDelay(calculateStars(), 1f));
     }
 
     private void playSoundShowCards(float delay)

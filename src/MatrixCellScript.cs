@@ -18,23 +18,39 @@ public class MatrixCellScript : MonoBehaviour
     {
     }
 
+	/// <summary>A press on the cell may begin the maze's current stroke.</summary>
 	public void onDown()
 	{
+		mainController.GetComponent<LaberintoScript>().pressCell(eMatrixCell);
 	}
 
     private void OnGUI()
     {
     }
 
+    /// <summary>The release goes to the pressed cell; the maze looks up the cell under the finger.</summary>
     public void onRelease()
     {
-		
+		mainController.GetComponent<LaberintoScript>().releaseAt(pointer());
     }
 
     public void showMatrixCell()
     {
-		
+		gameObject.SetActive(true);
+		prefab.transform.localPosition = new Vector3(eMatrixCell.PosInitialX, eMatrixCell.PosInitialY, 0);
     }
+
+	/// <summary>The finger's point in the world.</summary>
+	private static Vector3 pointer()
+	{
+		return Camera.main.ScreenToWorldPoint(Input.mousePosition);
+	}
+
+	public bool isUnder(Vector3 point)
+	{
+		Bounds bounds = GetComponent<Renderer>().bounds;
+		return bounds.Contains(new Vector3(point.x, point.y, bounds.center.z));
+	}
     
 	/// <summary>
 	/// Elastic scale to scaleDown, then back to 1 after 0.2 s. The completion callback is sent by
@@ -129,7 +145,12 @@ public class MatrixCellScript : MonoBehaviour
         set { card = value; }
     }
 
+    /// <summary>Each frame the finger is over the cell, the maze is told.</summary>
     private void Update()
     {
+		if (isUnder(pointer()))
+		{
+			mainController.GetComponent<LaberintoScript>().overCell(eMatrixCell);
+		}
     }
 }

@@ -165,7 +165,7 @@ public class SheetTests : Viewer
 	}
 
 	[Fact]
-	public void TheMazeShowsItsCellAndReadsItsMatrixFromTheCardFile()
+	public void TheMazeTakesItsStrokesInTurnCountsAWrongReleaseAndEndsOnTheResultScreen()
 	{
 		Resources.Prefabs["Prefabs/Viewer/MatrixCellPrefab"] = () =>
 		{
@@ -176,16 +176,37 @@ public class SheetTests : Viewer
 			cell.SetActive(false);
 			return cell;
 		};
-		var element = Dict("ImageName", "pieza.png", "PosInitialX", 1, "PosInitialY", 2);
-		var stroke = Dict("clearElements", Items(), "endElements", Items(element), "startElements", Items(element), "touchElements", Items(element, element), "forcedElementsDic", Dict());
-		Card("12F19", "Laberinto", Dict("MatrixCells", Items(element, element), "Matrix", Dict("1", Dict("1", stroke)), "SuccessGoals", 1));
+		new GameObject("MainCamera").AddComponent<Camera>();
+		Dictionary<string, object> Cell(string id, int x) => Dict("Id", id, "ImageName", "pieza.png", "PosInitialX", x, "PosInitialY", 100);
+		Dictionary<string, object> Stroke(string start, string touch, string end) => Dict("clearElements", Items(), "startElements", Items(Cell(start, 0)),
+			"touchElements", Items(Cell(touch, 0)), "endElements", Items(Cell(end, 0)), "forcedElementsDic", Dict());
+		Card("12F19", "Laberinto", Dict("MatrixCells", Items(Cell("a", 100), Cell("b", 200), Cell("c", 300)),
+			"Matrix", Dict("1", Dict("1", Stroke("a", "b", "c"), "2", Stroke("c", "b", "a")))));
 		var game = Play<LaberintoScript>("LaberintoController");
 		var page = game.getCurrentPage();
-		var cell = page.ListMatrixCellPrefabs[1];
-		Assert.True(cell.activeSelf);
-		Assert.Equal("(100.0, 100.0)", ((RectTransform)cell.transform).sizeDelta.ToString());
-		Assert.Equal(1f, cell.GetComponent<MatrixCellScript>().MatrixCell.PosInitialX);
-		Assert.Equal(2, page.Matrix.Groups["1"].getFirstStroke().TouchElements.Count);
+		var cells = page.ListMatrixCellPrefabs.Select(c => c.GetComponent<MatrixCellScript>()).ToList();
+		Assert.Equal("(100.0, 100.0)", ((RectTransform)cells[1].transform).sizeDelta.ToString());
+		Assert.False(game.audioSourceCountDown.isPlaying);
+		void Trace(MatrixCellScript pressed, params float[] xs)
+		{
+			foreach (var x in xs)
+			{
+				Input.mousePosition = new Vector3(x, 100, 0);
+				Engine.Frame();
+				if (x == xs[0])
+					pressed.onDown();
+			}
+			pressed.onRelease();
+		}
+
+		Trace(cells[0], 100, 200);
+		Assert.Equal(1, page.Fails);
+		Trace(cells[0], 100, 200, 300);
+		Assert.Equal(2, page.Matrix.CurrentGroup.getCurrentStrokeIndex());
+		Trace(cells[2], 300, 200, 100);
+		Engine.Run(2f);
+		Assert.True(GameState.Instance.getGameOver());
+		Assert.Equal(1, StoredStars("12F19"));
 	}
 
 	[Fact]

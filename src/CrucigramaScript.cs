@@ -171,8 +171,7 @@ public class CrucigramaScript : ViewerController {
 	}
 
 	/// <summary>
-	/// Fails against the clues of all pages: none gives 3 stars, under half 2, as many or more 0,
-	/// otherwise 1.
+	/// Fails against the clues of all pages.
 	/// </summary>
 	private int calculateStars()
 	{
@@ -180,16 +179,7 @@ public class CrucigramaScript : ViewerController {
 		foreach (Page page in listPages) {
 			fails += page.Fails;
 		}
-		if (fails <= 0) {
-			stars = 3;
-		} else if (fails < clues * 0.5f) {
-			stars = 2;
-		} else if (fails >= clues) {
-			stars = 0;
-		} else {
-			stars = 1;
-		}
-		return stars;
+		return starsForFails(fails, clues);
 	}
 
 	protected override void showExitoSplash()

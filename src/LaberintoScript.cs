@@ -110,6 +110,13 @@ public class LaberintoScript : ViewerController
             }
         }
 
+        if (tracing)
+        {
+            GameObject cell = cellUnderFinger();
+            if (cell != null)
+                overCell(cell.GetComponent<MatrixCellScript>().MatrixCell);
+        }
+
         base.Update();
     }
 
@@ -184,17 +191,24 @@ public class LaberintoScript : ViewerController
             stroke.increaseForcerOrder();
     }
 
+    /// <summary>The page's matrix cell under the finger, or null.</summary>
+    private GameObject cellUnderFinger()
+    {
+        Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        return currentPage.ListMatrixCellPrefabs.Find(c => c.activeInHierarchy && c.GetComponent<MatrixCellScript>().isUnder(point));
+    }
+
     /// <summary>
     /// Letting go on an end cell with every touch and forced cell passed ends the stroke, and the
     /// last one of the last group meets the page's goal; letting go anywhere else is a fail.
     /// </summary>
-    public void releaseAt(Vector3 point)
+    public void releaseStroke()
     {
         if (!tracing)
             return;
         tracing = false;
         MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
-        GameObject cell = currentPage.ListMatrixCellPrefabs.Find(c => c.activeInHierarchy && c.GetComponent<MatrixCellScript>().isUnder(point));
+        GameObject cell = cellUnderFinger();
         if (cell == null || !contains(stroke.EndElements, cell.GetComponent<MatrixCellScript>().MatrixCell)
             || !stroke.TouchElements.TrueForAll(e => touchedIds.Contains(e.Id)) || stroke.ForcedOrder < stroke.ForcedElements.Count)
         {
@@ -206,8 +220,7 @@ public class LaberintoScript : ViewerController
     }
 
     /// <summary>
-    /// Fails against the strokes of all pages: none gives 3 stars, under half 2, as many or more 0,
-    /// otherwise 1.
+    /// Fails against the strokes of all pages.
     /// </summary>
     private int calculateStars()
     {
@@ -219,15 +232,7 @@ public class LaberintoScript : ViewerController
             foreach (MatrixGroupScript group in page.Matrix.Groups.Values)
                 strokes += group.Strokes.Count;
         }
-        if (fails <= 0)
-            stars = 3;
-        else if (fails < strokes * 0.5f)
-            stars = 2;
-        else if (fails >= strokes)
-            stars = 0;
-        else
-            stars = 1;
-        return stars;
+        return starsForFails(fails, strokes);
     }
 
     private void calculateMaxSuccess()

@@ -31,7 +31,7 @@ public class MatrixCellScript : MonoBehaviour
     /// <summary>The release goes to the pressed cell; the maze looks up the cell under the finger.</summary>
     public void onRelease()
     {
-		mainController.GetComponent<LaberintoScript>().releaseAt(pointer());
+		mainController.GetComponent<LaberintoScript>().releaseStroke();
     }
 
     public void showMatrixCell()
@@ -39,12 +39,6 @@ public class MatrixCellScript : MonoBehaviour
 		gameObject.SetActive(true);
 		prefab.transform.localPosition = new Vector3(eMatrixCell.PosInitialX, eMatrixCell.PosInitialY, 0);
     }
-
-	/// <summary>The finger's point in the world.</summary>
-	private static Vector3 pointer()
-	{
-		return Camera.main.ScreenToWorldPoint(Input.mousePosition);
-	}
 
 	public bool isUnder(Vector3 point)
 	{
@@ -145,12 +139,7 @@ public class MatrixCellScript : MonoBehaviour
         set { card = value; }
     }
 
-    /// <summary>Each frame the finger is over the cell, the maze is told.</summary>
     private void Update()
     {
-		if (isUnder(pointer()))
-		{
-			mainController.GetComponent<LaberintoScript>().overCell(eMatrixCell);
-		}
     }
 }

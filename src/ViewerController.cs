@@ -469,6 +469,24 @@ public class ViewerController : MonoBehaviour {
 	//--------------------------------------
 
 	/// <summary>
+	/// Stars from the fails against the goals: none gives 3, under half 2, as many or more 0,
+	/// otherwise 1.
+	/// </summary>
+	protected int starsForFails(int fails, int goals)
+	{
+		if (fails <= 0) {
+			stars = 3;
+		} else if (fails < goals * 0.5f) {
+			stars = 2;
+		} else if (fails >= goals) {
+			stars = 0;
+		} else {
+			stars = 1;
+		}
+		return stars;
+	}
+
+	/// <summary>
 	/// After the delay, shows the result splash with these stars; it stores the score.
 	/// </summary>
 	protected IEnumerator showExitoSplashWithStarsAndDelay(int stars, float delay)

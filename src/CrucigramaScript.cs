@@ -39,6 +39,8 @@ public class CrucigramaScript : ViewerController {
 	protected override void showElements()
 	{
 		pageCells.Clear();
+		selectedTouchable = null;
+		indexLetter = 0;
 		foreach (GameObject item in currentPage.ListStaticsPrefabs) {
 			StaticScript staticScript = item.GetComponent<StaticScript>();
 			staticScript.MainController = controller;
@@ -136,11 +138,12 @@ public class CrucigramaScript : ViewerController {
 
 	/// <summary>
 	/// A letter goes into the chosen word's cell at the marker, and the marker moves on; "" moves
-	/// it back and clears that cell; "ENTER" closes the keyboard.
+	/// it back and clears that cell; "ENTER" closes the keyboard. With no clue of the page chosen a
+	/// key types nothing.
 	/// </summary>
 	public void onKeyPressed(string letter)
 	{
-		List<GameObject> cells = cellsOf(selectedTouchable);
+		List<GameObject> cells = selectedTouchable != null ? cellsOf(selectedTouchable) : new List<GameObject>();
 		if (letter.Length == 0) {
 			if (indexLetter > 0) {
 				if (indexLetter < cells.Count) {

@@ -98,8 +98,10 @@ public class SheetTests : Viewer
 		};
 		Card("12F17", "Crucigrama", Dict("ElementCellDefault", Dict("ImageName", "hueco.png"), "Touchables", Items(
 			At("pieza.png", 100, 600, "DictSolution", Dict("ES_ES", "sol"), "ResultPosition", "DERECHA", "PosFinalX", 300, "PosFinalY", 500),
-			At("pieza.png", 100, 500, "DictSolution", Dict("ES_ES", "sal"), "ResultPosition", "ABAJO", "PosFinalX", 300, "PosFinalY", 500))));
-		var keyboard = Keyboard("s", "o", "l", "a", "x", "");
+			At("pieza.png", 100, 500, "DictSolution", Dict("ES_ES", "sal"), "ResultPosition", "ABAJO", "PosFinalX", 300, "PosFinalY", 500))),
+			Dict("ElementCellDefault", Dict("ImageName", "hueco.png"), "Touchables", Items(
+			At("pieza.png", 100, 600, "DictSolution", Dict("ES_ES", "mar"), "ResultPosition", "DERECHA", "PosFinalX", 300, "PosFinalY", 500))));
+		var keyboard = Keyboard("s", "o", "l", "a", "x", "", "m", "r");
 		var game = Play<CrucigramaScript>("CrucigramaController", g => g.keyboardController = keyboard);
 		var (across, down) = (game.getCurrentPage().ListTouchablesPrefabs[0].GetComponent<TouchableScript>(), game.getCurrentPage().ListTouchablesPrefabs[1].GetComponent<TouchableScript>());
 		Assert.Equal(new[] { "(300.0, 500.0, 0.0)", "(360.0, 500.0, 0.0)", "(420.0, 500.0, 0.0)" }, across.listCeldasCrucigrama.Select(c => c.transform.localPosition.ToString()));
@@ -125,8 +127,17 @@ public class SheetTests : Viewer
 		foreach (var letter in new[] { "s", "o", "l" })
 			Press(keyboard, letter);
 		Engine.Run(2f);
+		Assert.Equal(2, game.getCurrentPage().NumPage);
+		Press(keyboard, "");
+		Press(keyboard, "m");
+		Assert.Equal("L", across.listCeldasCrucigrama[2].GetComponent<CeldaCrucigrama>().letra);
+		Assert.Equal(0, game.getCurrentPage().Fails);
+		game.getCurrentPage().ListTouchablesPrefabs[0].GetComponent<TouchableScript>().onRelease();
+		foreach (var letter in new[] { "m", "a", "r" })
+			Press(keyboard, letter);
+		Engine.Run(2f);
 		Assert.True(GameState.Instance.getGameOver());
-		Assert.Equal(1, StoredStars("12F17"));
+		Assert.Equal(2, StoredStars("12F17"));
 	}
 
 	[Fact]

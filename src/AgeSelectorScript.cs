@@ -389,7 +389,7 @@ public class AgeSelectorScript : MonoBehaviour
                 string response = string.Empty;
 
                 WWW wwwVersion = new WWW("https://books-db.example/Lantatra/" + GameState.Instance.ActiveUserLanguaje + "/" + "Book" + i + ".json");
-                while (!wwwVersion.isDone) ;
+                yield return wwwVersion;
 
                 DBManager dbaux = new DBManager();
 
@@ -401,7 +401,10 @@ public class AgeSelectorScript : MonoBehaviour
                 {
                     response = "0";
                 }
-                if (dbaux.shouldUpdateCuaderno(i + "_" + GameState.Instance.ActiveUserLanguaje, int.Parse(response)))
+                // A body that is not a plain integer counts as version 0, as a failed request does.
+                int version;
+                int.TryParse(response, out version);
+                if (dbaux.shouldUpdateCuaderno(i + "_" + GameState.Instance.ActiveUserLanguaje, version))
                 {
                     UnityEngine.Debug.Log("Tenemos que borrar el libro: " + Application.persistentDataPath + "/" + i + "_" + GameState.Instance.ActiveUserLanguaje);
                     System.IO.Directory.Delete(Application.persistentDataPath + "/" + i + "_" + GameState.Instance.ActiveUserLanguaje, true);

@@ -10,7 +10,7 @@ public class AssetsManager : MonoBehaviour {
         instance = this;
     }
 
-    public static AssetsManager Instance { get { if (instance == null) new AssetsManager(); return instance; } }
+    public static AssetsManager Instance { get { if (instance == null) new GameObject("AssetsManager").AddComponent<AssetsManager>(); return instance; } }
 
     public IEnumerator loadAssetBundle(string path, System.Action<AssetBundle> assetBundle) {
         AssetBundle resultBundle = null;

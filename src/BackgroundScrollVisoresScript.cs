@@ -40,6 +40,8 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 			fingerStartPos = (touch); 
 			break; 
 		case TouchPhase.Canceled:
+			previusPos = Vector2.zero;
+			desp = 0;
 			break; 
 		case TouchPhase.Ended:
 			previusPos = Vector2.zero;

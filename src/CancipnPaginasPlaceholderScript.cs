@@ -40,7 +40,7 @@ public class CancipnPaginasPlaceholderScript : MonoBehaviour {
 		gameData = data;
 
 		// "tipo" must hold a numeric string: int.Parse throws on any other text and the cast
-		// throws if the value is not a string. Types 6 and 10 leave the icon unchanged.
+		// throws if the value is not a string. Type 6 leaves the icon unchanged.
 		switch(int.Parse((string)gameData["tipo"])) {
 		case 1:
 
@@ -81,6 +81,11 @@ public class CancipnPaginasPlaceholderScript : MonoBehaviour {
 			
 			tipoActividad.texture = tip9[GameState.Instance.ActiveUserAge-1];
 			
+			break;
+		case 10:
+
+			tipoActividad.texture = tip10[GameState.Instance.ActiveUserAge-1];
+
 			break;
 		}
 	

@@ -98,9 +98,7 @@ public class Download : MonoBehaviour {
 
 			String response = String.Empty;
 			WWW wwwVersion = new WWW( "https://books.example/Lantatra/" + GameState.Instance.ActiveUserLanguaje + "/Book" + GameState.Instance.ActiveUserAge + ".json");
-			// Busy-waits on the main thread, so the frame freezes until the version request ends.
-			do{}
-			while (!wwwVersion.isDone); 
+			yield return wwwVersion;
 
 			DBManager dbaux = new DBManager ();
 			if (wwwVersion.error == null) {
@@ -111,9 +109,10 @@ public class Download : MonoBehaviour {
 			}
 
 			Debug.Log ("@@@@@@@@@@@@@@@@@@@@@@@@@  VERSION DEL DESCARGADO  " + response + ", pack.Cuaderno: " + pack.Cuaderno);
-			// int.Parse throws if the response body is not a plain integer, which skips the lines
-			// after it.
-			dbaux.cuadernoDescargado(pack.Cuaderno,int.Parse(response));
+			// A body that is not a plain integer is stored as version 0, as a failed request is.
+			int version;
+			int.TryParse(response, out version);
+			dbaux.cuadernoDescargado(pack.Cuaderno,version);
 		}
 		downloaded = true;
 		downloading = false;

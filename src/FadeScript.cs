@@ -46,6 +46,8 @@ public class FadeScript : MonoBehaviour {
 	public void beginFade(int direction) {
 		fadeDir = direction;
 		canFade = true;
+		// Taps stay blocked for the whole fade, until Update turns the collider off at its end.
+		gameObject.GetComponent<BoxCollider> ().enabled = true;
 	}
 	
 	/// <summary>

@@ -60,11 +60,13 @@ public class IndexPlaceholderScript : MonoBehaviour
 		tex.anisoLevel = 0;
 		page1.texture = tex;
 
-		// Throws if page + 1 is past the last page, as for the last page of an odd-length book.
+		// The last page of an odd-length book has no second page to show.
+		if (page + 1 < pdfDocument.GetPageCount()) {
 		Texture2D tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(page + 1), 89, 128);
 		tex2.filterMode = FilterMode.Bilinear;
 		tex2.anisoLevel = 0;
 		page2.texture = tex2;
+		}
 
 
 

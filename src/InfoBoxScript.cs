@@ -104,9 +104,6 @@ public class InfoBoxScript : MonoBehaviour {
 		{
 			return;
 		}
-		// Spins on the main thread until the clip leaves the Unloaded state; the frame cannot
-		// advance while it spins.
-		do {} while (audioInstruccionesFicha.clip.loadState == AudioDataLoadState.Unloaded);
 	}
 	
 	/// <summary>
@@ -159,7 +156,8 @@ public class InfoBoxScript : MonoBehaviour {
 				gameObject.SetActive(false);
 			}
 		}
-		
+		// A click counts again once this hide has ended, whether or not it closed the box.
+		clicked = false;
 		yield return 0;
 	}
 	
@@ -205,8 +203,13 @@ public class InfoBoxScript : MonoBehaviour {
 		audioSourceInfoBox.clip = audioShow;
 		audioSourceInfoBox.Play();
 		
-		// The narration starts 0.5 s after the show sound so the two do not overlap.
+		// The narration starts 0.5 s after the show sound so the two do not overlap, and not
+		// before its clip has left the Unloaded state.
 		yield return new WaitForSeconds(0.5f);
+		while (audioInstruccionesFicha.clip != null && audioInstruccionesFicha.clip.loadState == AudioDataLoadState.Unloaded)
+		{
+			yield return null;
+		}
 		
 		//reproduce el audio de instrucciones en este infobox
 		audioInstruccionesFicha.Play();
@@ -220,8 +223,7 @@ public class InfoBoxScript : MonoBehaviour {
 	
 	public void click(tk2dUIItem item)
 	{
-		// The click takes effect only once and is never reset, so the box can be closed this way a
-		// single time per instance.
+		// A click is ignored while the hide it started is still running.
 		if(clicked == true)
 		{
 			return;

@@ -8,7 +8,7 @@ using SQLite4Unity3d;
 public class LanguajeDatabase
 {	
 
-	[AutoIncrement, PrimaryKey]
+	[PrimaryKey]
 	public string name {get; set;}
 	public override string ToString ()
 	{

@@ -74,11 +74,11 @@ public class MainViewScript : MonoBehaviour
 		lupaZoomOut.SetActive(false);
 		lupaZoomIn.SetActive(true);
 		// DestroyImmediate removes the old buttons within this call, before the new ones are
-		// created. The list itself is not cleared, so it keeps holding references to objects that
-		// are already destroyed.
+		// created, and the list is emptied for them.
 		foreach (GameObject go in actividades) {
 			GameObject.DestroyImmediate(go);
 		}
+		actividades.Clear();
         // For age 2 the pages are resized to 1024x1306 and moved 511 units left and right of
         // centre, so each page's edge meets at x = 0.
         if (GameState.Instance.ActiveUserAge == 2)
@@ -98,8 +98,8 @@ public class MainViewScript : MonoBehaviour
 		viewPort.transform.localScale = new Vector3(1,1,1);
 
 		// The arrow visibility uses the same limits as nextPage and previusPage: no previous arrow
-		// at 0 or below, and no next arrow once the last pair is shown (page count minus 2).
-		if (GameState.Instance.CurrentPageBookSelected <= 0)
+		// at 1 or below, and no next arrow once the last pair is shown (page count minus 2).
+		if (GameState.Instance.CurrentPageBookSelected <= 1)
 		{
 			nextGo.SetActive(true);
 			prevGo.SetActive(false);
@@ -233,8 +233,8 @@ public class MainViewScript : MonoBehaviour
 
 	/// <summary>
 	/// The "pagina" value is compared as a string, so a number stored as a JSON number would never
-	/// match. "posicion" and "tamanyo" must be "x,y" strings of integers or floats, or the parse
-	/// throws.
+	/// match. "posicion" and "tamanyo" must be "x,y" strings of numbers, with a dot before any
+	/// decimals whatever the device's culture, or the parse throws.
 	/// </summary>
 	private void paitExercicesForPage(int page, GameObject pagaGo)
 	{
@@ -257,7 +257,7 @@ public class MainViewScript : MonoBehaviour
 
 					controller.gameObject.transform.parent = pagaGo.transform;
 					controller.gameObject.transform.localScale = new Vector3(0,0,1);
-					controller.gameObject.transform.localPosition = new Vector3(int.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[0]), int.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[1]));
+					controller.gameObject.transform.localPosition = new Vector3(float.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[1], System.Globalization.CultureInfo.InvariantCulture));
 					controller.gameObject.SetActive(true);
 					// Each button's grow animation starts half a second after the previous one:
 					// 0.5 s, 1.0 s, 1.5 s, and so on.
@@ -269,7 +269,7 @@ public class MainViewScript : MonoBehaviour
 					if (int.Parse((string)cancion["tipo"]) == 7)
 					{
 						RectTransform rt = controller.GetComponent<RectTransform>();
-						rt.sizeDelta = new Vector2(float.Parse(((string)cancion["tamanyo"]).Split(new char[]{','})[0]), float.Parse(((string)cancion["tamanyo"]).Split(new char[]{','})[1]));
+						rt.sizeDelta = new Vector2(float.Parse(((string)cancion["tamanyo"]).Split(new char[]{','})[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(((string)cancion["tamanyo"]).Split(new char[]{','})[1], System.Globalization.CultureInfo.InvariantCulture));
 
 					}
 					actividades.Add(controller.gameObject);

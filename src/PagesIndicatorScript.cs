@@ -53,8 +53,8 @@ public class PagesIndicatorScript : MonoBehaviour {
 	{
 		currentIndicator ++;
 		
-		// Keeps the index from moving past the dot count; when the check fails the step is undone.
-		if ( listIndicators.Count >= currentIndicator ) {
+		// Keeps the index from moving past the last dot; when the check fails the step is undone.
+		if ( listIndicators.Count > currentIndicator ) {
 
 			enableIndicator ( currentIndicator );
 			if ( disableCurrent )
@@ -72,8 +72,8 @@ public class PagesIndicatorScript : MonoBehaviour {
 	{
 		currentIndicator --;
 		
-		// Steps back whenever more than one dot exists; the index itself is not checked.
-		if ( listIndicators.Count > 1 ) {
+		// Keeps the index from moving before the first dot; when the check fails the step is undone.
+		if ( currentIndicator >= 0 ) {
 			
 			enableIndicator ( currentIndicator );
 			if ( disableCurrent )

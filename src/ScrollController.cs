@@ -38,6 +38,7 @@ public class ScrollController : MonoBehaviour {
                 break;
 
             case TouchPhase.Canceled:
+				previusPos = Vector2.zero;
 				break;
 
             case TouchPhase.Ended:

@@ -202,7 +202,7 @@ public class panelDescargasScript : MonoBehaviour
         }
         if (download != null)
         {
-            if ((download.pack.Cuaderno == this.itemDescarga.Cuaderno) && (Mathf.Floor(download.DownloadProgress) >= 0))
+            if ((download.pack.Cuaderno == this.itemDescarga.Cuaderno) && (Mathf.Floor(download.DownloadProgress) >= 0) && !download.downloadError)
             {
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {

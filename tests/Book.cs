@@ -75,7 +75,7 @@ public abstract class Book : Viewer
 		view.help = Make<IndexesScript>("help");
 		var button = view.prefabBtn.AddComponent<CancipnPaginasPlaceholderScript>();
 		button.tipoActividad = view.prefabBtn.AddComponent<RawImage>();
-		button.tip7 = new List<Texture> { new Texture(), new Texture() };
+		button.tip7 = button.tip10 = new List<Texture> { new Texture(), new Texture() };
 		view.prefabBtn.AddComponent<RectTransform>();
 		view.prefabBtn.SetActive(false);
 
@@ -103,7 +103,7 @@ public abstract class Book : Viewer
 
 	protected static Dictionary<string, object> Entry(string tipo, string pagina, params (string key, string value)[] more)
 	{
-		var entry = new Dictionary<string, object> { ["tipo"] = tipo, ["posicion"] = new Dictionary<string, object> { ["pagina"] = pagina, ["posicion"] = "10,20" } };
+		var entry = new Dictionary<string, object> { ["tipo"] = tipo, ["posicion"] = new Dictionary<string, object> { ["pagina"] = pagina, ["posicion"] = "10.5,20" } };
 		foreach (var (key, value) in more)
 			entry[key] = value;
 		return entry;

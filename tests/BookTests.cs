@@ -16,7 +16,7 @@ public class BookTests : Book
 	{
 		return new Dictionary<string, object>
 		{
-			["a"] = Entry("7", "0", ("subTitulo", "/fichas/uno.pdf"), ("tamanyo", "30,40")),
+			["a"] = Entry("7", "0", ("subTitulo", "/fichas/uno.pdf"), ("tamanyo", "30.5,40")),
 			["b"] = Entry("10", "1", ("ficha", "12F3")),
 			["c"] = Entry("10", "3", ("ficha", "12F4")),
 		};
@@ -25,10 +25,14 @@ public class BookTests : Book
 	[Fact]
 	public void TheBookShowsItsSpreadsWithTheirButtonsAndMovesByArrowsIndexAndUnit()
 	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
 		MakeBook(22, Entries());
 		OpenBook();
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Assert.Equal(("0", "1"), (view.p1.text, view.p2.text));
-		Assert.Single(Buttons(view.page1));
+		var sized = Buttons(view.page1).Single();
+		Assert.Equal((10.5f, 30.5f), (sized.transform.localPosition.x, sized.GetComponent<RectTransform>().sizeDelta.x));
 		Assert.Single(Buttons(view.page2));
 		Assert.Equal((false, true), (view.prevGo.activeSelf, view.nextGo.activeSelf));
 

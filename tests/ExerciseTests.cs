@@ -75,12 +75,22 @@ public class ExerciseTests : Viewer
 		Assert.Equal("PrinvipalViewerScene", Engine.ScenesRequested.Last());
 	}
 
+	/// <summary>A book page's activity entry, with its age icons.</summary>
+	static CancipnPaginasPlaceholderScript Entry()
+	{
+		var entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		entry.tipoActividad = entry.gameObject.AddComponent<UnityEngine.UI.RawImage>();
+		entry.tip10 = new List<Texture> { new Texture() };
+		return entry;
+	}
+
 	[Fact]
 	public void ATipo10EntryAsksForItsCardsSceneWithTheNotebookSheetAndCardSet()
 	{
 		MakeLibreCard();
 		GameState.Instance.CurrenCard = null;
-		var entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		GameState.Instance.ActiveUserAge = 1;
+		var entry = Entry();
 		entry.update(new Dictionary<string, object> { ["tipo"] = "10", ["ficha"] = "12F3" });
 		entry.clickSong();
 		Engine.Run(0.5f);
@@ -90,7 +100,7 @@ public class ExerciseTests : Viewer
 		Assert.Equal("12F3", GameState.Instance.CurrenCard.FolderName);
 
 		MakeCard("12", "12F30", Dict("Type", "MemoryObjective", "Pages", new object[0]));
-		entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		entry = Entry();
 		entry.update(new Dictionary<string, object> { ["tipo"] = "10", ["ficha"] = "12F30" });
 		entry.clickSong();
 		Engine.Run(0.5f);
@@ -179,6 +189,29 @@ public class ExerciseTests : Viewer
 		libre.clickInfoBox(null);
 		Engine.Run(2f);
 		Assert.InRange(counter.getCounter(), 27.5f, 28.5f);
+
+		var info = libre.infoBoxPrefab.GetComponent<InfoBoxScript>();
+		info.showInfoBox();
+		info.click(null);
+		Engine.Run(1f);
+		Assert.True(info.gameObject.activeSelf);
+		info.click(null);
+		Engine.Run(1f);
+		Assert.False(info.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ThePageDotsStepWithinTheRow()
+	{
+		var dots = new GameObject("dots").AddComponent<PagesIndicatorScript>();
+		dots.container = new GameObject("container");
+		dots.container.AddComponent<tk2dCameraAnchor>();
+		dots.listIndicators.Add(new GameObject("PageIndicator1").AddComponent<tk2dSprite>().gameObject);
+		dots.addIndicators(2);
+		dots.enablePreviousIndicator(true);
+		dots.enableNextIndicator(true);
+		dots.enableNextIndicator(true);
+		Assert.Equal(new[] { 9, 8 }, dots.listIndicators.Select(d => d.GetComponent<tk2dSprite>().spriteId));
 	}
 
 	[Fact]

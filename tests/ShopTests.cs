@@ -153,6 +153,8 @@ public class ShopTests : Shop
 		Language("ES_ES");
 		servers.AddPurchase(Email, Isbn1, InAYear(), "Libro 1");
 		ServePack("lantatra/1_ES_ES.zip", "lantatra.pdf");
+		Directory.CreateDirectory(Path.Combine(ServedPath, "Lantatra", "ES_ES"));
+		File.WriteAllText(Path.Combine(ServedPath, "Lantatra", "ES_ES", "Book1.json"), "{\"Book\": 1}");
 		OpenAgeSelector();
 		LogIn(Email, Password);
 		selector.goNivel(1);

@@ -114,9 +114,9 @@ public class AhorcadoScript : ViewerController {
 	}
 
 	protected override void showElements() {
-		// Range with int arguments excludes the maximum, so the start is in [0, Count-words-2].
-		// Count must exceed words+1, or Range returns 0.
-		int randomIndexObjetive = UnityEngine.Random.Range(0,currentPage.ListObjectivesPrefabs.Count- wordsToShowAhorcado-1);
+		// Range with int arguments excludes the maximum, so the start is in [0, Count-words], and
+		// every run of words that fits can be drawn.
+		int randomIndexObjetive = UnityEngine.Random.Range(0,currentPage.ListObjectivesPrefabs.Count- wordsToShowAhorcado+1);
 		randomList = currentPage.ListObjectivesPrefabs.GetRange(randomIndexObjetive, wordsToShowAhorcado);
 		
 		celda =currentPage.ElementCellDefault;
@@ -198,6 +198,10 @@ public class AhorcadoScript : ViewerController {
 	}
 		
 	public void letterPressed(tk2dUIItem item){
+		// Once seven mistakes have ended the game, further keys do nothing.
+		if(fallos == kMaxFails) {
+			return;
+		}
 		// A key is dimmed and disabled after one press, so a letter can only be guessed once.
 		item.gameObject.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, .5f);
 		item.enabled = false;
@@ -220,9 +224,10 @@ public class AhorcadoScript : ViewerController {
 			failAction();
 		}
 		
-		// Reaching seven mistakes ends the game. Execution still continues into the checks below.
+		// Reaching seven mistakes ends the game.
 		if(fallos == kMaxFails) {
 			showExitoSplash();
+			return;
 		}
 
 		if (index == wordsToShowAhorcado && aciertos == solution.Length)

@@ -90,10 +90,8 @@ public class JuegoTestScript: MonoBehaviour{
 		numPregunta.text = (index + 1).ToString () + ".";
 		pregunta.text = (string)preguntas [index]["pregunta"];
 
-		// The play button is only ever hidden here, never shown again, so it stays hidden after
-		// the first question without sound.
-		if (((string)preguntas [index]["sonido"]).Length < 1)
-			reproducirBtn.SetActive (false);
+		// The play button shows only for a question with a sound.
+		reproducirBtn.SetActive (((string)preguntas [index]["sonido"]).Length >= 1);
 
 		// Shuffles the option order; whichever button receives op1 becomes the correct one.
 		int[] tmp = new int[]{1,2,3,4};
@@ -141,6 +139,9 @@ public class JuegoTestScript: MonoBehaviour{
 		option4.GetComponent<OptionButtonTestScript> ().fondo.color = new Color (234.0f / 255.0f, 226.0f / 255.0f, 193.0f / 255.0f, 1);
 	}
 	public void comprobar(){
+		// An answer is checked once; a second tap before the next question does nothing.
+		if (contestado)
+			return;
 		desseleccionar ();
 		// index advances before the end check, so after the fifth answer it equals 5 and the
 		// result panel shows.
@@ -173,7 +174,8 @@ public class JuegoTestScript: MonoBehaviour{
 			siguienteBtn.SetActive(true);
 			preguntasTxt.text = (index+1) + "/5";
 		}
-		// Set last so further taps on options are ignored until the next question resets it.
+		// Set last so further taps on options and on the check are ignored until the next question
+		// resets it.
 		contestado = true;
 	}
 

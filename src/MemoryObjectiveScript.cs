@@ -361,7 +361,7 @@ public class MemoryObjectiveScript : ViewerController {
         // Yields so the rest runs after Start has returned.
         yield return new WaitForSeconds(0.0f);
         initCounterToReverse(kTimeToReverse, false);
-        showReverseCards();
+        showRealImageCards();
 	}
 
 	public bool isCounterToReverseStarted () {

@@ -354,7 +354,7 @@ public class MemoryScript : GeneralControllerScript {
 	{
 		while(page.ListTouchablesPrefabs.Count > couples)
 		{
-			int ind = UnityEngine.Random.Range(0,page.ListTouchablesPrefabs.Count - 1);
+			int ind = UnityEngine.Random.Range(0,page.ListTouchablesPrefabs.Count);
 			page.ListTouchablesPrefabs.RemoveAt(ind);
 		}
 	}
@@ -397,7 +397,8 @@ public class MemoryScript : GeneralControllerScript {
 	
 	private void  playSoundReverseCards(float delay)
 	{
-		audioSourceShowCards.PlayDelayed(delay);
+		audioSourceFlipCards.clip = audioClioReverseCards;
+		audioSourceFlipCards.PlayDelayed(delay);
 	}
 	
 	public void playAudioCountDown()

@@ -109,12 +109,6 @@ public class PintarSeleccionScript :  ViewerController
           paletaList.Add(button);
         }
       }
-        // showTouchables also shuffles when TouchablesRandom is set, so the shuffle runs twice.
-        // This second run draws from the positions left over plus the button positions added here.
-        if (card.TouchablesRandom)
-        {
-            showTouchablesAtRandomPositionsAtPage();
-        }
     }
     
     private void showTouchables()
@@ -341,11 +335,10 @@ public class PintarSeleccionScript :  ViewerController
 		int numShows = 0;
       foreach (GameObject touchable in currentPage.ListTouchablesPrefabs)
       {
-        // The upper bound of the int Range is exclusive, so Count-1 never picks the last remaining
-        // position. With one position left the range is (0,0), which returns 0. Each position is
-        // removed once used, so the list must hold at least as many entries as there are
-        // touchables.
-        randomIndex = UnityEngine.Random.Range (0, listAvailablePositions.Count-1);
+        // The upper bound of the int Range is exclusive, so any remaining position can be picked.
+        // Each position is removed once used; showTouchables runs this before the buttons add
+        // theirs, so the touchables share out their own positions.
+        randomIndex = UnityEngine.Random.Range (0, listAvailablePositions.Count);
         touchable.transform.position = new UnityEngine.Vector3 (listAvailablePositions[randomIndex].x, listAvailablePositions[randomIndex].y, listAvailablePositions[randomIndex].z);
         listAvailablePositions.RemoveAt(randomIndex);
         numShows ++;

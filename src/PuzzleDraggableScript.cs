@@ -122,6 +122,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
                     else
                     {
                         Debug.Log("Esta en un contenedor y NOOO es el que toca");
+                        isError = true;
                         break;
                     }
                 }
@@ -215,7 +216,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 		float maxPosY = containerPrefab.transform.position.y + (containerPrefabAux.GetUntrimmedBounds().size.y / 2.0f); // Arriba
 		float minPosY = containerPrefab.transform.position.y - (containerPrefabAux.GetUntrimmedBounds().size.y / 2.0f); // Abajo
 
-		if(prefab.transform.localPosition.x <= maxPosX)
+		if(prefab.transform.position.x <= maxPosX)
 		{
             if (prefab.transform.position.x >= minPosX)
             {

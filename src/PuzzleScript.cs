@@ -110,9 +110,8 @@ public class PuzzleScript : ViewerController {
 
 					tk2dSprite placeHolderSprite = draggablePlaceHolderGameObject.AddComponent<tk2dSprite>();
 					placeHolderSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(prefab.GetComponent<DraggableScript>().Draggable.ImageName));
-					// The card value is used as the placeholder alpha. Any value above 0 enables
-					// it, and 0.1 gives a faint copy.
-					placeHolderSprite.color = new Color(1, 1, 1, card.CreatePlaceholderDraggableElements);
+					// Any card value above 0 enables the placeholder, drawn as a faint copy.
+					placeHolderSprite.color = new Color(1, 1, 1, kPlaceHolderOpacity);
 
 					draggablePlaceHolderGameObject.transform.parent = prefab.transform.parent;
 					placeHolderSprite.transform.localPosition = prefab.transform.localPosition;

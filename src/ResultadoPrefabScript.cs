@@ -39,8 +39,8 @@ public class ResultadoPrefabScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        rojo = new Color(252f / 255f, 96 / 255f, 96 / 255f, 1); ;
-        verde = new Color(127f / 255f, 232f / 255f, 88 / 255f, 1);
+        rojo = new Color(252f / 255f, 96f / 255f, 96f / 255f, 1); ;
+        verde = new Color(127f / 255f, 232f / 255f, 88f / 255f, 1);
 
     }
 
@@ -66,7 +66,7 @@ public class ResultadoPrefabScript : MonoBehaviour {
 
     /// <summary>
     /// Returns true only for a passing number. A wrong one frees the box at once and clears it
-    /// after 1 s.
+    /// after 1 s, unless a new number has been placed in it by then.
     /// </summary>
     public bool corregir()
     {
@@ -92,6 +92,8 @@ public class ResultadoPrefabScript : MonoBehaviour {
     private IEnumerator showError(float delay)
     {
         yield return new WaitForSeconds(delay);
+        if (ocupied)
+            yield break;
 
         numeroGmaeObject.SetActive(false);
 

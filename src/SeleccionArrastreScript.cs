@@ -153,10 +153,9 @@ public class SeleccionArrastreScript : ViewerController
                 prefab.SetActive(false);
             }
 
-            // Random.Range with int arguments excludes the maximum, so the last draggable is never
-            // picked as the first one shown; with one draggable the range is (0, 0) and index is
-            // 0.
-            index = UnityEngine.Random.Range(0, currentPage.ListDraggablesPrefabs.Count - 1);
+            // Random.Range with int arguments excludes the maximum, so any draggable can be the
+            // first one shown.
+            index = UnityEngine.Random.Range(0, currentPage.ListDraggablesPrefabs.Count);
             GameObject prefabSelected = currentPage.ListDraggablesPrefabs[index];
             prefabSelected.SetActive(true);
         }
@@ -297,7 +296,7 @@ public class SeleccionArrastreScript : ViewerController
 
         draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(draggable.GetComponent<DraggableScript>().Draggable.ImageName));
         Vector3 posInit = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);
-        draggable.transform.position = posInit;
+        draggable.transform.localPosition = posInit;
         draggable.GetComponent<tk2dUIDragItem>().enabled = true;
 
     }

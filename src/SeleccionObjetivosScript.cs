@@ -88,6 +88,10 @@ public class SeleccionObjetivosScript : ViewerController
 		void calculateGoals ()
 		{
 				if (HasObjetivoUnico) {
+						// A page without objectives has no objective to take the goal from.
+						if (currentPage.ListObjectivesPrefabs.Count == 0) {
+								return;
+						}
 						objetivo = currentPage.ListObjectivesPrefabs [0].GetComponent<ObjectiveScript> ().Objective;
 			
 						if (card.MarkAllObjectives) {
@@ -167,6 +171,9 @@ public class SeleccionObjetivosScript : ViewerController
 		//
 		private void showObjective ()
 		{
+				if (currentPage.ListObjectivesPrefabs.Count == 0) {
+						return;
+				}
 				GameObject prefabObjective = currentPage.ListObjectivesPrefabs [0].GetComponent<ObjectiveScript> ().Prefab;
 				objetivo = currentPage.ListObjectivesPrefabs [0].GetComponent<ObjectiveScript> ().Objective;
 				currentPage.ListObjectivesPrefabs [0].GetComponent<ObjectiveScript> ().showObjective ();
@@ -644,7 +651,8 @@ public class SeleccionObjetivosScript : ViewerController
 		}
 
 		/// <summary>
-		/// A page with zero or one objective counts as a single-objective page.
+		/// A page with zero or one objective counts as a single-objective page; with zero, no
+		/// objective is shown and the page keeps its own goal.
 		/// </summary>
 		private void setSelectionType ()
 		{

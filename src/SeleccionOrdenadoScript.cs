@@ -45,7 +45,7 @@ public class SeleccionOrdenadoScript : ViewerController{
     public int getNumGoals(Page itemPagina) {   //puzle seleccion en orden
         int itemsInPage = 0;
         if (card.Type.Equals("Puzzle"))
-            itemsInPage = currentPage.ListContainersPrefabs.Count;
+            itemsInPage = itemPagina.ListContainersPrefabs.Count;
 
         if (card.Type.Equals("Arrastre")) {
             // For consumable draggables, only those linked to at least one container count as
@@ -175,10 +175,10 @@ public class SeleccionOrdenadoScript : ViewerController{
 				success++;
             
             if (!card.SonImagenes) {
-                // When a piece would pass RowSize, it moves down by its own height plus PaddingY,
+                // When a piece would pass RowSize, the rows below move down by its height plus PaddingY,
                 // and posX resets to 0.
                 if ((touchable.GetComponent<BoxCollider>().size.x + posX + card.PaddingX) > card.RowSize + card.PaddingX) {
-                    lastY = touchable.GetComponent<BoxCollider>().size.y + card.PaddingY;
+                    lastY += touchable.GetComponent<BoxCollider>().size.y + card.PaddingY;
                     maxSize = touchable.GetComponent<BoxCollider>().size.x + posX + card.PaddingX;
                     posX = 0;
                 } 

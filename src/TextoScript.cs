@@ -97,16 +97,16 @@ public class TextoScript : ViewerController
                currentPage.SuccessCounter += 1;
                 fail = true;
             }
+        }
 
-            if (fail)
-            {
-                playAudioFail();
-            }
-            else
-            {
-                playAudioSuccess();
-            }
-            
+        // One result sound for the whole page, once every field is checked.
+        if (fail)
+        {
+            playAudioFail();
+        }
+        else
+        {
+            playAudioSuccess();
         }
     }
 

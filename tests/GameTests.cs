@@ -12,8 +12,10 @@ public class GameTests : Viewer
 		Card("12F1", "Arrastre", Dict(
 			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1"), At("hueco.png", 300, 100, "Id", "c2")),
 			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400, "ListContainersIds", new[] { "c2" }))));
+		GameState.Instance.CurrenCard.ErrorEnabled = true;
 		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
 		var page = game.getCurrentPage();
+		page.PageContainer.transform.position = new Vector3(50, 0, 0);
 		var (c1, c2) = (page.ListContainersPrefabs[0], page.ListContainersPrefabs[1]);
 		var (d1, d2) = (page.ListDraggablesPrefabs[0], page.ListDraggablesPrefabs[1]);
 		Assert.Equal(2, page.SuccessGoals);
@@ -21,6 +23,7 @@ public class GameTests : Viewer
 		Drag(d1, c2);
 		Engine.Run(1f);
 		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
+		Assert.Equal(new Vector3(100, 400, 0).ToString(), d1.transform.localPosition.ToString());
 		Drag(d1, c1);
 		Drag(d2, c2);
 		Engine.Run(2f);
@@ -57,12 +60,16 @@ public class GameTests : Viewer
 		Card("12F6", "Translation", Dict(
 			"Statics", Items(At("hueco.png", 100, 300)),
 			"Positions", Items(At("hueco.png", 100, 200)),
-			"Touchables", Items(At("pieza.png", 100, 100, "OrderSolution", 1), At("pieza.png", 200, 100, "OrderSolution", 2), At("pieza.png", 300, 100, "OrderSolution", -1))));
-		GameState.Instance.CurrenCard.SonImagenes = true;
+			"Touchables", Items(At("pieza.png", 100, 100, "OrderSolution", 1, "Label", Dict("ES_ES", "uno")), At("pieza.png", 200, 100, "OrderSolution", 2, "Label", Dict("ES_ES", "dos")),
+				At("pieza.png", 300, 100, "OrderSolution", -1, "Label", Dict("ES_ES", "no")))));
+		(GameState.Instance.CurrenCard.RowSize, GameState.Instance.CurrenCard.PaddingY) = (50, 10);
+		var touchable = Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"];
+		Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"] = () => ((GameObject)touchable()).AddComponent<tk2dSlicedSprite>().gameObject;
 		var game = Play<SeleccionOrdenadoScript>("SeleccionOrdenadoController");
 		var page = game.getCurrentPage();
 		var (first, second) = (page.ListTouchablesPrefabs[0], page.ListTouchablesPrefabs[1]);
 		Assert.Equal(2, page.SuccessGoals);
+		Assert.Equal(new[] { 70f, 80f, 90f }, page.ListTouchablesPrefabs.Select(t => t.transform.position.y).OrderBy(y => y));
 
 		second.GetComponent<TouchableScript>().onRelease();
 		Assert.Equal((1, 0), (page.Fails, page.SuccessCounter));
@@ -76,10 +83,13 @@ public class GameTests : Viewer
 	[Fact]
 	public void FindingTheTargetCountsAWrongTapAndEndsWithTheStarsStored()
 	{
-		Card("12F7", "Seleccion", Dict(
-			"Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" })),
+		Card("12F7", "Seleccion", Dict("Touchables", Items(At("pieza.png", 100, 100, "Id", "sol")), "Buttons", Items(At("pieza.png", 900, 700, "Action", "Forward"))),
+			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" })),
 			"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna"), At("pieza.png", 300, 100, "Id", "nube"))));
 		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController");
+		Assert.Empty(Engine.Exceptions);
+		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
+		Engine.Run(0.5f);
 		var page = game.getCurrentPage();
 		Assert.Equal(1, page.SuccessGoals);
 
@@ -140,18 +150,20 @@ public class GameTests : Viewer
 			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "flor2" })),
 				"Touchables", Items(At("flor.png", 100, 100, "Id", "flor2"))));
 		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "flor.png"), HalfTransparentPng());
+		GameState.Instance.CurrenCard.TouchablesRandom = true;
 		new GameObject("MainCamera").AddComponent<Camera>();
 		var game = Play<PintarSeleccionScript>("PintarSeleccionController");
 		Engine.Run(1f);
 		var page = game.getCurrentPage();
 		var flor = page.ListTouchablesPrefabs[0];
+		Assert.Equal(new[] { 100f, 300f }, page.ListTouchablesPrefabs.Select(t => t.transform.position.x).OrderBy(x => x));
 		page.ListButtonsPrefabs[0].GetComponent<ButtonScript>().onRelease();
 		Assert.Equal(new Color(1, 0, 0, 1), game.ColorSelected);
 
-		ClickAt(85, 100);
+		ClickAt(flor.transform.position.x - 15, 100);
 		flor.GetComponent<TouchableScript>().onRelease();
 		Assert.Equal((1, Color.white), (page.Fails, flor.GetComponent<tk2dSprite>().color));
-		ClickAt(115, 100);
+		ClickAt(flor.transform.position.x + 15, 100);
 		flor.GetComponent<TouchableScript>().onRelease();
 		Assert.Equal(new Color(1, 0, 0, 1), flor.GetComponent<tk2dSprite>().color);
 		Engine.Run(3f);

@@ -70,6 +70,7 @@ public class MusicGameTests : Viewer
 			var answer = options.First(o => o.GetComponent<OptionButtonTestScript>().isCorrect == (question > 0));
 			quiz.tocadoOpcion(answer);
 			quiz.comprobar();
+			quiz.comprobar();
 			if (question < 4)
 				quiz.pintarSiguientePregunta();
 		}
@@ -88,13 +89,14 @@ public class MusicGameTests : Viewer
 	public void FewerThanTwoRightAnswersShowThePoorResult()
 	{
 		GameState.Instance.ActiveUserUnit = 3;
-		var questions = Enumerable.Range(1, 5).Select(i => (object)Dict("unidad", "3", "pregunta", "p" + i, "sonido", "", "op1", "bien", "op2", "a", "op3", "b", "op4", "c")).ToArray();
+		var questions = Enumerable.Range(1, 5).Select(i => (object)Dict("unidad", "3", "pregunta", "p" + i, "sonido", i % 2 == 0 ? "p.mp3" : "", "op1", "bien", "op2", "a", "op3", "b", "op4", "c")).ToArray();
 		WritePlist(Path.Combine(DataPath, "2_ES_ES", "juegoTest.plist"), Dict("Preguntas", questions));
 		var quiz = Quiz();
 		Engine.Frame();
 		var options = new[] { quiz.option1, quiz.option2, quiz.option3, quiz.option4 };
 		for (int question = 0; question < 5; question++)
 		{
+			Assert.Equal(quiz.pregunta.text is "p2" or "p4", quiz.reproducirBtn.activeSelf);
 			quiz.tocadoOpcion(options.First(o => o.GetComponent<OptionButtonTestScript>().isCorrect == (question == 0)));
 			quiz.comprobar();
 			if (question < 4)

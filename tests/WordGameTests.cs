@@ -88,7 +88,14 @@ public class WordGameTests : Viewer
 		}), ("a.png", 64, 64), ("b.png", 64, 64), ("dorso.png", 64, 64));
 		GameState.Instance.CurrentNotebookCode = "12";
 		GameState.Instance.CurrenCard = CardOf("12", "12F11");
-		var game = Play<MemoryObjectiveScript>("MemoryObjectiveController");
+		bool heldUnderTheInfoBox = false;
+		System.Collections.IEnumerator Watch()
+		{
+			yield return new WaitForSeconds(0.5f);
+			heldUnderTheInfoBox = GameState.Instance.getGamePaused();
+		}
+		var game = Play<MemoryObjectiveScript>("MemoryObjectiveController", memory => memory.StartCoroutine(Watch()));
+		Assert.True(heldUnderTheInfoBox);
 		Engine.Run(3f);
 		var page = game.getCurrentPage();
 		var cards = page.ListTouchablesPrefabs.ToDictionary(c => c.GetComponent<TouchableScript>().Touchable.Id, c => c.GetComponent<TouchableScript>());
@@ -161,6 +168,7 @@ public class WordGameTests : Viewer
 		Drop(3, cells[2]);
 		Assert.True(cells.All(c => c.solved));
 		Engine.Run(2f);
+		Assert.True(cells[0].numeroGmaeObject.activeSelf);
 		Assert.True(GameState.Instance.getGameOver());
 		Assert.Equal(1, StoredStars("12F12"));
 	}
@@ -188,7 +196,7 @@ public class WordGameTests : Viewer
 		var keys = new Dictionary<char, tk2dUIItem>();
 		game = Play<AhorcadoScript>("AhorcadoController", hangman =>
 		{
-			foreach (var letter in "SOLABCDEFG")
+			foreach (var letter in "SOLABCDEFGH")
 			{
 				var key = new GameObject("tecla" + letter).AddComponent<tk2dUIItem>();
 				key.gameObject.AddComponent<tk2dSprite>();
@@ -229,10 +237,11 @@ public class WordGameTests : Viewer
 	public void SevenMissesEndTheHangmanWithNoStars()
 	{
 		var keys = Hangman("12F14", out var game);
-		foreach (var letter in "ABCDEFG")
+		foreach (var letter in "ABCDEFGH")
 			game.letterPressed(keys[letter]);
 		Assert.Equal(1f, GameObject.Find("ahorcado7").transform.localScale.x);
 		Assert.Equal(0f, GameObject.Find("ahorcado8").transform.localScale.x);
+		Assert.True(keys['H'].enabled);
 		Engine.Run(2f);
 		Assert.Single(Object.FindObjectsOfType(typeof(ExitoScript)));
 		Assert.Equal(0, StoredStars("12F14"));

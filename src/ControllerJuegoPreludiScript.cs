@@ -90,6 +90,7 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		level = 0;
 		foreach (GameObject g in arrastrables)
 			DestroyImmediate (g);
+		arrastrables.Clear ();
 		pestanyaFacil.color = new Color (1, 1, 1, 1);
 		pestanyaMed.color = new  Color (0.7f, 0.7f, 0.7f, 1);
 		pestanyaSup.color = new  Color (0.7f, 0.7f, 0.7f, 1);
@@ -139,6 +140,7 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		level = 1;
 		foreach (GameObject g in arrastrables)
 			DestroyImmediate (g);
+		arrastrables.Clear ();
 		pestanyaMed.color = new Color (1, 1, 1, 1);
 		pestanyaFacil.color = new Color (0.7f, 0.7f, 0.7f, 1);
 		pestanyaSup.color =new  Color (0.7f, 0.7f, 0.7f, 1);
@@ -185,6 +187,7 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		level = 2;
 		foreach (GameObject g in arrastrables)
 			DestroyImmediate (g);
+		arrastrables.Clear ();
 		pestanyaSup.color = new  Color (1, 1, 1, 1);
 		pestanyaMed.color = new  Color (0.7f, 0.7f, 0.7f, 1);
 		pestanyaFacil.color = new Color (0.7f, 0.7f, 0.7f, 1);
@@ -363,8 +366,8 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 
 					placeholders [i].GetComponent<PlaceholderJuegoPreludiScript> ().instrumento.sprite = interroganteSpr;
 					placeholders [i].GetComponent<PlaceholderJuegoPreludiScript> ().instrumento.SetNativeSize ();
-					placeholders [i].GetComponent<PlaceholderJuegoPreludiScript> ().instrumento.color = IndexesScript.getColorJuego1 ();
-					placeholders [i].GetComponent<Image> ().color = IndexesScript.getColorJuego2 ();
+					placeholders [i].GetComponent<PlaceholderJuegoPreludiScript> ().instrumento.color = IndexesScript.getColorJuego2 ();
+					placeholders [i].GetComponent<Image> ().color = IndexesScript.getColorJuego1 ();
 					placeholders [i].GetComponent<PlaceholderJuegoPreludiScript> ().solucionado = false;
 					iTween.ScaleTo (placeholders [i].gameObject, iTween.Hash ("x", 1f, "y", 1f, "time", 0.15f));
 					bien = false;

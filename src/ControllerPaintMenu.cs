@@ -178,6 +178,8 @@ public class ControllerPaintMenu : MonoBehaviour
 		child.gameObject.SetActive(false);
 		child = go_ActiveTool.transform.FindChild("ActiveWax");
 		child.gameObject.SetActive(false);
+		child = go_ActiveTool.transform.FindChild("Lapiz");
+		child.gameObject.SetActive(false);
 	}
 	
 	public void Click_BigEraser()
@@ -296,8 +298,8 @@ public class ControllerPaintMenu : MonoBehaviour
 		yield return new WaitForSeconds(Menu_speed);
 		
 		// The codes are set by the colour pickers: 1 is selectColor (marker), 2 is
-		// selectPencilColor and 3 is selectWaxColor. Stickers, backgrounds, erasers and Clear
-		// reset it to 0, and 0 or any other value reopens no panel.
+		// selectPencilColor and 3 is selectWaxColor. Stickers, backgrounds, erasers, Clear and the
+		// plain pencil reset it to 0, and 0 or any other value reopens no panel.
 		switch (lastTool)
 		{
 		case 1:
@@ -963,6 +965,7 @@ public class ControllerPaintMenu : MonoBehaviour
 	
 	public void selectPencil()
 	{
+		lastTool = 0;
 		hideAllActiveTools();
 		Transform child;
 		child = go_ActiveTool.transform.FindChild("Lapiz");
@@ -980,10 +983,12 @@ public class ControllerPaintMenu : MonoBehaviour
 	{
 		float aux = Menu_speed;
 		// With a time of 0, the iTween moves jump the panels and the menu out of view at once
-		// rather than sliding.
+		// rather than sliding. The hides start their moves before their first yield, so the
+		// speed is restored right after for the later slides.
 		Menu_speed = 0;
 		StartCoroutine(hideALL());
 		StartCoroutine(hideMenu());
+		Menu_speed = aux;
 	}
 	
 	

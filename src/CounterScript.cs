@@ -77,6 +77,7 @@ public class CounterScript : MonoBehaviour
         counter = startTime;
         isTimeCounter = timeCounter;
         lastTime = Time.time;
+        timeCounterStarted = false;
         if (startNow)
         {
             startCounter();

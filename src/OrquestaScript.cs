@@ -100,7 +100,7 @@ public class OrquestaScript : MonoBehaviour {
 			}
 			
 			// Cargar la imagen
-			if (File.Exists(imagenes["0"].ToString())) {
+			if (imagenes.ContainsKey("0") && File.Exists(imagenes["0"].ToString())) {
 				Texture2D tex2 = null;
 				byte[] fileData2 = File.ReadAllBytes(imagenes["0"]);
 				tex2 = new Texture2D(2, 2);
@@ -223,6 +223,8 @@ public class OrquestaScript : MonoBehaviour {
 			// not, so a later selection starts in the same place. Every clip must already be
 			// loaded here.
 			pestanya.audioSrc.time=Mathf.Clamp(slider.value,0f,1f)*pestanya.audioSrc.clip.length;
+			// The shared position follows the seek, so play resumes from it.
+			timeLine=pestanya.audioSrc.time;
 		}
 		showProgress=true;
 	}
@@ -298,6 +300,8 @@ public class OrquestaScript : MonoBehaviour {
 			byte[] fileData2 = File.ReadAllBytes(imagenes[key]);
 			tex2 = new Texture2D(2, 2);
 			tex2.LoadImage(fileData2); // El textura se redimensiona automaticamente como resultado de cargarla
+			// The texture it replaces was made for the previous background, so it is freed.
+			Destroy(fondoImagen.texture);
 			fondoImagen.texture = tex2;
 			fondoImagen.texture.name=key;
 

@@ -313,9 +313,10 @@ public class StaticScript : ElementScript
     public IEnumerator loadSound()
     {
         Debug.Log("YloadSound...");
+        // A clip already loaded is kept.
         if (audioSourceStatic.clip)
         {
-            yield return null;
+            yield break;
         }
         string strAudio = eStatic.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
         if (strAudio.Length > 0)

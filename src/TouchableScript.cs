@@ -138,7 +138,7 @@ public class TouchableScript : ElementScript {
 		if (Card.Type.Equals ("Translation") && !Card.SonImagenes) {
 			
 			tk2dSlicedSprite backgroundSprite = Prefab.GetComponent<tk2dSlicedSprite>();
-			backgroundSprite.SortingOrder = eTouchable.PosInitialZ*-1;
+			backgroundSprite.SortingOrder = (int)position.z*-1;
 			backgroundSprite.scale= new Vector2(1,1);
 			
 			Prefab.transform.localPosition = new Vector3(position.x,position.y,0);
@@ -146,7 +146,7 @@ public class TouchableScript : ElementScript {
 		}else{
 			
 			tk2dSprite backgroundSprite = Prefab.GetComponent<tk2dSprite>();
-			backgroundSprite.SortingOrder = eTouchable.PosInitialZ*-1;
+			backgroundSprite.SortingOrder = (int)position.z*-1;
 			backgroundSprite.scale= new Vector2(1,1);
 			
 			Prefab.transform.localPosition = new Vector3(position.x,position.y,0);
@@ -391,7 +391,7 @@ public class TouchableScript : ElementScript {
 	
 	/// <summary>
 	/// Hit-tests the tapped world point against the sprite texture. The world offset from the
-	/// renderer's lower-left corner is used directly as pixel coordinates.
+	/// renderer's lower-left corner is scaled to the texture's pixels.
 	/// </summary>
 	public bool checkPixelHasAlpha(){
 		tk2dSprite sprite = gameObject.GetComponent<tk2dSprite>();
@@ -405,12 +405,12 @@ public class TouchableScript : ElementScript {
 		int x = (int)(center.x - width * 0.5);
 		int y = (int)(center.y - height * 0.5);
 		
-		int x2 = (int)tappedPosition.x - x;
-		int y2 = (int)tappedPosition.y - y;
+		int x2 = (int)((tappedPosition.x - x) * texture.width / width);
+		int y2 = (int)((tappedPosition.y - y) * texture.height / height);
 		
 		Color color = texture.GetPixel(x2, y2);
-		// Casting alpha to int truncates it, so only fully opaque pixels (a == 1) count as hit.
-		int alphaValue = (int)color.a;
+		// Any alpha above zero counts as hit, semi-transparent edge pixels included.
+		float alphaValue = color.a;
 		float rValue = texture.GetPixel(x2, x2).r;
 		
 		if(alphaValue == 0){

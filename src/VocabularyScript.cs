@@ -114,13 +114,17 @@ public class VocabularyScript : GeneralControllerScript
 					List<System.Object> listFonetica = (List<System.Object>) dictionaryNotebook["Fonetica"];
 					List<System.Object> listTraccion = (List<System.Object>) dictionaryNotebook["Traduccion"];
 					
-					// Entries without the active language are skipped. Later items then shift down
-					// one index and no longer match their static element.
+					// An entry without the active language gives an empty text, so later items keep
+					// their index and still match their static element.
 					foreach (Dictionary<System.Object, System.Object> traduccion in listFonetica)
 					{
 						if (traduccion.ContainsKey(GameState.Instance.ActiveUserLanguaje))
 						{
 							listFonetics.Add((string) traduccion[GameState.Instance.ActiveUserLanguaje]);
+						}
+						else
+						{
+							listFonetics.Add(string.Empty);
 						}
 					}
 
@@ -129,6 +133,10 @@ public class VocabularyScript : GeneralControllerScript
 						if (traduccion.ContainsKey(GameState.Instance.ActiveUserLanguaje))
 						{
 							listTranslations.Add((string) traduccion[GameState.Instance.ActiveUserLanguaje]);
+						}
+						else
+						{
+							listTranslations.Add(string.Empty);
 						}
 					}
 				}
@@ -231,9 +239,9 @@ public class VocabularyScript : GeneralControllerScript
 				(vocabularioItem.transform.Find("Controller")).GetComponent<VocabularyPrefabScript>().Static = staticPrefab.GetComponent<FreeStaticPrefabScript>().Static;
 				(vocabularioItem.transform.Find("Controller")).GetComponent<VocabularyPrefabScript>().Card = staticPrefab.GetComponent<FreeStaticPrefabScript>().Card;
 				
-				// Setting the parent keeps the world position, so the coordinates above are read
-				// as world space, not as relative to the parent.
-				vocabularioItem.transform.parent = staticPrefab.transform.parent;
+				// The parent is set keeping the local position, so the coordinates above are read
+				// relative to the page, as the static's own are.
+				vocabularioItem.transform.SetParent(staticPrefab.transform.parent, false);
 				listVocabularioPrefabs.Add(vocabularioItem);
 				
 				(vocabularioItem.transform.Find("Controller")).GetComponent<VocabularyPrefabScript>().txtFonetica.text = listFonetics[tempIndex];

@@ -84,14 +84,16 @@ public class GameTests : Viewer
 	public void FindingTheTargetCountsAWrongTapAndEndsWithTheStarsStored()
 	{
 		Card("12F7", "Seleccion", Dict("Touchables", Items(At("pieza.png", 100, 100, "Id", "sol")), "Buttons", Items(At("pieza.png", 900, 700, "Action", "Forward"))),
-			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" })),
+			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" }, "AutoSound", Dict("ES_ES", "sol.ogg"))),
 			"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna"), At("pieza.png", 300, 100, "Id", "nube"))));
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "sol.ogg"), new byte[16]);
 		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController");
 		Assert.Empty(Engine.Exceptions);
 		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
 		Engine.Run(0.5f);
 		var page = game.getCurrentPage();
 		Assert.Equal(1, page.SuccessGoals);
+		Assert.True(page.ListObjectivesPrefabs.Single().GetComponent<ObjectiveScript>().audioSourceNarration.isPlaying);
 
 		page.ListTouchablesPrefabs[1].GetComponent<TouchableScript>().onRelease();
 		Assert.Equal(1, page.Fails);
@@ -157,6 +159,7 @@ public class GameTests : Viewer
 		var page = game.getCurrentPage();
 		var flor = page.ListTouchablesPrefabs[0];
 		Assert.Equal(new[] { 100f, 300f }, page.ListTouchablesPrefabs.Select(t => t.transform.position.x).OrderBy(x => x));
+		flor.transform.localScale = new Vector3(2, 2, 1);
 		page.ListButtonsPrefabs[0].GetComponent<ButtonScript>().onRelease();
 		Assert.Equal(new Color(1, 0, 0, 1), game.ColorSelected);
 

@@ -157,9 +157,11 @@ public class MediaTests : Fresh
 		Engine.Run(1f);
 		Assert.All(tabs, t => Assert.True(t.audioSrc.isPlaying));
 		Assert.InRange(orchestra.slider.value, 0.1f, 0.25f);
+		var first = orchestra.fondoImagen.texture;
 		Engine.Run(1.5f);
 		Assert.Equal("2", orchestra.fondoImagen.texture.name);
 		Assert.Equal(200, orchestra.fondoImagen.texture.width);
+		Assert.False(first);
 
 		orchestra.desSelectAll();
 		Assert.All(tabs, t => Assert.False(t.selected || t.audioSrc.isPlaying));
@@ -169,9 +171,22 @@ public class MediaTests : Fresh
 		Assert.Equal(new[] { false, true, false }, tabs.Select(t => t.audioSrc.isPlaying));
 		orchestra.revButton();
 		Assert.Equal(0f, orchestra.slider.value);
+		orchestra.onDown();
+		orchestra.slider.value = 0.5f;
+		orchestra.onUp();
+		orchestra.tooglePlay();
+		Assert.Equal(3f, tabs[1].audioSrc.time);
 		orchestra.closeActivityLineat();
 		Engine.Run(1f);
 		Assert.Empty(Active<OrquestaScript>());
+
+		Click(new Dictionary<string, object>
+		{
+			["tipo"] = "3", ["titulo"] = "Orquesta", ["subTitulo"] = "", ["fondo"] = "fondo.png", ["fondos"] = new Dictionary<string, object>(),
+			["pistas"] = new Dictionary<string, object> { ["violin.png"] = "violin.wav" }, ["nombres"] = new Dictionary<string, object> { ["violin.png"] = "Violín" },
+		});
+		Engine.Run(1f);
+		Assert.Single(Active<PestanyaOrquestaScript>().Where(t => t.urlVideo.Length > 1));
 	}
 
 	[Fact]

@@ -68,8 +68,10 @@ public class SheetTests : Viewer
 		PaintPanels(menu);
 		Engine.Frame();
 
+		menu.selectPencil();
 		menu.selectColor(new Color(0, 0, 1, 1));
 		Assert.Equal(("Brush", "Small", new Color(0, 0, 1, 1)), (painter.Tool, painter.Tip, painter.Color));
+		Assert.False(menu.go_ActiveTool.transform.Find("Lapiz").gameObject.activeSelf);
 		painter.Paint(new Vector2(10, 10), new Vector2(50, 50));
 		Assert.Equal("drawing", menu.drawTiles[0].CurrentSprite.texture.name);
 		menu.Click_BigEraser();
@@ -77,6 +79,9 @@ public class SheetTests : Viewer
 		menu.Click_Clear();
 		Assert.Equal(new[] { "SelectBrush", "ResetBackground" }, painter.Messages.Skip(painter.Messages.Count - 2));
 		Assert.Equal(0, painter.Strokes);
+		menu.Menu_speed = 0.5f;
+		menu.takeSnapShot();
+		Assert.Equal(0.5f, menu.Menu_speed);
 
 		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
 		Engine.Run(2f);
@@ -244,7 +249,7 @@ public class SheetTests : Viewer
 		WritePlist(Path.Combine(DataPath, "vocabulary.plist"), Dict("Cuadernos", new object[]
 		{
 			Dict("ID", "11", "Fonetica", new object[] { Dict("ES_ES", "x") }, "Traduccion", new object[] { Dict("ES_ES", "y") }),
-			Dict("ID", "12", "Fonetica", new object[] { Dict("ES_ES", "kasa"), Dict("ES_ES", "pero") }, "Traduccion", new object[] { Dict("ES_ES", "house"), Dict("ES_ES", "dog") }),
+			Dict("ID", "12", "Fonetica", new object[] { Dict("EN", "kasa"), Dict("ES_ES", "pero") }, "Traduccion", new object[] { Dict("ES_ES", "house"), Dict("ES_ES", "dog") }),
 		}));
 		GameState.Instance.CurrentNotebookCode = "12";
 		var vocabulary = new GameObject("VocabularyController").AddComponent<VocabularyScript>();
@@ -252,7 +257,7 @@ public class SheetTests : Viewer
 		Engine.Frame();
 		Assert.Equal("Cuaderno doce", vocabulary.txtTitulo.text);
 		var items = Object.FindObjectsOfType(typeof(VocabularyPrefabScript)).Cast<VocabularyPrefabScript>().ToList();
-		Assert.Equal(new[] { ("casa", "kasa", "house"), ("perro", "pero", "dog") },
+		Assert.Equal(new[] { ("casa", "", "house"), ("perro", "pero", "dog") },
 			items.Select(i => (i.sprImagen.CurrentSprite.name, i.txtFonetica.text, i.txtTraduccion.text)));
 	}
 

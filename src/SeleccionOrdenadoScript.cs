@@ -175,8 +175,8 @@ public class SeleccionOrdenadoScript : ViewerController{
 				success++;
             
             if (!card.SonImagenes) {
-                // When a piece would pass RowSize, the rows below move down by its height plus PaddingY,
-                // and posX resets to 0.
+                // When a piece would pass RowSize, it and the pieces after it move down by a
+                // further piece height plus PaddingY, and posX resets to 0.
                 if ((touchable.GetComponent<BoxCollider>().size.x + posX + card.PaddingX) > card.RowSize + card.PaddingX) {
                     lastY += touchable.GetComponent<BoxCollider>().size.y + card.PaddingY;
                     maxSize = touchable.GetComponent<BoxCollider>().size.x + posX + card.PaddingX;

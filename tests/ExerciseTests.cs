@@ -75,15 +75,6 @@ public class ExerciseTests : Viewer
 		Assert.Equal("PrinvipalViewerScene", Engine.ScenesRequested.Last());
 	}
 
-	/// <summary>A book page's activity entry, with its age icons.</summary>
-	static CancipnPaginasPlaceholderScript Entry()
-	{
-		var entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
-		entry.tipoActividad = entry.gameObject.AddComponent<UnityEngine.UI.RawImage>();
-		entry.tip10 = new List<Texture> { new Texture() };
-		return entry;
-	}
-
 	[Fact]
 	public void ATipo10EntryAsksForItsCardsSceneWithTheNotebookSheetAndCardSet()
 	{

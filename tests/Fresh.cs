@@ -64,6 +64,16 @@ public abstract class Fresh : IDisposable
 		}
 	}
 
+	/// <summary>A book page's activity entry, with an icon for age 1 of each type that has one.</summary>
+	protected static CancipnPaginasPlaceholderScript Entry()
+	{
+		var entry = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
+		entry.tipoActividad = entry.gameObject.AddComponent<UnityEngine.UI.RawImage>();
+		entry.tip1 = entry.tip2 = entry.tip3 = entry.tip4 = entry.tip5 = entry.tip7 = entry.tip8 = entry.tip9 = entry.tip10 =
+			new System.Collections.Generic.List<Texture> { new Texture() };
+		return entry;
+	}
+
 	/// <summary>The signature and header of a PNG: all that the blank textures read.</summary>
 	protected static byte[] Png(int width, int height)
 	{

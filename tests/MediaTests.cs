@@ -34,9 +34,7 @@ public class MediaTests : Fresh
 	/// <summary>A book page's button opening this entry.</summary>
 	static void Click(Dictionary<string, object> entry)
 	{
-		var button = new GameObject("entry").AddComponent<CancipnPaginasPlaceholderScript>();
-		button.tipoActividad = button.gameObject.AddComponent<RawImage>();
-		button.tip1 = button.tip2 = button.tip3 = button.tip4 = button.tip5 = new List<Texture> { new Texture() };
+		var button = Entry();
 		button.update(entry);
 		button.clickSong();
 	}

@@ -13,8 +13,7 @@ public class AssetsManager : MonoBehaviour {
     public static AssetsManager Instance { get { if (instance == null) new GameObject("AssetsManager").AddComponent<AssetsManager>(); return instance; } }
 
     public IEnumerator loadAssetBundle(string path, System.Action<AssetBundle> assetBundle) {
-        AssetBundle resultBundle = null;
-        resultBundle = AssetBundle.LoadFromFile(path);
+        AssetBundle resultBundle = AssetBundle.LoadFromFile(path);
         yield return null;
         if (resultBundle == null) {
             Debug.Log("***ATENCION!!! Error cargando el AssetBundle. Ruta: " + path);

@@ -22,7 +22,7 @@ public class CancipnPlaceholderScript : MonoBehaviour {
 
 	private IDictionary gameData;
 	
-	protected Card notebook;
+	protected Card card;
 	
 	
 	public void update(IDictionary data, int stars)
@@ -202,11 +202,11 @@ public class CancipnPlaceholderScript : MonoBehaviour {
 		
 		foreach (Card card in listFromWorkbook){
 			if((gameData["ficha"].Equals(card.FolderName))){
-				this.notebook = card;
+				this.card = card;
 			}
 		}
 		
-		GameState.Instance.CurrenCard = this.notebook;
+		GameState.Instance.CurrentCard = this.card;
 		
 		
 		StartCoroutine(loadCard());
@@ -221,64 +221,64 @@ public class CancipnPlaceholderScript : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		
 		
-		if ((notebook.Type.Equals("Arrastre"))) {
+		if ((card.Type.Equals("Arrastre"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Arrastre"));
 			
-		} else if ((notebook.Type.Equals("Texto"))) {
+		} else if ((card.Type.Equals("Texto"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Texto"));
 			
-		} else if ((notebook.Type.Equals("Translation"))) {
+		} else if ((card.Type.Equals("Translation"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("SeleccionOrdenadoTexto"));
 			
-		} else if ((notebook.Type.Equals("Seleccion"))) {
+		} else if ((card.Type.Equals("Seleccion"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("SeleccionObjetivos"));
 			
-		} else if ((notebook.Type.Equals("Memory"))) {
+		} else if ((card.Type.Equals("Memory"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Memory"));
 			
-		} else if (notebook.Type.Equals("MemoryObjective")) {
+		} else if (card.Type.Equals("MemoryObjective")) {
 			StartCoroutine(loadCardFromFadeScene("MemoryObjective"));
 
-		} else if ((notebook.Type.Equals("Difference"))) {
+		} else if ((card.Type.Equals("Difference"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Differences"));
 			
-		} else if ((notebook.Type.Equals("Pintar"))) {
+		} else if ((card.Type.Equals("Pintar"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Paint"));
 			
-		} else if ((notebook.Type.Equals("Count"))) {
+		} else if ((card.Type.Equals("Count"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Contar"));
 			
-		} else if ((notebook.Type.Equals("Ahorcado"))) {
+		} else if ((card.Type.Equals("Ahorcado"))) {
 			
 			StartCoroutine(loadCardFromFadeScene("Ahorcado"));
 			
-		} else if ((notebook.Type.Equals("Crucigrama"))) {
+		} else if ((card.Type.Equals("Crucigrama"))) {
 			StartCoroutine(loadCardFromFadeScene("Crucigrama"));
 			
-		} else if ((notebook.Type.Equals("Laberinto"))) {
+		} else if ((card.Type.Equals("Laberinto"))) {
 			StartCoroutine(loadCardFromFadeScene("Laberinto"));
 			
-		} else if ((notebook.Type.Equals("Wordsearch"))) {
+		} else if ((card.Type.Equals("Wordsearch"))) {
 			StartCoroutine(loadCardFromFadeScene("SopaLetrasScene"));
 			
-		} else if ((notebook.Type.Equals("Puzzle"))) {
+		} else if ((card.Type.Equals("Puzzle"))) {
 			StartCoroutine(loadCardFromFadeScene("Arrastre"));
 			
-		} else if (notebook.Type.Equals("Libre")) {
+		} else if (card.Type.Equals("Libre")) {
 			StartCoroutine(loadCardFromFadeScene("Libre"));
 			
-		} else if (notebook.Type.Equals("Trazo")) {
+		} else if (card.Type.Equals("Trazo")) {
 			StartCoroutine(loadCardFromFadeScene("Trazo"));
 			
-		} else if (notebook.Type.Equals("SelectPaint")) {
+		} else if (card.Type.Equals("SelectPaint")) {
 			StartCoroutine(loadCardFromFadeScene("PintarSeleccion"));
 		}
 	}

@@ -51,7 +51,7 @@ public class CardItemController : MonoBehaviour {
 		GameState.Instance.CurrentNotebookCode = parentNotebook.NotebookID;
 
 
-		GameState.Instance.CurrenCard = notebook;
+		GameState.Instance.CurrentCard = notebook;
 
 
 		StartCoroutine(loadCard());

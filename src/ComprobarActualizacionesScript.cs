@@ -23,7 +23,7 @@ public class ComprobarActualizacionesScript : MonoBehaviour {
 
             test = json.ToDictionary();
 
-            DBManager mangaerDB = new DBManager();
+            DBManager managerDB = new DBManager();
 
             List<ItemDescargableScript> cuadernosAactualizar = new List<ItemDescargableScript>();
 

@@ -43,7 +43,7 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		soluciones2 = instrumentos2;
 
 		//Colores
-		pestanyaImg.color = IndexesScript.getPenstanyaColor (); 
+		pestanyaImg.color = IndexesScript.getPestanyaColor (); 
 		reproducirSnd.color = IndexesScript.getColorJuego1 ();
 		reproducirFondo.color = IndexesScript.getColorJuego2 ();
 		//Textos

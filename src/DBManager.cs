@@ -24,15 +24,13 @@ public class DBManager : MonoBehaviour
 			Debug.Log("Database written");
 		}
 
-		var dbPath = databasePath;
-		_connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-		Debug.Log("Final PATH: " + dbPath);     
+		_connection = new SQLiteConnection(databasePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+		Debug.Log("Final PATH: " + databasePath);     
 	}
 
 	private static string GetDatabaseName()
 	{
-		var dbName = "tempDatabase.db";
-		return dbName;
+		return "tempDatabase.db";
 	}
 
 	/// <summary>
@@ -53,7 +51,7 @@ public class DBManager : MonoBehaviour
 		string queryCreateUsers = 
 			"CREATE TABLE IF NOT EXISTS Users (name TEXT, identifier INTEGRER, cara INTEGRER);";
 
-		string queryCreateLanugaje = 
+		string queryCreateLanguaje = 
 			"CREATE TABLE IF NOT EXISTS Languaje (name TEXT);";
 		
 		string queryCreateMarcadores =
@@ -79,7 +77,7 @@ public class DBManager : MonoBehaviour
 		_connection.Execute(queryCreateUsers);
 		log += "\nTable created: queryCreateUsers.";
 
-		_connection.Execute(queryCreateLanugaje);
+		_connection.Execute(queryCreateLanguaje);
 		log += "\nTable created: queryCreateUsers.";
 
 		_connection.Execute(queryCreateMarcadores);
@@ -190,8 +188,8 @@ public class DBManager : MonoBehaviour
 		var sql = "SELECT * FROM Users;";
 		var str = string.Empty;
 		var playerName = string.Empty;
-		var id =  _connection.Query<ActiveUser>(sql).Count;
-		if  (id <= 0)  {
+		var numUsers =  _connection.Query<ActiveUser>(sql).Count;
+		if  (numUsers <= 0)  {
 			
 			for(var i=0;i<6;i++){
 				playerName = "Player " + (i+1);
@@ -341,20 +339,20 @@ public class DBManager : MonoBehaviour
 		if (num > 0) {
 			var records = _connection.Query<CuadernoDescargado> (q, cuaderno);
 			
-			var upodate = true;
+			var update = true;
 			foreach (CuadernoDescargado rec in records)
 			{
 				if (rec.version >= version)
 				{
-					upodate = false;
+					update = false;
 				}
 				else
 				{
-					upodate = true;
+					update = true;
 				}
 			}
 			
-			return upodate;
+			return update;
 		}
 		
 		return false;
@@ -378,15 +376,15 @@ public class DBManager : MonoBehaviour
 	{
 		var q = "SELECT * FROM Users WHERE identifier= ?;";
 		var records = _connection.Query<ActiveUser>(q, id);
-		ActiveUser stu = null;
+		ActiveUser user = null;
 		foreach (ActiveUser rec in records)
 		{
-			stu = new ActiveUser();
-			stu.name = rec.name;
-			stu.identifier = rec.identifier;
-			stu.cara = rec.cara;
+			user = new ActiveUser();
+			user.name = rec.name;
+			user.identifier = rec.identifier;
+			user.cara = rec.cara;
 		}
-		return stu;
+		return user;
 	}
 
 	/// <summary>
@@ -420,11 +418,11 @@ public class DBManager : MonoBehaviour
 	/// Runs the DELETE through Query, so it removes the active player's scores for the current age,
 	/// lesson and language.
 	/// </summary>
-	public void deleteREcordsUser()
+	public void deleteRecordsUser()
 	{
 		string q = "DELETE FROM Marcadores where usuario = ? and level = ? and unit = ? and idioma = ?;";
 		
-		var records = _connection.Query<Marcadores>(q, GameState.Instance.ActiveUserID, GameState.Instance.ActiveUserAge, GameState.Instance.ActiveUserLesson, GameState.Instance.ActiveUserLanguaje);
+		_connection.Query<Marcadores>(q, GameState.Instance.ActiveUserID, GameState.Instance.ActiveUserAge, GameState.Instance.ActiveUserLesson, GameState.Instance.ActiveUserLanguaje);
 		
 	}
 

@@ -157,7 +157,7 @@ public class ExitoScript : MonoBehaviour
 		RecordScore record = new RecordScore();
 		record.UserID = GameState.Instance.ActiveUserID;
 		record.Workbook = GameState.Instance.CurrentNotebookCode;
-		record.Sheet = GameState.Instance.CurrenCard.FolderName;
+		record.Sheet = GameState.Instance.CurrentCard.FolderName;
 		record.Stars = starts;
 		record.Level = GameState.Instance.ActiveUserAge;
 

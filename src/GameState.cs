@@ -141,7 +141,7 @@ public class GameState {
 	public bool getGameOver() {
 		return gameOver;
 	}
-	public Card CurrenCard {
+	public Card CurrentCard {
 		get { return currentCard; }
 		set { currentCard = value; }
 	}

@@ -74,8 +74,6 @@ public class IndexPlaceholderScript : MonoBehaviour
 		
 	public void goToPage () {
 
-		IndexesScript indexes = new IndexesScript();
-
 		// The selected page is always the pair's first page.
 		GameState.Instance.CurrentPageBookSelected = pageInit;
 		parent.goToPage (GameState.Instance.CurrentPageBookSelected);

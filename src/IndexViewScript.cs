@@ -42,9 +42,7 @@ public class IndexViewScript : MonoBehaviour
 		m_ThumbnailItemPrefab.gameObject.SetActive(false);
 		for (int i = 0; i < c ; i++)
 		{
-			IndexPlaceholderScript item = null;
-		
-			item = Instantiate(m_ThumbnailItemPrefab.gameObject).GetComponent<IndexPlaceholderScript>();
+			IndexPlaceholderScript item = Instantiate(m_ThumbnailItemPrefab.gameObject).GetComponent<IndexPlaceholderScript>();
 			item.transform.SetParent(m_ThumbnailItemPrefab.transform.parent, false);
 			item.gameObject.SetActive(true);
 			// Rendering runs in its own coroutine; the 0.15 s wait spreads the work across frames.

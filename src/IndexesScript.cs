@@ -179,7 +179,7 @@ public class IndexesScript : MonoBehaviour
 	/// Colours are 0-255 channels divided by 255 for Unity's 0-1 range; any other age gives opaque
 	/// black.
 	/// </summary>
-	public static Color getPenstanyaColor(){
+	public static Color getPestanyaColor(){
 		
 		switch(GameState.Instance.ActiveUserAge){
 			
@@ -199,7 +199,7 @@ public class IndexesScript : MonoBehaviour
 
 
 
-	public static Color getPenstanyaColor2(){
+	public static Color getPestanyaColor2(){
 		
 		switch(GameState.Instance.ActiveUserAge){
 			

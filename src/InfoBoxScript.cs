@@ -93,11 +93,11 @@ public class InfoBoxScript : MonoBehaviour {
 		{
 			return;
 		}
-		string auidioPath = text.Replace(" ","%20");
+		string audioPath = text.Replace(" ","%20");
 		
-		Debug.Log("auidioPath : "+auidioPath);
+		Debug.Log("audioPath : "+audioPath);
 		
-		WWW www = new WWW(auidioPath);
+		WWW www = new WWW(audioPath);
 		audioInstruccionesFicha.clip = www.GetAudioClip(false);
 		
 		if(audioInstruccionesFicha.clip == null)

@@ -124,16 +124,16 @@ public class MainViewScript : MonoBehaviour
 		tex.filterMode = FilterMode.Trilinear;
 		tex.anisoLevel = 7;
 		page1.texture = tex;
-		// The exercise data counts pages two lower than the document. paitExercicesForPage adds 2
+		// The exercise data counts pages two lower than the document. paintExercicesForPage adds 2
 		// back again, so buttons are matched against the document page number itself.
-		paitExercicesForPage(GameState.Instance.CurrentPageBookSelected - 2,page1.gameObject);
+		paintExercicesForPage(GameState.Instance.CurrentPageBookSelected - 2,page1.gameObject);
 		
 		tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(GameState.Instance.CurrentPageBookSelected + 1), 900,1188);
 		tex2.filterMode = FilterMode.Trilinear;
 		tex2.anisoLevel = 7;
 		page2.texture = tex2;
 
-		paitExercicesForPage(GameState.Instance.CurrentPageBookSelected + 1 - 2, page2.gameObject);
+		paintExercicesForPage(GameState.Instance.CurrentPageBookSelected + 1 - 2, page2.gameObject);
 		help.getUnitForPage(GameState.Instance.CurrentPageBookSelected);
 		if (index.activeSelf)
 		{
@@ -236,7 +236,7 @@ public class MainViewScript : MonoBehaviour
 	/// match. "posicion" and "tamanyo" must be "x,y" strings of numbers, with a dot before any
 	/// decimals whatever the device's culture, or the parse throws.
 	/// </summary>
-	private void paitExercicesForPage(int page, GameObject pagaGo)
+	private void paintExercicesForPage(int page, GameObject pageGo)
 	{
 		float delay = 0;
 		for (int i = 0; i < listaCanciones.Count; i++) 
@@ -250,12 +250,12 @@ public class MainViewScript : MonoBehaviour
 				{
 					// The button is first parented like the prefab and then moved under the page,
 					// so its position is relative to that page.
-					btnCancion = (Instantiate(prefabBtn.gameObject) as GameObject);
+					btnCancion = Instantiate(prefabBtn);
 					CancipnPaginasPlaceholderScript controller = btnCancion.GetComponent<CancipnPaginasPlaceholderScript>();
 					controller.transform.SetParent(prefabBtn.transform.parent, false);
 					controller.update(cancion);
 
-					controller.gameObject.transform.parent = pagaGo.transform;
+					controller.gameObject.transform.parent = pageGo.transform;
 					controller.gameObject.transform.localScale = new Vector3(0,0,1);
 					controller.gameObject.transform.localPosition = new Vector3(float.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(new char[]{','})[1], System.Globalization.CultureInfo.InvariantCulture));
 					controller.gameObject.SetActive(true);

@@ -63,7 +63,7 @@ public class MentonomoScript : MonoBehaviour {
 		activoTxt.text = Utilities.getLocalizedMessage("activoTxt");
 		inactivoTxt.text = Utilities.getLocalizedMessage("inactivoTxt");
 		metronomoTxt.text = Utilities.getLocalizedMessage("metronomoTxt");
-		pestanyaSup.color = IndexesScript.getPenstanyaColor();
+		pestanyaSup.color = IndexesScript.getPestanyaColor();
         if (GameState.Instance.ActiveUserAge < 2)
         {
 			metronomoTxt.color = new Color(102f/255, 108f/255, 0f);

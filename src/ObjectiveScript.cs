@@ -111,7 +111,7 @@ public class ObjectiveScript : ElementScript {
 		{
             // Spaces are escaped for the file URL. Clips are always requested as .ogg: "intro.mp3"
             // becomes "intro.ogg", and "intro" becomes "intro.ogg".
-            string auidioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode + "/" + GameState.Instance.CurrenCard.FolderName + "/" + strAudio).Replace(" ", "%20");
+            string auidioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode + "/" + GameState.Instance.CurrentCard.FolderName + "/" + strAudio).Replace(" ", "%20");
             string extension = auidioPath.Substring(auidioPath.Length - 4, 4);
             if (extension.Equals(".mp3"))
                 auidioPath = auidioPath.Replace(".mp3", ".ogg");

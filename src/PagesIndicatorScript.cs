@@ -24,7 +24,7 @@ public class PagesIndicatorScript : MonoBehaviour {
 		Vector3 indicatorSize = indicatorbounds.size;
 		distanceBetweenIndicators = indicatorSize.x * 1.2f;
 
-		GameObject newIndicator = (GameObject)GameObject.Instantiate(listIndicators[0]);
+		GameObject newIndicator = GameObject.Instantiate(listIndicators[0]);
 		newIndicator.name = "PageIndicator" + (listIndicators.Count + 1).ToString();
 		newIndicator.transform.parent = container.transform;
 		if (!enable) newIndicator.GetComponent<tk2dSprite>().SetSprite(kDisabledSpriteID); 

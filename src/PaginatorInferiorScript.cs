@@ -9,14 +9,14 @@ public class PaginatorInferiorScript : MonoBehaviour
 	
 	}
 
-	public void paintPages(int pairpages)
+	public void paintPages(int numPages)
 	{
 		// One button is created per pair of pages, with index i from 0. An odd count drops the
 		// last page, so 7 pages give 3 buttons.
-		for (int i = 0; i < (pairpages / 2); i ++)
+		for (int i = 0; i < (numPages / 2); i ++)
 		{
 			Debug.Log("pinto bolas");
-			GameObject bola = Instantiate(prefabBtn) as GameObject;
+			GameObject bola = Instantiate(prefabBtn);
 			bola.SetActive(true);
 			bola.transform.parent = parentToAtach.transform;
 	

@@ -325,40 +325,40 @@ public class UpperBarScript : MonoBehaviour {
 		parent.goToPage (GameState.Instance.CurrentPageBookSelected);
 	}
 	public void goTeoria(){
-		string daa = "file:///" + Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
+		string url = "file:///" + Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
 		if (GameState.Instance.ActiveUserAge == 1) {
 			// The language code is checked with Contains, so a code holding both "VAL" and "ES"
 			// ends up on the Castilian page; any code without VAL or EN also falls back to
 			// Castilian.
 			if (GameState.Instance.ActiveUserLanguaje.Contains ("VAL")) {
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/vlc/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/vlc/index.html";
 				if (GameState.Instance.ActiveUserLanguaje.Contains ("ES")) {
-					daa = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
+					url = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
 				}
 			} else if (GameState.Instance.ActiveUserLanguaje.Contains ("EN")) {
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_eng_1/cst/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_eng_1/cst/index.html";
 			} else {
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_sir_1/cst/index.html";
 			}
 			
 		} else {
 			if (GameState.Instance.ActiveUserLanguaje.Contains ("VAL")) 			{
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/vlc/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/vlc/index.html";
 				if (GameState.Instance.ActiveUserLanguaje.Contains ("ES")) {
-					daa = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/cst/index.html";
+					url = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/cst/index.html";
 				}
 			} else if (GameState.Instance.ActiveUserLanguaje.Contains ("EN")) {
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_ingles_lantatra2/cst/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_ingles_lantatra2/cst/index.html";
 			} else {
-				daa = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/cst/index.html";
+				url = "file:///"+Application.streamingAssetsPath + "/teoria_casval_lantatra2/cst/index.html";
 			}
 		}      
 
 		// Spaces in the streaming-assets path are percent-encoded so the file URL stays valid on
 		// paths that contain spaces.
-		daa = daa.Replace (" ", "%20");
+		url = url.Replace (" ", "%20");
 
-		Application.OpenURL (daa);
+		Application.OpenURL (url);
 	}
 
 	public void goLeyenda(){
@@ -430,9 +430,9 @@ public class CancionesControllerScript : MonoBehaviour {
 				}
 			}
             // The trailing element is added after all songs so it always sits last in the layout.
-            GameObject four = Instantiate(lastElement.gameObject) as GameObject;
-            four.transform.SetParent(parentLayout.transform, false);
-            four.gameObject.SetActive(true);
+            GameObject last = Instantiate(lastElement);
+            last.transform.SetParent(parentLayout.transform, false);
+            last.SetActive(true);
         } else {
             Debug.LogError("Cannot find file!");
 		}
@@ -443,7 +443,7 @@ public class CancionesControllerScript : MonoBehaviour {
 		DBManager dB = new DBManager ();
 		// Records are deleted first, and then each thumbnail refreshes itself, so the stars shown
 		// match the emptied database.
-		dB.deleteREcordsUser ();
+		dB.deleteRecordsUser ();
 		foreach (GameObject g in miniaturas) {
 			g.GetComponent<CancipnPlaceholderScript> ().updateAfterModify ();
 		}

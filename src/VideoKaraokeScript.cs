@@ -44,7 +44,7 @@ public class VideoKaraokeScript : MonoBehaviour {
 		
 		audioTool.SetActive(false);
 		pestanyaEfecto.transform.localScale=new Vector3(0,0,0);
-		pestanya.color=IndexesScript.getPenstanyaColor();
+		pestanya.color=IndexesScript.getPestanyaColor();
 		// Users with age below 2 get the olive titles and the img1 icon, all others white and
 		// img2.
 		if (GameState.Instance.ActiveUserAge<2){

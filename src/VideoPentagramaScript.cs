@@ -50,7 +50,7 @@ public class VideoPentagramaScript : MonoBehaviour  {
 	void Start () {
 		audioTool.SetActive (false);
 		pestanyaEfecto.transform.localScale = new Vector3(0,0,0);
-		pestanyaImagen.color = IndexesScript.getPenstanyaColor();
+		pestanyaImagen.color = IndexesScript.getPestanyaColor();
 
 		if (GameState.Instance.ActiveUserAge < 2)
 		{

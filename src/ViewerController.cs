@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 
 /// <summary>
-/// Base of every exercise viewer. initCard reads the card in GameState.CurrenCard from its card
+/// Base of every exercise viewer. initCard reads the card in GameState.CurrentCard from its card
 /// file: the card's values, its images as a sprite collection, and its pages, each element made
 /// from its prefab ("Prefabs/Viewer/{Kind}Prefab") under the object named kPagesContainerName.
 /// Update shows each page once, goes to the next page when the page's goals are met or its Forward
@@ -82,7 +82,7 @@ public class ViewerController : MonoBehaviour {
 	/// </summary>
 	protected void initCard()
 	{
-		card = GameState.Instance.CurrenCard;
+		card = GameState.Instance.CurrentCard;
 		controller = gameObject;
 		successSplashShowing = false;
 		infoShow = false;

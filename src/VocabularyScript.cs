@@ -71,12 +71,12 @@ public class VocabularyScript : GeneralControllerScript
 		{
 			if (card.FolderName.Equals(vocabularioCardId))
 			{
-				GameState.Instance.CurrenCard = card;
+				GameState.Instance.CurrentCard = card;
 				return;
 			}
 		}
 		
-		// When nothing matches, CurrenCard keeps its previous value and this is only logged.
+		// When nothing matches, CurrentCard keeps its previous value and this is only logged.
 		Debug.Log("*** ATENCION: No se ha encontrado la ficha de vocabulario en la lista de fichas para este cuaderno. ESTO ES UN ERROR. ***");
 	}
 	

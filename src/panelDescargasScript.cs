@@ -135,12 +135,12 @@ public class panelDescargasScript : MonoBehaviour
         {
             this.panelNoIternet.SetActive(false);
             this.panelDescargando.SetActive(true);
-            ItemDescargableScript itemCuacerno = new ItemDescargableScript();
-            itemCuacerno.Cuaderno = GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "_DEMO";
-            itemCuacerno.Estado = 0;
-            itemCuacerno.Progreso = 0f;
-            itemCuacerno.Url = "https://storage.example/lantatra/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "_DEMO" + ".zip";
-            this.itemDescarga = itemCuacerno;
+            ItemDescargableScript itemCuaderno = new ItemDescargableScript();
+            itemCuaderno.Cuaderno = GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "_DEMO";
+            itemCuaderno.Estado = 0;
+            itemCuaderno.Progreso = 0f;
+            itemCuaderno.Url = "https://storage.example/lantatra/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "_DEMO" + ".zip";
+            this.itemDescarga = itemCuaderno;
             this.demo = "_DEMO";
             DownloadsManager.Instance.StartNewDownload(this.itemDescarga);
         }
@@ -179,12 +179,12 @@ public class panelDescargasScript : MonoBehaviour
             else
             {
                 this.panelDescargando.SetActive(true);
-                ItemDescargableScript itemCuacerno = new ItemDescargableScript();
-                itemCuacerno.Cuaderno = (GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje);
-                itemCuacerno.Estado = 0;
-                itemCuacerno.Progreso = 0f;
-                itemCuacerno.Url = "https://storage.example/lantatra/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + ".zip";
-                this.itemDescarga = itemCuacerno;
+                ItemDescargableScript itemCuaderno = new ItemDescargableScript();
+                itemCuaderno.Cuaderno = (GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje);
+                itemCuaderno.Estado = 0;
+                itemCuaderno.Progreso = 0f;
+                itemCuaderno.Url = "https://storage.example/lantatra/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + ".zip";
+                this.itemDescarga = itemCuaderno;
                 this.demo = string.Empty;
                 Debug.Log("URL: "+ this.itemDescarga.Url);
                 DownloadsManager.Instance.StartNewDownload(this.itemDescarga);

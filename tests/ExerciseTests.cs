@@ -21,7 +21,7 @@ public class ExerciseTests : Viewer
 			}),
 			("fondo.png", 1024, 768), ("sol.png", 64, 64), ("sol_ok.png", 64, 64), ("next.png", 32, 32));
 		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", "12F3");
+		GameState.Instance.CurrentCard = CardOf("12", "12F3");
 	}
 
 	LibreScript StartLibre()
@@ -79,7 +79,7 @@ public class ExerciseTests : Viewer
 	public void ATipo10EntryAsksForItsCardsSceneWithTheNotebookSheetAndCardSet()
 	{
 		MakeLibreCard();
-		GameState.Instance.CurrenCard = null;
+		GameState.Instance.CurrentCard = null;
 		GameState.Instance.ActiveUserAge = 1;
 		var entry = Entry();
 		entry.update(new Dictionary<string, object> { ["tipo"] = "10", ["ficha"] = "12F3" });
@@ -88,7 +88,7 @@ public class ExerciseTests : Viewer
 		Assert.Equal("Libre", Engine.ScenesRequested.Last());
 		Assert.Equal("12", GameState.Instance.CurrentNotebookCode);
 		Assert.Equal("12F3", GameState.Instance.CurrentSheetCode);
-		Assert.Equal("12F3", GameState.Instance.CurrenCard.FolderName);
+		Assert.Equal("12F3", GameState.Instance.CurrentCard.FolderName);
 
 		MakeCard("12", "12F30", Dict("Type", "MemoryObjective", "Pages", new object[0]));
 		entry = Entry();
@@ -124,7 +124,7 @@ public class ExerciseTests : Viewer
 		items[1].clickCard();
 		Engine.Run(0.5f);
 		Assert.Equal("Differences", Engine.ScenesRequested.Last());
-		Assert.Equal("12F2", GameState.Instance.CurrenCard.FolderName);
+		Assert.Equal("12F2", GameState.Instance.CurrentCard.FolderName);
 	}
 
 	[Fact]
@@ -145,7 +145,7 @@ public class ExerciseTests : Viewer
 	public void APageGoesOnWhenItsGoalsAreMetAndTheLastPageEndsTheGame()
 	{
 		MakeCard("12", "12F4", Dict("Type", "Libre", "Pages", new object[] { Dict("SuccessGoals", 2), Dict("SuccessGoals", 1) }));
-		GameState.Instance.CurrenCard = CardOf("12", "12F4");
+		GameState.Instance.CurrentCard = CardOf("12", "12F4");
 		var libre = StartLibre();
 		libre.clickInfoBox(null);
 		Engine.Run(1f);
@@ -215,7 +215,7 @@ public class ExerciseTests : Viewer
 				"Containers", new object[] { element }, "Buttons", new object[] { element }, "Positions", new object[] { element },
 				"Objectives", new object[] { element }),
 		}), ("pieza.png", 40, 30));
-		GameState.Instance.CurrenCard = CardOf("12", "12F5");
+		GameState.Instance.CurrentCard = CardOf("12", "12F5");
 		var page = StartLibre().getCurrentPage();
 		var found = new List<Element>
 		{

@@ -12,7 +12,7 @@ public class GameTests : Viewer
 		Card("12F1", "Arrastre", Dict(
 			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1"), At("hueco.png", 300, 100, "Id", "c2")),
 			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400, "ListContainersIds", new[] { "c2" }))));
-		GameState.Instance.CurrenCard.ErrorEnabled = true;
+		GameState.Instance.CurrentCard.ErrorEnabled = true;
 		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
 		var page = game.getCurrentPage();
 		page.PageContainer.transform.position = new Vector3(50, 0, 0);
@@ -62,7 +62,7 @@ public class GameTests : Viewer
 			"Positions", Items(At("hueco.png", 100, 200)),
 			"Touchables", Items(At("pieza.png", 100, 100, "OrderSolution", 1, "Label", Dict("ES_ES", "uno")), At("pieza.png", 200, 100, "OrderSolution", 2, "Label", Dict("ES_ES", "dos")),
 				At("pieza.png", 300, 100, "OrderSolution", -1, "Label", Dict("ES_ES", "no")))));
-		(GameState.Instance.CurrenCard.RowSize, GameState.Instance.CurrenCard.PaddingY) = (50, 10);
+		(GameState.Instance.CurrentCard.RowSize, GameState.Instance.CurrentCard.PaddingY) = (50, 10);
 		var touchable = Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"];
 		Resources.Prefabs["Prefabs/Viewer/TouchablePrefab"] = () => ((GameObject)touchable()).AddComponent<tk2dSlicedSprite>().gameObject;
 		var game = Play<SeleccionOrdenadoScript>("SeleccionOrdenadoController");
@@ -86,7 +86,7 @@ public class GameTests : Viewer
 		Card("12F7", "Seleccion", Dict("Touchables", Items(At("pieza.png", 100, 100, "Id", "sol")), "Buttons", Items(At("pieza.png", 900, 700, "Action", "Forward"))),
 			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "sol" }, "AutoSound", Dict("ES_ES", "sol.ogg"))),
 			"Touchables", Items(At("pieza.png", 100, 100, "Id", "sol"), At("pieza.png", 200, 100, "Id", "luna"), At("pieza.png", 300, 100, "Id", "nube"))));
-		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "sol.ogg"), new byte[16]);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrentCard.FolderLocation, "sol.ogg"), new byte[16]);
 		var game = Play<SeleccionObjetivosScript>("SeleccionObjetivosController");
 		Assert.Empty(Engine.Exceptions);
 		game.getCurrentPage().ListButtonsPrefabs.Single().GetComponent<ButtonScript>().onRelease();
@@ -151,8 +151,8 @@ public class GameTests : Viewer
 			"Buttons", Items(At("pieza.png", 600, 100, "Action", "Paint", "ActionValue", "ff0000"))),
 			Dict("Objectives", Items(At("pieza.png", 500, 600, "ListTouchablesIds", new[] { "flor2" })),
 				"Touchables", Items(At("flor.png", 100, 100, "Id", "flor2"))));
-		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrenCard.FolderLocation, "flor.png"), HalfTransparentPng());
-		GameState.Instance.CurrenCard.TouchablesRandom = true;
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(GameState.Instance.CurrentCard.FolderLocation, "flor.png"), HalfTransparentPng());
+		GameState.Instance.CurrentCard.TouchablesRandom = true;
 		new GameObject("MainCamera").AddComponent<Camera>();
 		var game = Play<PintarSeleccionScript>("PintarSeleccionController");
 		Engine.Run(1f);
@@ -221,7 +221,7 @@ public class GameTests : Viewer
 		Card("12F22", "Arrastre", Dict(
 			"Containers", Items(At("hueco.png", 100, 100, "Id", "c1")),
 			"Draggables", Items(At("pieza.png", 100, 400, "ListContainersIds", new[] { "c1" }), At("pieza.png", 300, 400), At("pieza.png", 500, 400))));
-		GameState.Instance.CurrenCard.DraggablesCarousel = true;
+		GameState.Instance.CurrentCard.DraggablesCarousel = true;
 		var game = Play<SeleccionArrastreScript>("SeleccionArrastreController");
 		var pieces = game.getCurrentPage().ListDraggablesPrefabs;
 		int Shown() => pieces.FindIndex(p => p.activeSelf);

@@ -221,6 +221,6 @@ public abstract class Viewer : Fresh
 	{
 		MakeCard("12", sheet, Dict("Type", type, "Pages", pages), ("pieza.png", 40, 40), ("hueco.png", 60, 60));
 		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", sheet);
+		GameState.Instance.CurrentCard = CardOf("12", sheet);
 	}
 }

@@ -47,7 +47,7 @@ public class WordGameTests : Viewer
 			Dict("Touchables", Items(At("a.png", 0, 0, "Celda", back), At("b.png", 0, 0, "Celda", back))),
 		}), ("a.png", 64, 64), ("b.png", 64, 64), ("dorso.png", 64, 64));
 		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", "12F10");
+		GameState.Instance.CurrentCard = CardOf("12", "12F10");
 		var game = Play<MemoryScript>("MemoryController");
 		Engine.Run(4f);
 		var page = game.getCurrentPage();
@@ -87,7 +87,7 @@ public class WordGameTests : Viewer
 				"Touchables", Items(At("a.png", 0, 0, "Id", "a1", "Celda", back), At("a.png", 0, 0, "Id", "a2", "Celda", back), At("b.png", 0, 0, "Id", "b1", "Celda", back))),
 		}), ("a.png", 64, 64), ("b.png", 64, 64), ("dorso.png", 64, 64));
 		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", "12F11");
+		GameState.Instance.CurrentCard = CardOf("12", "12F11");
 		bool heldUnderTheInfoBox = false;
 		System.Collections.IEnumerator Watch()
 		{
@@ -190,7 +190,7 @@ public class WordGameTests : Viewer
 			Dict("ElementCellDefault", Dict("ImageName", "celda.png", "PosInitialX", 0, "PosInitialY", 200), "Objectives", Items(word, word, word)),
 		}), ("celda.png", 40, 40));
 		GameState.Instance.CurrentNotebookCode = "12";
-		GameState.Instance.CurrenCard = CardOf("12", sheet);
+		GameState.Instance.CurrentCard = CardOf("12", sheet);
 		for (int i = 1; i <= 8; i++)
 			new GameObject("ahorcado" + i).transform.localScale = new Vector3(0, 0, 1);
 		var keys = new Dictionary<char, tk2dUIItem>();

@@ -205,14 +205,14 @@ public class AhorcadoScript : ViewerController {
 		// A key is dimmed and disabled after one press, so a letter can only be guessed once.
 		item.gameObject.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, .5f);
 		item.enabled = false;
-		string ins=((item.gameObject.transform.Find("TextMesh"))).gameObject.GetComponent<tk2dTextMesh>().text;
+		string keyLetter=((item.gameObject.transform.Find("TextMesh"))).gameObject.GetComponent<tk2dTextMesh>().text;
 		bool isOk = false;
 		foreach(GameObject contenedor in contenedoresPalabras){
 			Debug.Log("letras palabra "+contenedor.GetComponent<CeldaScript>().letra);
 
 			// Accents are stripped before comparing, so the key "E" matches "É". One press reveals
 			// every matching cell and counts each as a hit.
-			if(RemoveDiacritics(contenedor.GetComponent<CeldaScript>().letra.ToUpper()).Equals(ins.ToUpper())){
+			if(RemoveDiacritics(contenedor.GetComponent<CeldaScript>().letra.ToUpper()).Equals(keyLetter.ToUpper())){
 				(contenedor.transform.Find("txtLetter")).GetComponent<tk2dTextMesh>().text= contenedor.GetComponent<CeldaScript>().letra;
 				aciertos++;
 				isOk = true;

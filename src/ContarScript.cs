@@ -193,7 +193,7 @@ public class ContarScript : GeneralControllerScript
 
                 for (int i = 0; i < cellsNeeded; i++)
                 {
-                    GameObject aux = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Viewer/resultado", typeof(GameObject))) as GameObject;
+                    GameObject aux = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Viewer/resultado", typeof(GameObject)));
                     // Cells are spaced by their collider width minus 2 plus a 5 unit gap. A width
                     // of 50 gives a 53 unit step.
                     aux.transform.position = new Vector3(xInitialResult + (aux.GetComponent<BoxCollider>().size.x - 2 + separation) * i, staticObject.transform.position.y, staticObject.transform.position.z);

@@ -52,7 +52,7 @@ public class JuegoTestScript: MonoBehaviour{
 		tornarJugarTxtLb.text = Utilities.getLocalizedMessage ("tornarJugarTxtLb");
 		siTxtLb.text = Utilities.getLocalizedMessage ("siTxtLb");
 
-		getPregutnas ();
+		getPreguntas ();
 		erroresTxt.text = aciertosTxt.text = "0";
 		preguntasTxt.text = "1/5";
 		Debug.Log ("preguntas: " + preguntas.Count);
@@ -201,7 +201,7 @@ public class JuegoTestScript: MonoBehaviour{
 		exito.SetActive (false);
 	}
 
-	void getPregutnas(){
+	void getPreguntas(){
 		// Questions are read from a per-language folder under persistentDataPath.
 		string saveFilePath = Application.persistentDataPath + "/2_" + GameState.Instance.ActiveUserLanguaje;
 		FileInfo theSourceFile = new FileInfo("juegoTest.plist");

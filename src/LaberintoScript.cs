@@ -188,7 +188,7 @@ public class LaberintoScript : ViewerController
         if (contains(stroke.TouchElements, cell) && !touchedIds.Contains(cell.Id))
             touchedIds.Add(cell.Id);
         if (stroke.ForcedOrder < stroke.ForcedElements.Count && contains(stroke.CurrentForcedElements, cell))
-            stroke.increaseForcerOrder();
+            stroke.increaseForcedOrder();
     }
 
     /// <summary>The page's matrix cell under the finger, or null.</summary>

@@ -194,7 +194,7 @@ public class MatrixStrokeScript
 	/// After this, CurrentForcedElements looks up the key for the next number, e.g. "0" becomes
 	/// "1".
 	/// </summary>
-	public void increaseForcerOrder () {
+	public void increaseForcedOrder () {
 		forcedOrder++;
 	}
 }

@@ -182,7 +182,7 @@ public class MemoryScript : GeneralControllerScript {
 		page.ListTouchablesPrefabs = page.ListTouchablesPrefabs.GetRange(0, couples);
 		foreach(GameObject touchable in page.ListTouchablesPrefabs)
 		{
-			GameObject     touchableAux = (GameObject) GameObject.Instantiate(touchable);
+			GameObject     touchableAux = GameObject.Instantiate(touchable);
 			// Each clone gets its own ElementTouchable, so changes to the clone's Touchable object
 			// do not reach the original card's.
 			ElementTouchable    elem = new ElementTouchable();
@@ -196,9 +196,9 @@ public class MemoryScript : GeneralControllerScript {
 			elem.Celda = touchable.GetComponent<TouchableScript>().Touchable.Celda;
 		
 			touchableAux.GetComponent<TouchableScript>().Touchable = elem;
-			touchableAux.GetComponent<TouchableScript>().Prefab = (GameObject)touchableAux;
+			touchableAux.GetComponent<TouchableScript>().Prefab = touchableAux;
 			touchableAux.GetComponent<TouchableScript>().Card = this.Card;
-			touchableAux.GetComponent<TouchableScript>().MainController = (GameObject)this.gameObject;
+			touchableAux.GetComponent<TouchableScript>().MainController = this.gameObject;
 			
 			
 			listAux.Add(touchableAux);
@@ -253,7 +253,7 @@ public class MemoryScript : GeneralControllerScript {
 			yield return 0;
 			
 			prefab.transform.localPosition = new Vector2(512,-800);
-			prefab.GetComponent<TouchableScript>().MainController = (GameObject)gameObject;
+			prefab.GetComponent<TouchableScript>().MainController = gameObject;
 			iTween.MoveTo(prefab,iTween.Hash("x",currentPos.x,"y",currentPos.y, "time",0.2f,"delay",delay));
 			delay += 0.15f;
 
@@ -365,15 +365,14 @@ public class MemoryScript : GeneralControllerScript {
 	/// </summary>
 	public List<GameObject> sortListRandom(List<GameObject> list)
 	{
-		List<GameObject> pruebas = list;
-		for(int pos = 0; pos < pruebas.Count; pos++)
+		for(int pos = 0; pos < list.Count; pos++)
 	    {
-	       GameObject copiaPrueba = pruebas[pos];
-	       int aleatorio = UnityEngine.Random.Range(pos, pruebas.Count);
-	       pruebas[pos] = pruebas[aleatorio];
-	       pruebas[aleatorio] = copiaPrueba;
+	       GameObject copia = list[pos];
+	       int aleatorio = UnityEngine.Random.Range(pos, list.Count);
+	       list[pos] = list[aleatorio];
+	       list[aleatorio] = copia;
 	    }
-		return pruebas;
+		return list;
 	}
 	
 	public IEnumerator ReverseCards()

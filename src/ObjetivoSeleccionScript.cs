@@ -52,7 +52,7 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 		spr.SortingOrder = 2;
 		// Starts one full sprite height above the design height, so it begins off screen and drops
 		// to its initial position in 0.5 s.
-		prefab.transform.localPosition = new Vector3 ( objective.PosInitialX, UtilitiesViewers.getDesignResolutionHeight()+spr.GetUntrimmedBounds().size.y, (float)objective.PosInitialZ );
+		prefab.transform.localPosition = new Vector3 ( objective.PosInitialX, UtilitiesViewers.getDesignResolutionHeight()+spr.GetUntrimmedBounds().size.y, objective.PosInitialZ );
 
 		iTween.MoveTo(gameObject, iTween.Hash("x", objective.PosInitialX, "y", objective.PosInitialY, "z", objective.PosInitialZ, "time", 0.5f, "easeType", iTween.EaseType.easeInSine));
 	}

@@ -359,14 +359,14 @@ public class PintarSeleccionScript :  ViewerController
 	private void removeIndexFromObjectivesList(List<int> listIndexes)
 	{
       UnityEngine.Debug.Log("removeIndexFromObjectivesList");
-		List<GameObject> objectesToRemove = new List<GameObject>();
+		List<GameObject> objectsToRemove = new List<GameObject>();
       foreach (int index in listIndexes)
       {
         // All objectives are gathered before any removal, so later indexes still point at the
         // right items.
-        objectesToRemove.Add(currentPage.ListObjectivesPrefabs[index]);
+        objectsToRemove.Add(currentPage.ListObjectivesPrefabs[index]);
       }
-		foreach (GameObject obj in objectesToRemove)
+		foreach (GameObject obj in objectsToRemove)
 		{	
 			currentPage.ListObjectivesPrefabs.Remove(obj);
 			Destroy(obj);

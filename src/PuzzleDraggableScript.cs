@@ -174,7 +174,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 
     private void moveToFinalPosition()
     {
-        prefab.transform.localPosition = new Vector3(draggable.PosFinalX, draggable.PosFinalY, (float)draggable.PosFinalZ);
+        prefab.transform.localPosition = new Vector3(draggable.PosFinalX, draggable.PosFinalY, draggable.PosFinalZ);
     }
 
     /// <summary>

@@ -157,7 +157,7 @@ public class PuzzleScript : ViewerController {
         bool change = false;
         int aux;
 
-        int titeraciones = 0;
+        int iteraciones = 0;
 
         foreach (GameObject prefab in pageItem.ListDraggablesPrefabs)
         {
@@ -172,7 +172,7 @@ public class PuzzleScript : ViewerController {
             listAvailablePositions.RemoveAt(aux);
 
             change = true;
-            titeraciones++;
+            iteraciones++;
         }
     }
 

@@ -34,7 +34,7 @@ public class ResultadoPrefabScript : MonoBehaviour {
     private GameObject numeroMovil;
 
 
-    private int idSpriteLLeno = 36;
+    private int idSpriteLleno = 36;
     private int idSpriteVacio = 3;
     // Use this for initialization
     void Start () {

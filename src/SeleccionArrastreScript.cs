@@ -99,7 +99,7 @@ public class SeleccionArrastreScript : ViewerController
     {
 
         currentPage.SuccessGoals = getNumGoals(currentPage);
-        // Positions are collected again by createDraggale for this page, so they must be cleared
+        // Positions are collected again by createDraggable for this page, so they must be cleared
         // first or earlier pages' spots would be handed out in the shuffle.
         listAvailablePositions.Clear();
         showBackground();
@@ -126,7 +126,7 @@ public class SeleccionArrastreScript : ViewerController
 
 
 
-    private void createDraggale(GameObject prefab)
+    private void createDraggable(GameObject prefab)
     {
         prefab.GetComponent<DraggableScript>().MainController = controller;
 
@@ -149,7 +149,7 @@ public class SeleccionArrastreScript : ViewerController
 
             foreach (GameObject prefab in currentPage.ListDraggablesPrefabs)
             {
-                createDraggale(prefab);
+                createDraggable(prefab);
                 prefab.SetActive(false);
             }
 
@@ -165,7 +165,7 @@ public class SeleccionArrastreScript : ViewerController
 
             foreach (GameObject prefab in currentPage.ListDraggablesPrefabs)
             {
-                createDraggale(prefab);
+                createDraggable(prefab);
             }
 
             if (card.DraggableRandom || card.Type.Equals("Puzzle"))
@@ -265,7 +265,7 @@ public class SeleccionArrastreScript : ViewerController
             Debug.Log("pageItem.ListDraggables: " + pageItem.ListDraggablesPrefabs.Count + ", listAvailablePositions.Count: " + listAvailablePositions.Count);
             // Int Random.Range never returns Count, so the clamp below does not run; each pick is
             // removed so no two draggables get the same spot. This needs at least as many
-            // positions as draggables, and createDraggale adds one per draggable.
+            // positions as draggables, and createDraggable adds one per draggable.
             index = UnityEngine.Random.Range(0, listAvailablePositions.Count);
             if (index == listAvailablePositions.Count)
             {
@@ -286,7 +286,7 @@ public class SeleccionArrastreScript : ViewerController
         // The copy stays where the wrong drop happened, with its input and collider turned off,
         // while the original gets its sprite back, returns to its initial position and can be
         // dragged again.
-        GameObject dupDraggable = (GameObject)Instantiate(draggable);
+        GameObject dupDraggable = Instantiate(draggable);
 
         dupDraggable.GetComponent<tk2dUIDragItem>().enabled = false;
         dupDraggable.GetComponent<tk2dUIItem>().enabled = false;

@@ -78,7 +78,7 @@ public class SeleccionOrdenadoScript : ViewerController{
 		firstPosition = new Vector3(
 			currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialX - card.PaddingX, 
 			currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialY, 
-			(float)currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialZ);
+			currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialZ);
         showTouchables();
 	}
 

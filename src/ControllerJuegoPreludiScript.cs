@@ -96,9 +96,9 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		pestanyaSup.color = new  Color (0.7f, 0.7f, 0.7f, 1);
 		List<cartaJuego> solucion = null;
 		if (GameState.Instance.ActiveUserAge < 2) {
-			solucion=chuffle (instumentos1);
+			solucion=shuffle (instumentos1);
 		} else {
-			solucion=chuffle (instrumentos2);
+			solucion=shuffle (instrumentos2);
 		}
 
 		// Indexes solucion up to the last shown slot, so numRespuestas must return at least the
@@ -147,9 +147,9 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		List<cartaJuego> solucion=null;
 
 		if (GameState.Instance.ActiveUserAge < 2) {
-			solucion=chuffle (instumentos1);
+			solucion=shuffle (instumentos1);
 		} else {
-			solucion=chuffle (instrumentos2);
+			solucion=shuffle (instrumentos2);
 		}
 
 		for (int i = 0; i < 5; i++) {
@@ -193,9 +193,9 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 		pestanyaFacil.color = new Color (0.7f, 0.7f, 0.7f, 1);
 		List<cartaJuego> solucion=null;
 		if (GameState.Instance.ActiveUserAge < 2) {
-			solucion=chuffle (instumentos1);
+			solucion=shuffle (instumentos1);
 		} else {
-			solucion=chuffle (instrumentos2);
+			solucion=shuffle (instrumentos2);
 		}
 		for (int i = 0; i < 5; i++) {
 			placeholders [i].SetActive (true);
@@ -346,14 +346,14 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 	}
 
 	public void corregir(){
-		StartCoroutine (corutineCorregir ());
+		StartCoroutine (coroutineCorregir ());
 	}
 
 	/// <summary>
 	/// Wrong slots flash, get the question mark back and have solucionado cleared, so Update hides
 	/// the check button until they are filled again. Correct slots replay their sound.
 	/// </summary>
-	IEnumerator corutineCorregir(){
+	IEnumerator coroutineCorregir(){
 		bool bien=true;
 		StopCoroutine ("playAudioIE");
 		bloqueado = true;
@@ -410,7 +410,7 @@ public class ControllerJuegoPreludiScript : MonoBehaviour {
 	/// the first numRespuestas cards. Random.Range on ints excludes the maximum, so each swap picks
 	/// an index from i to Count-1.
 	/// </summary>
-	public List<cartaJuego> chuffle(List<cartaJuego> instrumentos){
+	public List<cartaJuego> shuffle(List<cartaJuego> instrumentos){
 		List<cartaJuego> ret = new List<cartaJuego>();
 		for(int i=0;i<instrumentos.Count;i++){
 			cartaJuego temp = instrumentos[i];

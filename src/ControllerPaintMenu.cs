@@ -114,40 +114,40 @@ public class ControllerPaintMenu : MonoBehaviour
 	/// </summary>
 	public void Click_btnRotu()
 	{
-		StartCoroutine(hideALL());
+		StartCoroutine(hideAll());
 		StartCoroutine(showRotus());
 	}
 	
 	public void Click_btnPencil()
 	{
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine(showPencils());
 	}
 	
 	public void Click_btnWax()
 	{
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine(showWaxs());
 	}
 	
 	public void Click_btnEraser()
 	{
 		
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine(showErasers());
 	}
 	
 	public void Click_btnSticker()
 	{
 		lastTool = 0;
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine(showStickers());
 	}
 	
 	public void Click_btnBg()
 	{
 		lastTool = 0;
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine(showBg());
 	}
 	
@@ -192,7 +192,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		grandChild = go_ActiveTool.transform.FindChild("ActiveEraser");
 		grandChild.gameObject.SetActive(true);
 		go_ActiveTool.SetActive(true);
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		Painter.SendMessage("SelectBigEraser");
 	}
@@ -208,7 +208,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		grandChild = go_ActiveTool.transform.FindChild("ActiveEraser");
 		grandChild.gameObject.SetActive(true);
 		go_ActiveTool.SetActive(true);
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		Painter.SendMessage("SelectSmallEraser");
 	}
@@ -232,7 +232,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		grandChild = go_ActiveTool.transform.FindChild("ActiveRotu");
 		grandChild.gameObject.SetActive(true);
 		go_ActiveTool.SetActive(true);
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		// The brush is selected before the background is reset.
 		Painter.SendMessage("SelectBrush");
@@ -656,7 +656,7 @@ public class ControllerPaintMenu : MonoBehaviour
 			Transform selTransform;
 			Transform backTransform;
 			
-			// Sent only when the sticker panel was open, so hideALL does not reselect the brush
+			// Sent only when the sticker panel was open, so hideAll does not reselect the brush
 			// when there was nothing to close.
 			Painter.SendMessage("SelectBrush");
 			
@@ -721,7 +721,7 @@ public class ControllerPaintMenu : MonoBehaviour
 	/// <summary>
 	/// Each hide checks its own flag, so closing panels that are already closed does nothing.
 	/// </summary>
-	IEnumerator hideALL()
+	IEnumerator hideAll()
 	{
 		StartCoroutine( hideBg());
 		StartCoroutine( hideErasers());
@@ -800,7 +800,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		puntaColorFina.color = colorSelected;
 		puntaColorGorda.color = colorSelected;
 		
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		
 		Painter.SendMessage("SelectBrush");
@@ -848,7 +848,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		puntaColorGorda.color = colorSelected;
 		
 		
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		
 		if (puntaFina)
@@ -920,7 +920,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		puntaColorFina.color = colorSelected;
 		puntaColorGorda.color = colorSelected;
 		
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		
 		if (puntaFina)
@@ -971,7 +971,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		child = go_ActiveTool.transform.FindChild("Lapiz");
 		child.gameObject.SetActive(true);
 		
-		StartCoroutine( hideALL());
+		StartCoroutine( hideAll());
 		StartCoroutine( hideMenu());
 		Painter.SendMessage("SelectPencil");
 		// Opaque black.
@@ -986,7 +986,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		// rather than sliding. The hides start their moves before their first yield, so the
 		// speed is restored right after for the later slides.
 		Menu_speed = 0;
-		StartCoroutine(hideALL());
+		StartCoroutine(hideAll());
 		StartCoroutine(hideMenu());
 		Menu_speed = aux;
 	}

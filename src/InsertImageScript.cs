@@ -40,7 +40,7 @@ public class InsertImageScript : MonoBehaviour {
 
             tk2dSpriteCollectionSize sz2 = tk2dSpriteCollectionSize.ForTk2dCamera();
             // The pivot is the texture centre, so the image scales around its middle.
-            spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0, 0, onlineTexture.width, onlineTexture.height), new Vector2(((float)onlineTexture.width) * 0.5f, ((float)onlineTexture.height) * 0.5f));
+            spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0, 0, onlineTexture.width, onlineTexture.height), new Vector2(onlineTexture.width * 0.5f, onlineTexture.height * 0.5f));
             
             imagen.SetSprite(spriteData, 0);
             imagen.scale = new Vector3(1f, 1f, 1f);

@@ -376,10 +376,10 @@ public class JuegoNotasScript : MonoBehaviour {
 		// block stays set for the whole check so difficulty changes and playback cannot start
 		// mid-way.
 		block = true;
-		StartCoroutine (corutineCorregir());
+		StartCoroutine (coroutineCorregir());
 
 	}
-	IEnumerator corutineCorregir(){
+	IEnumerator coroutineCorregir(){
 		bool bien = true;
 		StopCoroutine ("playAudioIE");
 		for(int i = 0 ; i < ordenReproduccion.Count ; i++){

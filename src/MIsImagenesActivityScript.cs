@@ -55,7 +55,7 @@ public class MIsImagenesActivityScript : MonoBehaviour {
             while (GameObject.Find("SpriteCollection"))
                 DestroyImmediate(GameObject.Find("SpriteCollection"));
 
-            spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0, 0, onlineTexture.width, onlineTexture.height), new Vector2(((float)onlineTexture.width) * 0.5f, ((float)onlineTexture.height) * 0.5f));
+            spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(onlineTexture, sz2, new Rect(0, 0, onlineTexture.width, onlineTexture.height), new Vector2(onlineTexture.width * 0.5f, onlineTexture.height * 0.5f));
         	
 			fondo.SetSprite(spriteData, 0);
 		}
@@ -75,7 +75,7 @@ public class MIsImagenesActivityScript : MonoBehaviour {
                 {
                     Dictionary<object, object> hsPrefabImagenActivo = (Dictionary<object, object>)hsListadoPrefabsImagenes[keyPrefab];
 
-                    GameObject newPrefab = (GameObject)GameObject.Instantiate(anyadirPrefab);
+                    GameObject newPrefab = GameObject.Instantiate(anyadirPrefab);
                     // posicion and tamnyo are strings of the form "x,y" parsed with the current
                     // culture. A missing key throws, and so does a value without a comma.
                     newPrefab.transform.position = new Vector2(float.Parse(hsPrefabImagenActivo["posicion"].ToString().Split(',')[0]), float.Parse(hsPrefabImagenActivo["posicion"].ToString().Split(',')[1]));
@@ -94,7 +94,7 @@ public class MIsImagenesActivityScript : MonoBehaviour {
                 {
                     Dictionary<object, object> hsPrefabTextoActivo = (Dictionary<object, object>)hsListadoPrefabsTextos[keyPrefab];
 
-                    GameObject newPrefab = (GameObject)GameObject.Instantiate(textoPrefab);
+                    GameObject newPrefab = GameObject.Instantiate(textoPrefab);
                     newPrefab.transform.position = new Vector2(float.Parse(hsPrefabTextoActivo["posicion"].ToString().Split(',')[0]), float.Parse(hsPrefabTextoActivo["posicion"].ToString().Split(',')[1]));
                     // Both the selected and unselected backgrounds are sized, so the box does not
                     // change size when it gains focus.

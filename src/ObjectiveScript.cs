@@ -111,15 +111,15 @@ public class ObjectiveScript : ElementScript {
 		{
             // Spaces are escaped for the file URL. Clips are always requested as .ogg: "intro.mp3"
             // becomes "intro.ogg", and "intro" becomes "intro.ogg".
-            string auidioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode + "/" + GameState.Instance.CurrentCard.FolderName + "/" + strAudio).Replace(" ", "%20");
-            string extension = auidioPath.Substring(auidioPath.Length - 4, 4);
+            string audioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode + "/" + GameState.Instance.CurrentCard.FolderName + "/" + strAudio).Replace(" ", "%20");
+            string extension = audioPath.Substring(audioPath.Length - 4, 4);
             if (extension.Equals(".mp3"))
-                auidioPath = auidioPath.Replace(".mp3", ".ogg");
+                audioPath = audioPath.Replace(".mp3", ".ogg");
             else if (!extension.Equals(".ogg"))
-                auidioPath = auidioPath + ".ogg";
+                audioPath = audioPath + ".ogg";
 
-			WWW www = new WWW(auidioPath);
-			Debug.Log("auidioPath   -------->  " + auidioPath);
+			WWW www = new WWW(audioPath);
+			Debug.Log("audioPath   -------->  " + audioPath);
 			yield return www;
 			audioSourceNarration.clip = www.GetAudioClip(false);
 			// A failed load ends quietly without playing anything.

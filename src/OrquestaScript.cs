@@ -125,16 +125,15 @@ public class OrquestaScript : MonoBehaviour {
 		foreach(string pista in ((IDictionary)gameData["pistas"]).Keys) {
 			string url = "file:///" + Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge +"_"+ GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[pista];
 			url = url.Replace(" ","%20");//cambiar el caracter espacio
-			string nameInsrtrumento = string.Empty + ((IDictionary)gameData["nombres"])[pista];
+			string nameInstrumento = string.Empty + ((IDictionary)gameData["nombres"])[pista];
 
-			PestanyaOrquestaScript pestanya = null;
-			pestanya = Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaOrquestaScript>();
+			PestanyaOrquestaScript pestanya = Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaOrquestaScript>();
 			pestanya.transform.SetParent(pestanyaPrefab.transform.parent, false);
 			pestanya.gameObject.SetActive(true);
 			pestanya.tituloPestanya.text=pista;
 			pestanya.urlVideo=url;
 			// Runs on this object, so the tab's audio download stops if the activity is destroyed.
-			StartCoroutine(pestanya.updateImage(pista,nameInsrtrumento));			
+			StartCoroutine(pestanya.updateImage(pista,nameInstrumento));			
 			pestanyas.Add(pestanya);
 		}
 		iTween.ScaleTo(pestanyaEfecto, iTween.Hash("x",1,"y",1,"time",tiempoMov));

@@ -104,7 +104,7 @@ public class PestanyaOrquestaScript : MonoBehaviour {
 			parent.timeLine=audioSrc.time;
 			// Written as a 0–1 fraction. 30 s of a 120 s clip gives 0.25. Every playing tab writes
 			// it, and the last to update in the frame wins.
-			parent.slider.value=(float)(audioSrc.time*100f/audioSrc.clip.length)/100f;
+			parent.slider.value=(audioSrc.time*100f/audioSrc.clip.length)/100f;
 		}
 	}
 }

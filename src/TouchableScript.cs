@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Tappable element on a learning card; onRelease dispatches on Card.Type, and each activity keeps
 /// its own state here (indexLetter for typed text, successImageShowed for free toggling, wasPainted
-/// for painting, correctOne and cheked for answer checks).
+/// for painting, correctOne and isChecked for answer checks).
 /// </summary>
 public class TouchableScript : ElementScript {
 
@@ -21,7 +21,7 @@ public class TouchableScript : ElementScript {
 
 	private ElementTouchable eTouchable ;
 	private bool correctOne ;
-	private bool cheked ;
+	private bool isChecked ;
 	public ViewerController viewerController;
 	public tk2dTiledSprite resalteSopa;
 	public List<GameObject> listCeldasCrucigrama = new List<GameObject>();
@@ -426,7 +426,7 @@ public class TouchableScript : ElementScript {
 	/// </summary>
 	public bool checkContainer(){
 		if (GameState.Instance.getGamePaused() || GameState.Instance.getGameOver()) return false;
-		cheked = true;
+		isChecked = true;
 		return correctOne;
 	}
 
@@ -700,12 +700,12 @@ public class TouchableScript : ElementScript {
 		}
 	}
 
-	public bool Cheked {
+	public bool Checked {
 		get {
-			return this.cheked;
+			return this.isChecked;
 		}
 		set {
-			this.cheked = value;
+			this.isChecked = value;
 		}
 	}
 

@@ -96,8 +96,7 @@ public class VideoKaraokeScript : MonoBehaviour {
 		foreach(string pista in ((IDictionary)gameData["pistas"]).Keys) {
 			string url = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge +"_"+ GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[pista];
 			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge +"_"+ GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["fondos"])[pista];
-			PestanyaVideoKaraokeScript pestanya = null;
-			pestanya = Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
+			PestanyaVideoKaraokeScript pestanya = Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaVideoKaraokeScript>();
 			pestanya.transform.SetParent(pestanyaPrefab.transform.parent, false);
 			pestanya.gameObject.SetActive(true);
 			pestanya.tituloPestanya.text=pista;

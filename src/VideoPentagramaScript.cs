@@ -120,8 +120,7 @@ public class VideoPentagramaScript : MonoBehaviour  {
 			// Each track key must also exist in "fondos", since the tab's still image is looked up
 			// by the same key.
 			string urlImg = Application.persistentDataPath + "/"+GameState.Instance.ActiveUserAge+"_"+GameState.Instance.ActiveUserLanguaje+"/"+((IDictionary)gameData["fondos"])[pista];
-			PestanyaVideoPentagramaScript element = null;
-			element = Instantiate (pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
+			PestanyaVideoPentagramaScript element = Instantiate (pestanyaPrefab.gameObject).GetComponent<PestanyaVideoPentagramaScript>();
 			element.transform.SetParent(pestanyaPrefab.transform.parent, false);
 			element.gameObject.SetActive(true);
 			element.tituloPestanya.text = pista;

@@ -183,7 +183,7 @@ public class VocabularyScript : GeneralControllerScript
 				draggablePrefab.GetComponent<DraggableScript>().MainController = controller;
 				
 				// Asignamos la posición *REAL* del draggablePrefab al valor que viene del atributo "insert"
-				Vector3 posicionReal = new Vector3(draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialX, draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialY, (float)draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialZ);
+				Vector3 posicionReal = new Vector3(draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialX, draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialY, draggablePrefab.GetComponent<DraggableScript>().Draggable.PosInitialZ);
 				draggablePrefab.transform.localPosition = posicionReal;
 				
 				// Auamentamos la lista de posiciones disponibles con la posición *REAL* del draggablePrefab
@@ -231,7 +231,7 @@ public class VocabularyScript : GeneralControllerScript
 				
 				sprImagen.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.ImageName));
 				// The picture is placed 30 units below the static's Y.
-				vocabularioItem.transform.localPosition = new Vector3(staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialX, staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialY - 30, (float) staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialZ);
+				vocabularioItem.transform.localPosition = new Vector3(staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialX, staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialY - 30, staticPrefab.GetComponent<FreeStaticPrefabScript>().Static.PosInitialZ);
 				
 				sprImagen.SortingOrder = 2;
 				

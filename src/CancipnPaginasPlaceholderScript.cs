@@ -166,7 +166,7 @@ public class CancipnPaginasPlaceholderScript : MonoBehaviour {
 
 			GameState.Instance.CurrentNotebookFolder = notebook.FolderLocation;
 
-			List<Card> listFromWorkbook = UtilitiesViewers.AgileGetCardsForWorkBook(notebook);
+			List<Card> listFromWorkbook = UtilitiesViewers.getCardsForWorkBook(notebook);
 
 			// The last card whose FolderName matches "ficha" wins. With no match, the field keeps
 			// its earlier value, which is null on the first tap.

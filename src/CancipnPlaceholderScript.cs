@@ -198,7 +198,7 @@ public class CancipnPlaceholderScript : MonoBehaviour {
 
         Debug.Log(" GameState.Instance.CurrentNotebookFolder: " + GameState.Instance.CurrentNotebookFolder);
 
-        List<Card> listFromWorkbook = UtilitiesViewers.AgileGetCardsForWorkBook(notebook);
+        List<Card> listFromWorkbook = UtilitiesViewers.getCardsForWorkBook(notebook);
 		
 		foreach (Card card in listFromWorkbook){
 			if((gameData["ficha"].Equals(card.FolderName))){

@@ -74,7 +74,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		float scaleX = 1;
 		float scaleY = 1;
 		
-		float positionAdjust = (Screen.width - 1024) * 0.5f;
+		float positionAdjust = (Screen.width - UtilitiesViewers.getDesignResolutionWidth()) * 0.5f;
 		
 		for(int i = 0; i< NUMTILES; i++)
 		{

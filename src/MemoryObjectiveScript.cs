@@ -233,7 +233,7 @@ public class MemoryObjectiveScript : ViewerController {
 
 		float width = (elementsInRow * offsetX);
 		float height = (elements / elementsInRow) * offsetY;
-		float widthOffset = 1024 - width;
+		float widthOffset = UtilitiesViewers.getDesignResolutionWidth() - width;
 
 		float posXInitial = page.ListTouchablesPrefabs [0].GetComponent<TouchableScript>().Touchable.Celda.PosInitialX;
 		float posYInitial = page.ListTouchablesPrefabs [0].GetComponent<TouchableScript>().Touchable.Celda.PosInitialY;

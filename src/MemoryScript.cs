@@ -225,7 +225,7 @@ public class MemoryScript : GeneralControllerScript {
 		float width = elementsInRow * offsetX;
 		float height = (elements/elementsInRow) * offsetY;
 		
-		float widthOffset = 1024 - width;
+		float widthOffset = UtilitiesViewers.getDesignResolutionWidth() - width;
 
 
 		// One goal per pair. This is computed before the first yield, so callers see it as soon as

@@ -93,11 +93,6 @@ public static class UtilitiesViewers {
 		return cards;
 	}
 
-	public static List<Card> AgileGetCardsForWorkBook(Notebook notebook)
-	{
-		return getCardsForWorkBook(notebook);
-	}
-
 	/// <summary>
 	/// The card of a card folder, filled from its card file (the pages are read by the viewer).
 	/// </summary>

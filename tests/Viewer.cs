@@ -137,7 +137,7 @@ public abstract class Viewer : Fresh
 	/// <summary>The card as the program finds it: through its notebook's cards.</summary>
 	protected static Card CardOf(string notebook, string sheet)
 	{
-		return UtilitiesViewers.AgileGetCardsForWorkBook(NotebooksController.getNotebookByID(notebook)).Single(c => c.FolderName == sheet);
+		return UtilitiesViewers.getCardsForWorkBook(NotebooksController.getNotebookByID(notebook)).Single(c => c.FolderName == sheet);
 	}
 	protected static object[] Items(params Dictionary<string, object>[] items)
 	{

@@ -171,19 +171,19 @@ public class ContainerScript : MonoBehaviour
                                 !draggableObject.GetComponent<BoxCollider>().bounds.Contains(touchPositionAux1) &&
                                 draggableObject.GetComponent<DraggableScript>().stiked)
                             {
-                                float BiggerSize;
+                                float biggerSize;
                                 if (gameObject.GetComponent<BoxCollider>().size.x > gameObject.GetComponent<BoxCollider>().size.y)
                                 {
-                                    BiggerSize = gameObject.GetComponent<BoxCollider>().size.x;
+                                    biggerSize = gameObject.GetComponent<BoxCollider>().size.x;
                                 }
                                 else
                                 {
-                                    BiggerSize = gameObject.GetComponent<BoxCollider>().size.y;
+                                    biggerSize = gameObject.GetComponent<BoxCollider>().size.y;
                                 }
                                 // The tile is freed once the finger moves farther than half the
                                 // target's larger side from where it stuck. A 60 by 40 target
                                 // frees it after 30 units.
-                                if (Mathf.Sqrt(Mathf.Pow(draggableObject.GetComponent<DraggableScript>().stikedPosition.x - touchPosition1.x, 2) + Mathf.Pow(draggableObject.GetComponent<DraggableScript>().stikedPosition.y - touchPosition1.y, 2)) > BiggerSize / 2)
+                                if (Mathf.Sqrt(Mathf.Pow(draggableObject.GetComponent<DraggableScript>().stikedPosition.x - touchPosition1.x, 2) + Mathf.Pow(draggableObject.GetComponent<DraggableScript>().stikedPosition.y - touchPosition1.y, 2)) > biggerSize / 2)
                                 {
                                     draggableObject.transform.position = touchPosition1;
                                     draggableObject.GetComponent<tk2dUIDragItem>().enabled = true;

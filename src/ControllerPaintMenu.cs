@@ -23,7 +23,7 @@ public class ControllerPaintMenu : MonoBehaviour
 	
 	private Camera viewCamera;
 	public GameObject SheetController;
-	private ViewerController VC;
+	private ViewerController viewerController;
 	
 	private bool visibleRotu;
 	private bool visiblePencils;
@@ -68,7 +68,7 @@ public class ControllerPaintMenu : MonoBehaviour
 		
 		if (SheetController)
 		{
-			VC = SheetController.GetComponent<ViewerController>();
+			viewerController = SheetController.GetComponent<ViewerController>();
 		}
 		
 		float scaleX = 1;

@@ -116,8 +116,8 @@ public class AhorcadoScript : ViewerController {
 	protected override void showElements() {
 		// Range with int arguments excludes the maximum, so the start is in [0, Count-words], and
 		// every run of words that fits can be drawn.
-		int randomIndexObjetive = UnityEngine.Random.Range(0,currentPage.ListObjectivesPrefabs.Count- wordsToShowAhorcado+1);
-		randomList = currentPage.ListObjectivesPrefabs.GetRange(randomIndexObjetive, wordsToShowAhorcado);
+		int randomIndexObjective = UnityEngine.Random.Range(0,currentPage.ListObjectivesPrefabs.Count- wordsToShowAhorcado+1);
+		randomList = currentPage.ListObjectivesPrefabs.GetRange(randomIndexObjective, wordsToShowAhorcado);
 		
 		celda =currentPage.ElementCellDefault;
 

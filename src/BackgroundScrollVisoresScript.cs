@@ -9,7 +9,7 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 	public GameObject mainController;
 	private float desp;
 	private Vector2 fingerStartPos = Vector2.zero; 
-	private Vector2 previusPos = Vector2.zero; 
+	private Vector2 previousPos = Vector2.zero; 
 
 	void Start() {
 	}
@@ -40,11 +40,11 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 			fingerStartPos = (touch); 
 			break; 
 		case TouchPhase.Canceled:
-			previusPos = Vector2.zero;
+			previousPos = Vector2.zero;
 			desp = 0;
 			break; 
 		case TouchPhase.Ended:
-			previusPos = Vector2.zero;
+			previousPos = Vector2.zero;
 			// Both branches zero desp, so the distance is available only while the finger is
 			// moving.
 			if (Mathf.Abs(desp) < kMinDesp) {
@@ -61,13 +61,13 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 		{
 			// A zero previous position marks the first move and measures from the start. Later
 			// moves add the step, so left swipes are positive.
-			if (previusPos == Vector2.zero) {
+			if (previousPos == Vector2.zero) {
 				desp = fingerStartPos.x-touch.x;
 			} else {
-				desp += previusPos.x - touch.x;
+				desp += previousPos.x - touch.x;
 
 			}
-			previusPos = (touch);
+			previousPos = (touch);
 		}
 		break; 
 	} 

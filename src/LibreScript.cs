@@ -66,10 +66,10 @@ public class LibreScript : ViewerController
         showButtons();
 
         // Aqui guardamos los libres que mover - es necesario para que queden detras del touchable
-        showDragables();
+        showDraggables();
     }
 
-    private void showDragables()
+    private void showDraggables()
     {
         foreach (var item in currentPage.ListDraggablesPrefabs)
         {

@@ -11,7 +11,7 @@ public class ScrollController : MonoBehaviour {
 	public GameObject mainController;
 
 	private Vector2 fingerStartPos = Vector2.zero;
-	private Vector2 previusPos = Vector2.zero;
+	private Vector2 previousPos = Vector2.zero;
 
 	// Update is called once per frame
 	void Update () {
@@ -38,12 +38,12 @@ public class ScrollController : MonoBehaviour {
                 break;
 
             case TouchPhase.Canceled:
-				previusPos = Vector2.zero;
+				previousPos = Vector2.zero;
 				break;
 
             case TouchPhase.Ended:
                 //El dedo ha levantado de la pantalla
-				previusPos = Vector2.zero;
+				previousPos = Vector2.zero;
 
 				break;
 
@@ -56,18 +56,18 @@ public class ScrollController : MonoBehaviour {
 
 				float offset = 0f;
 				
-				// A zero previusPos means the first move of this touch, so the offset is taken
+				// A zero previousPos means the first move of this touch, so the offset is taken
 				// from where the finger started.
-				if(previusPos == Vector2.zero)
+				if(previousPos == Vector2.zero)
 				{
 					offset = fingerStartPos.x - touch.x;
 				}
 				else
 				{
-					offset = previusPos.x - touch.x;
+					offset = previousPos.x - touch.x;
 				}
 
-				// Moves under 5 pixels are skipped without updating previusPos, so small moves add
+				// Moves under 5 pixels are skipped without updating previousPos, so small moves add
 				// up until they reach 5.
 				if(Mathf.Abs(offset) < 5)
 				{
@@ -87,7 +87,7 @@ public class ScrollController : MonoBehaviour {
 
 				gameObject.transform.position = new Vector3(gameObject.transform.position.x - offset, gameObject.transform.position.y, gameObject.transform.position.z);
 
-				previusPos = touch;
+				previousPos = touch;
 
 				mainController.GetComponent<SeleccionObjetivosScript>().setBackgroundScrolling(true);
                 break;

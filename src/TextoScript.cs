@@ -153,11 +153,11 @@ public class TextoScript : ViewerController
         showStatics();
         
        showButtons();
-       showDragables();
+       showDraggables();
         
     }
 
-    private void showDragables()
+    private void showDraggables()
     {
         foreach (GameObject dragablePrefab1 in currentPage.ListDraggablesPrefabs)
         {

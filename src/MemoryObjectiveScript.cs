@@ -346,15 +346,14 @@ public class MemoryObjectiveScript : ViewerController {
 	/// up to the last.
 	/// </summary>
 	public List<GameObject> sortListRandom (List<GameObject> list) {
-		List<GameObject> randList = list;
-		for(int i =0; i < randList.Count; i++)
+		for(int i =0; i < list.Count; i++)
 		{
-			GameObject temp = randList[i];
-			int randomIndex = UnityEngine.Random.Range(i, randList.Count);
-			randList[i] = randList[randomIndex];
-			randList[randomIndex] = temp;
+			GameObject temp = list[i];
+			int randomIndex = UnityEngine.Random.Range(i, list.Count);
+			list[i] = list[randomIndex];
+			list[randomIndex] = temp;
 		}
-		return randList;
+		return list;
 	}
 
     public IEnumerator ReverseCards() {
